@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class ScoreCount : MonoBehaviour
+{
+	public UILabel Number;
+	// Use this for initialization
+	void Start ()
+	{
+		gameObject.SetActive(false);
+	}
+	
+	public void ShowScore(int num)
+	{
+		gameObject.SetActive(true);
+		
+		Number.text = num.ToString();
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class TweenEnableActive : MonoBehaviour {
+
+    public List<UITweener> tweens = new List<UITweener>();
+
+    void OnEnable()
+    {
+        foreach (UITweener tween in tweens)
+        {
+            tween.enabled = true;
+            tween.ResetToBeginning();
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class AnimTweener {
+	public Vector3 deltaPos;
+    public string animName;
+    public float continueTime;
+}

@@ -1,0 +1,7 @@
+public class Data
+{
+	public virtual bool Check()
+	{
+		return true;
+	}
+}

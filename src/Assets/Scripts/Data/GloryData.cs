@@ -1,0 +1,9 @@
+public class GloryData : AchievementData
+{
+	[CsvColumn]
+	public int RewardEndlessGold
+	{
+		get;
+		set;
+	}
+}

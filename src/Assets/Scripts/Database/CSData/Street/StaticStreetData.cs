@@ -1,0 +1,16 @@
+using UnityEngine;
+public class StaticStreetData : Data
+{
+
+    [CsvColumn]
+    public int StreetId { get; set; }
+
+    [CsvColumn]
+    public int StreetObjId { get; set; }
+
+    [CsvColumn]
+    public float SpawnX { get; set; }
+
+    [CsvColumn]
+    public float SpawnY { get; set; }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Guide_IdleState : GuideState
+{
+	public Guide_IdleState()
+	{
+	}
+}

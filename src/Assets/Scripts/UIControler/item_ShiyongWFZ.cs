@@ -1,0 +1,41 @@
+using LitJson;
+using UnityEngine;
+
+public class ShiYongWFZ : MonoBehaviour
+{
+    public UILabel countLeft;
+
+    public bool selectFlag = false;
+
+    public GameObject selectGameObject;
+
+
+    public void InitData(LevelData levelData)
+    {
+        int wfzCount = GameRunningData.LoadData(Pref_Key.ShiYongWFZ.ToString(), 3);
+        if (!Util.IsHaveHero(4) && levelData.Id == 10 && wfzCount > 0)
+        {
+            gameObject.SetActive(true);
+            countLeft.text = wfzCount.ToString();
+            selectFlag = true;
+            UpdateButton();
+        }
+        else
+        {
+            gameObject.SetActive(false);
+            GameRunningData.SaveData(Pref_Key.ShiYongWFZF.ToString(), false);
+        }
+    }
+
+    private void UpdateButton()
+    {
+        selectGameObject.SetActive(selectFlag);
+        GameRunningData.SaveData(Pref_Key.ShiYongWFZF.ToString(), selectFlag);
+    }
+
+    void OnClick()
+    {
+        selectFlag = !selectFlag;
+        UpdateButton();
+    }
+}

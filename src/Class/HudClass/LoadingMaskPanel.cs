@@ -1,0 +1,49 @@
+using UnityEngine;
+using System;
+using PG;
+
+public class LoadingMaskPanel : BaseWin
+{
+    private float currentShowTime;
+
+    public void Show(string which = "1")
+    {
+        transform.SetChildActive(which);
+    }
+
+    public override void AddListener()
+    {
+        base.AddListener();
+        PGIAPManager.OnBillingFinished += OnBillingFinished;
+        Broadcast.BroadcastMsg.Instance.AddListener(MSG_HUD.REQUEST_FINISH.ToString(), OnRequestFinished);
+    }
+
+    public override void RemoveListener()
+    {
+        base.RemoveListener();
+        PGIAPManager.OnBillingFinished -= OnBillingFinished;
+        Broadcast.BroadcastMsg.Instance.ReleaseListener(MSG_HUD.REQUEST_FINISH.ToString(), OnRequestFinished);
+    }
+
+    private void OnBillingFinished(BuyData payItem, bool success, String failCode)
+    {
+        Debug.Log(name + ">>>> OnBillingFinished");
+        CloseOwn();
+    }
+
+    private void OnRequestFinished()
+    {
+        Debug.Log(name + ">>>> OnRequestFinished");
+        CloseOwn();
+    }
+
+    private void Update()
+    {
+        currentShowTime += RealTime.deltaTime;
+        if (currentShowTime > 6000)
+        {
+            currentShowTime = 0;
+            CloseOwn();
+        }
+    }
+}

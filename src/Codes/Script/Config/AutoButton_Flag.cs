@@ -1,0 +1,6 @@
+public enum AutoButton_Flag
+{
+    HIDE,
+    CAN_USE,
+    BUY
+}

@@ -1,0 +1,5 @@
+public enum DB_ENV
+{
+    PRD = 0,
+    DEV = 1
+}

@@ -1,0 +1,6 @@
+public enum EnemyCalType
+{
+    None,
+    BoxColliderr,
+    AllEnemy
+}

@@ -1,0 +1,5 @@
+public enum GiftPop_TYPE
+{
+    MAIN = 1,
+    WEAPON = 2
+}

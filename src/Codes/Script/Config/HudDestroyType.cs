@@ -1,0 +1,5 @@
+public enum HudDestroyType
+{
+    Destroy,
+    Hide
+}

@@ -1,0 +1,7 @@
+public enum HudLevelType
+{
+    None,
+    Default,
+    UI,
+    DialogUI
+}

@@ -1,0 +1,25 @@
+public enum Item_Type
+{
+    None = -1,
+    Gold = 0,
+    Gem = 1,
+    CharacterFragment = 2,
+    WeaponFragment = 3,
+    Item_Type4 = 4,
+    Item_Type5 = 5,
+    Character = 6,
+    Weapon = 7,
+    Item_Type8 = 8,
+    Item_Type9 = 9,
+    Item_Type10 = 10,
+    Fighting = 11,
+    Experience = 12,
+    HardLevel = 13,
+    Item_Type14 = 14,
+    Upgrade = 15,
+    Entity = 16,
+    Lottery = 17,
+    VipWeaponBuff = 18,
+    VipWeaponOwn = 19,
+    EndlessGold = 20
+}

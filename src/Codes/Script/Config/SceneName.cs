@@ -1,0 +1,6 @@
+public enum SceneName
+{
+    MainMenu,
+    Level,
+    Battle
+}

@@ -1,0 +1,6 @@
+public enum TICKET_TYPE
+{
+    Cu,
+    Ag,
+    Au
+}

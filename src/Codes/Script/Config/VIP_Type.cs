@@ -1,0 +1,8 @@
+public enum VIP_Type
+{
+    None,
+    QTVIP,
+    BYVIP,
+    HJVIP,
+    ZSVIP
+}

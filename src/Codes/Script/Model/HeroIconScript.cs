@@ -1,0 +1,7 @@
+public enum HeroIconScriptPanelFlag
+{
+    None = -1,
+    PanelHero = 1,
+    PanelGetHero = 2,
+    PanelChangeHero = 3
+}

@@ -1,0 +1,9 @@
+public enum DieDirectionType
+{
+    None,
+    LeftUp,
+    RightUp,
+    Left,
+    Right,
+    Up
+}

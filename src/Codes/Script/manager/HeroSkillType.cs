@@ -1,0 +1,6 @@
+public enum HeroSkillType
+{
+    None,
+    HeroNormalSkill = 1,
+    HeroBigSkill = 2
+}

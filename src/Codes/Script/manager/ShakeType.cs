@@ -1,0 +1,5 @@
+public enum ShakeType
+{
+    ShakePosition,
+    ShakeScale
+}

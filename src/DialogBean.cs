@@ -1,0 +1,56 @@
+using UnityEngine;
+
+public class DialogBean : MonoBehaviour
+{
+    private float beforeTime;
+
+    public Transform root;
+
+    public virtual Transform Show()
+    {
+        gameObject.SetActive(true);
+        if (BattleScene.Instance != null)
+        {
+            beforeTime = TimeManager.GetTimeScale();
+            TimeManager.SetTimeScale(0f);
+        }
+
+        return this.transform;
+    }
+
+    public virtual void OnCloseClick()
+    {
+        if (BattleScene.Instance != null)
+        {
+            TimeManager.SetTimeScale(beforeTime);
+        }
+        ((HudManager.Instance.GetOpenHud(HudType.PanelDialog).BaseWin as DialogUIControl).showSize)--;
+        gameObject.SetActive(false);
+        AudioManager.PlaySound(AudioManager.BackFilePath, 0.1f, 1f);
+        if (HudManager.Instance.GetOpenHud(HudType.PanelDialog) != null)
+        {
+            if ((HudManager.Instance.GetOpenHud(HudType.PanelDialog).BaseWin as DialogUIControl).showSize == 0)
+            {
+                HudManager.Instance.CloseHud(HudType.PanelDialog, true);
+            }
+        }
+    }
+
+    public virtual void OnOkClick()
+    {
+        if (BattleScene.Instance != null)
+        {
+            TimeManager.SetTimeScale(beforeTime);
+        }
+        ((HudManager.Instance.GetOpenHud(HudType.PanelDialog).BaseWin as DialogUIControl).showSize)--;
+        gameObject.SetActive(false);
+
+        if (HudManager.Instance.GetOpenHud(HudType.PanelDialog) != null)
+        {
+            if ((HudManager.Instance.GetOpenHud(HudType.PanelDialog).BaseWin as DialogUIControl).showSize == 0)
+            {
+                HudManager.Instance.CloseHud(HudType.PanelDialog, true);
+            }
+        }
+    }
+}

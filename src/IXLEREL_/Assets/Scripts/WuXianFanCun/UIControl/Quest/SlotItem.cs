@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class SlotItem
+{
+    public int id;
+    public float Probability;
+}

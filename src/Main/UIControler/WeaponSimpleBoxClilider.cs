@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class WeaponSimpleBoxClilider : MonoBehaviour {
+    public BoxCollider2D box;
+
+    void OnEnable()
+    {
+        if (box != null)
+        {
+            box.enabled = HudManager.Instance.GetOpenHud(HudType.PanelShop) != null;
+        }
+    }
+}

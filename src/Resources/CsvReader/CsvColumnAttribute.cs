@@ -1,0 +1,16 @@
+using System;
+using UnityEngine;
+
+[AttributeUsage(AttributeTargets.Property)]
+public class CsvColumnAttribute : Attribute
+{
+    public CsvColumnAttribute()
+		{
+		}
+
+    public string HeaderName { get; set; }
+
+    public string PathPrefix { get; set; }
+
+    public bool IsResource { get; set; }
+}

@@ -1,0 +1,137 @@
+using System;
+using Boomlagoon.JSON;
+using UnityEngine;
+using PG;
+using Dict = System.Collections.Generic.Dictionary<string, object>;
+using Array = System.Collections.Generic.List<object>;
+using Broadcast;
+using Kill3DEnemy;
+
+public class HudButton : MonoBehaviour
+{
+	public HudType lastHud;
+	public HudType hudType;
+	public GameObject Lock;
+	public GameObject UnLock;
+	public int openLevel;
+	public int openHeroLevel;
+	public bool LockHide;
+  public bool pressTrigger;
+
+	public bool lockFlag {
+		get {
+      int m_heroLevel = GameRunningData.LoadData(Pref_Key.Player_Level.ToString(), 1);
+			return openLevel > 0 && GameRunningData.Instance.CurrLevel < openLevel ||
+        openHeroLevel > 0 && m_heroLevel < openHeroLevel;
+		}	
+	}
+	
+	private void OnEnable ()
+	{
+		openLevel = DataManager.HudCsvDatas.GetObject(hudType.ToString()).OpenLevel;
+		if (Lock != null) {
+			Lock.gameObject.SetActive (lockFlag);
+		}
+		if (UnLock != null) {
+			UnLock.gameObject.SetActive(!lockFlag);
+		}
+		if (LockHide) {
+			Invoke ("HideSelf", 0.05f); 
+		}
+	}
+	
+	void HideSelf()
+	{
+		if (lockFlag) {
+			transform.localEulerAngles = new Vector3(90, 0, 0);
+		} else {
+			transform.localEulerAngles = Vector3.zero;
+		}
+	}
+		
+	public virtual void OnClick ()
+	{
+    if (!pressTrigger) {
+		  MyTrigger ();
+	  }
+	}
+
+	public virtual void OnPress (bool isDown) {
+		if (isDown && pressTrigger) {
+      MyTrigger ();
+    }
+  }
+
+	public virtual void MyTrigger ()
+	{
+		if (GameUIControler.m_pIns != null) {
+			if (Time.realtimeSinceStartup - GameUIControler.m_pIns.hudButtonTime < 0.7f) {
+				return;
+			} else {
+				GameUIControler.m_pIns.hudButtonTime = Time.realtimeSinceStartup;
+			}
+		}
+		
+    AudioManager.PlaySound (AudioManager.SelectFilePath, 0.5f, 1f);
+		
+    int m_heroLevel = GameRunningData.LoadData(Pref_Key.Player_Level.ToString(), 1);
+		if (openLevel > 0 && GameRunningData.Instance.CurrLevel < openLevel) {
+      SimpleDialog s = HudManager.Instance.OpenHud (
+        HudType.PanelSimpleDialog,
+        false,
+        HudType.None,
+        true
+      ).BaseWin as SimpleDialog;
+      s.ShowTips(string.Format(GlobalText.UnLockTips, DataManager.Levels.GetObject(openLevel).ZoneId_Index));
+			return;
+		} else if (openHeroLevel > 0 && m_heroLevel < openHeroLevel) {
+			SimpleDialog s = HudManager.Instance.OpenHud (
+        HudType.PanelSimpleDialog,
+        false,
+        HudType.None,
+        true
+      ).BaseWin as SimpleDialog;
+      s.ShowTips(string.Format(GlobalText.UnLockTips2, openHeroLevel));
+			return;
+		}
+
+    if (lastHud == default(HudType)) {
+      HudManager.Instance.OpenHud (
+        hudType,
+        false  // CloseOther
+      );
+		} else if (hudType == HudType.PanelEndLess &&
+      PGIAPManager.sharedInstance.MobileType == PGIAPManager.Mobile_Type.IOS &&
+      !GameRunningData.LoadData (Pref_Key.RankTip.ToString (), false))
+    {
+      DialogUIControl s = HudManager.Instance.OpenHud (
+        HudType.PanelDialog,
+        false,
+        HudType.None,
+        true
+      ).BaseWin as DialogUIControl;
+      s.ShowTipDialog (
+        GlobalText.DialogTitleTip,
+        GlobalText.DialogTip1,
+        GlobalText.DialogOk,
+        GlobalText.DialogClose,
+        () => {
+          GameRunningData.SaveData (Pref_Key.RankTip.ToString (), true);
+          HudManager.Instance.OpenHud (
+            hudType,
+            true,
+            lastHud,
+            true
+          );
+        }
+      );
+		} else {
+			HudManager.Instance.OpenHud (
+        hudType,
+        true,
+        lastHud,
+        true
+      );
+		}
+	}
+}

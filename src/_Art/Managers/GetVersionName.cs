@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class GetVersionName : MonoBehaviour {
+
+	public UILabel versionname;
+	// Use this for initialization
+	void OnEnable () {
+		if (versionname == null) {
+			versionname = GetComponent<UILabel>();
+		}
+		if (versionname != null) {
+			versionname.text = CallJavaManager.Instance.getVersionName();
+		}
+	}
+}
