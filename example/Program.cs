@@ -1,0 +1,51 @@
+// The start: plays the host's (Unity's) part. Registers the game's scenes, loads MainMenu and steps frames,
+// then reads commands from standard input, one a line (a piped file runs as a script):
+//   click <path>          NGUI click on the object at that hierarchy path (or the active object whose path ends so)
+//   axis <name> <value>   sets an input axis the game reads (Horizontal, Vertical, Fire, Roll)
+//   wait <seconds>        steps frames for that long
+//   show [path]           prints the active objects under the path with their labels' text and sliders' values
+//   quit                  ends the program
+// Logs go to standard error.
+using System;
+using System.Globalization;
+using UnityEngine;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        Scenes.Register();
+        Engine.LoadScene("MainMenu");
+        Engine.Step(1f);
+        string line;
+        while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#")) continue;
+            string rest = words.Length > 1 ? words[1].Trim() : string.Empty;
+            switch (words[0])
+            {
+                case "click":
+                    if (!Host.Click(rest)) Console.WriteLine("no active object at " + rest);
+                    Engine.Step(0.1f);
+                    break;
+                case "axis":
+                    string[] p = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    Input.SetAxis(p[0], float.Parse(p[1], CultureInfo.InvariantCulture));
+                    break;
+                case "wait":
+                    Engine.Step(float.Parse(rest, CultureInfo.InvariantCulture));
+                    break;
+                case "show":
+                    Console.Write(Host.Show(rest));
+                    break;
+                case "quit":
+                    return 0;
+                default:
+                    Console.WriteLine("commands: click <path>, axis <name> <value>, wait <seconds>, show [path], quit");
+                    break;
+            }
+        }
+        return 0;
+    }
+}
