@@ -29,6 +29,14 @@ namespace UnityEngine
 
         public static string ActiveScene { get; private set; } = string.Empty;
 
+        private static readonly DateTime DefaultStartDate = new DateTime(2017, 8, 1, 10, 0, 0);
+
+        /// <summary>The device's date and time when the engine started; the host or a test may set it.</summary>
+        public static DateTime StartDate { get; set; } = DefaultStartDate;
+
+        /// <summary>The device's clock: StartDate plus the time the frames have run.</summary>
+        public static DateTime Now => StartDate.AddSeconds(Time.realtimeSinceStartup);
+
         /// <summary>Set when the game calls Application.Quit().</summary>
         public static bool QuitRequested { get; internal set; }
 
@@ -183,6 +191,7 @@ namespace UnityEngine
             PlayerPrefs.Reload();
             QuitRequested = false;
             ActiveScene = string.Empty;
+            StartDate = DefaultStartDate;
         }
 
         /// <summary>Sends OnApplicationPause to every active behaviour, as a device does when the app is paused or resumed.</summary>
