@@ -58,7 +58,7 @@ public class DailyAwardsUI : MonoBehaviour
             }
             else if (go.name.Equals("Count"))
             {
-                if (_slotData.Type == (int)Item_Type.Hero || _slotData.Type == (int)Item_Type.Weapon)
+                if (_slotData.Type == (int)Item_Type.Character || _slotData.Type == (int)Item_Type.Weapon)
                 {
                     go.GetComponent<UILabel>().text = "碎片x" + _slotData.Amount;
                 }

@@ -176,7 +176,7 @@ public class DailyAwardsUIControler : BaseWin
 
     public void OnButtonClick(int Group, int which)
     {
-        if (Group != (int)MAINBUTTONINDEX.DAILYAWARDS)
+        if (Group != (int)MainButton.MainButton_Type.DailyAwardsUIControler)
         {
             return;
         }

@@ -9,7 +9,7 @@ public class DialogGetLottery : DialogBean
         foreach (LevelRewardData levelRewardData in DataManager.LevelRewads.Objects)
         {
             LevelData levelData = DataManager.Levels.GetObject(levelRewardData.LevelId);
-            if (levelData.Type != (int)LevelType.NormalLevel)
+            if (levelData.Type != (int)Level_Type.Level_normal)
             {
                 //剧情关卡
                 continue;

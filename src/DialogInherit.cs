@@ -16,11 +16,11 @@ public class DialogInherit : DialogBean
             GameObject child = root.GetChild(i).gameObject;
             if (child.name.Equals("WeaponItem1"))
             {
-                child.GetComponent<WeaponItemScript_PanelHero>().Init(weaponData, 0);
+                child.GetComponent<WeaponItemScript_PanelHero>().Init(weaponData, 0, null);
             }
             else if (child.name.Equals("WeaponItem2"))
             {
-                child.GetComponent<WeaponItemScript_PanelHero>().Init(baseWeaponData, 1);
+                child.GetComponent<WeaponItemScript_PanelHero>().Init(baseWeaponData, 1, null);
             }
             else if (child.name.Equals("Text2"))
             {

@@ -7,7 +7,7 @@ public class PartnerGiftButton : MonoBehaviour
 
 	public void OnClick()
 	{
-		GiftData data = DataManager.GiftDatas.GetObject(GiftType.Gift_Partner1);
+		GiftData data = DataManager.GiftDatas.GetObject((int)GiftData.Gift_ID.HUOBAN_GIFT);
 		heroId = data.Gift1ExtraData;
 		
 		//已经拥有该英雄

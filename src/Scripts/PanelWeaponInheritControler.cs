@@ -77,7 +77,7 @@ public class PanelWeaponInheritControler : BaseWin
 
     public void OnButtonClick(int Group, int which)
     {
-        if (Group != (int)MainButton.ButtonGroupType.WeaponType)
+        if (Group != (int)MainButton.MainButton_Type.PanelWeaponInheritControler)
             return;
 
         if (_lastWitch == which)

@@ -144,7 +144,7 @@ public class PanelWeaponSelControler : BaseWin
 
     public void OnButtonClick(int Group, int which)
     {
-        if (Group != (int)MainButton.ButtonGroupType.WeaponType2)
+        if (Group != (int)MainButton.MainButton_Type.PanelWeaponSelControler)
             return;
 
         if (_lastWitch == which)

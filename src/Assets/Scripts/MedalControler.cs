@@ -177,15 +177,15 @@ public class MedalControler
 
     public static void RefreshLevelCountDailyTask(LevelData leveltype)
     {
-        if (leveltype.Type == (int)LevelTypeEnum.NormalLevel)//普通关卡掉落
+        if (leveltype.Type == (int)Level_Type.Level_normal)//普通关卡掉落
         {
             RefreshCountDailyTask((int)DailyData_Type.Level, 1);
         }
-        else if (leveltype.Type == (int)LevelTypeEnum.DragonCave)//地牢关卡掉落
+        else if (leveltype.Type == (int)Level_Type.Level_hard)//地牢关卡掉落
         {
             RefreshCountDailyTask((int)DailyData_Type.Level_Hard, 1);
         }
-        else if(leveltype.Type == (int)LevelTypeEnum.TJLBossLevel)//铁甲龙boss 掉落灰尘
+        else if(leveltype.Type == (int)Level_Type.Level_TJL)//铁甲龙boss 掉落灰尘
         {
             int _type = Util.GetTJLType(leveltype.Id);
             switch (_type)

@@ -121,7 +121,7 @@ public class PanelWeaponInfoInheritControler : MonoBehaviour
 
                 tips.color = GlobalText.UpgradeColor;
 
-                if (Util.CanBuy(mInheritPirce))
+                if (Util.CanBuy(mInheritPirce, 0))
 	            {
 		            tips.text = string.Empty;
                     text.text = GlobalText.JiCheng;

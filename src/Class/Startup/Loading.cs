@@ -203,7 +203,7 @@ public class Loading : BaseWin
         }
         if (sceneName == SceneName.Battle)
         {
-                BaseHeroData baseHero = DataManager.GetBaseHeroData(GameRunningData.Instance.BattleHero.HeroId);
+                HeroData baseHero = DataManager.GetBaseHeroData(GameRunningData.Instance.BattleHero.HeroId);
                 AddDontDestroyPrefabPath(baseHero.PrefabPath);
                 AddDontDestroyPrefabPath(baseHero.PrefabHeadPath);
                 foreach (BattleWeapon weapon in GameRunningData.Instance.BattleHero.Weapons)
@@ -212,7 +212,7 @@ public class Loading : BaseWin
                         continue;
                     if (weapon.WeaponId != 0)
                     {
-                        BaseWeaponData weaponData = DataManager.GetBaseWeaponData(weapon.WeaponId);
+                        WeaponData weaponData = DataManager.GetBaseWeaponData(weapon.WeaponId);
                         AddDontDestroyPrefabPath(weaponData.PrefabPath);
                         AddDontDestroyPrefabPath(weaponData.BulletPrefab);
                         AddDontDestroyPrefabPath(weaponData.BulletLinePrefab);
@@ -224,7 +224,7 @@ public class Loading : BaseWin
             {
                 if (partner == null || partner.EquipIndex == -1)
                     continue;
-                BaseHeroData partnerHero = DataManager.GetBaseHeroData(partner.HeroId);
+                HeroData partnerHero = DataManager.GetBaseHeroData(partner.HeroId);
                 AddDontDestroyPrefabPath(partnerHero.PrefabPath);
                 AddDontDestroyPrefabPath(partnerHero.PrefabHeadPath);
                 foreach (BattleWeapon weapon in partner.Weapons)
@@ -233,7 +233,7 @@ public class Loading : BaseWin
                         continue;
                     if (weapon.WeaponId != 0)
                     {
-                        BaseWeaponData weaponData = DataManager.GetBaseWeaponData(weapon.WeaponId);
+                        WeaponData weaponData = DataManager.GetBaseWeaponData(weapon.WeaponId);
                         AddDontDestroyPrefabPath(weaponData.PrefabPath);
                         AddDontDestroyPrefabPath(weaponData.BulletPrefab);
                         AddDontDestroyPrefabPath(weaponData.BulletLinePrefab);

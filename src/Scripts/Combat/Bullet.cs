@@ -141,7 +141,7 @@ public class Bullet : DamageBody {
 		}
 		if(attackType!=0 && !target.IsHero()){	//曲线挑战的连击要求
 			killNum++;
-			if(_weapon.hero!=null && _weapon.hero.type == Character.CharacterType.Wife ){
+			if(_weapon.hero!=null && _weapon.hero.type == (int)CharacterType.ZhuJue ){
 				Broadcast.BroadcastMsg.Instance.Broadcast<int>(MSG_HUD.ADD_COMBO.ToString(), 1);
 			}
 		}

@@ -72,7 +72,7 @@ public class Door : Portal {
 	{
 		if(BattleScene.Instance.quest.objectives_stage is QuestObjective_StageForEndless && (BattleScene.Instance.quest.objectives_stage as QuestObjective_StageForEndless).oneLevelFinish){
 			Character c=other.GetComponent<Character>();
-			if(c!=null && c.type == Character.CharacterType.Wife && c.currState.stateID!=HeroState.EndLessWin){
+			if(c!=null && c.type == (int)CharacterType.ZhuJue && c.currState.stateID!=(int)HeroState.EndLessRun){
 				Broadcast.BroadcastMsg.Instance.Broadcast<int>(MSG_HUD.ENDLESS_MSG_CHANGELEVEL.ToString(), Broadcast.EndLessChangeScense.OPENDOOR);
 			}
 		}

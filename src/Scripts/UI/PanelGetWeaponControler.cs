@@ -114,7 +114,7 @@ public class PanelGetWeaponControler : BaseWin
                 foreach (LevelRewardData lvrd in DataManager.LevelRewads.Objects)
                 {
                     LevelData ld = DataManager.Levels.GetObject(lvrd.LevelId);
-                    if (ld.Type != (int)selmetec.eLevelMode.TJL)
+                    if (ld.Type != (int)Level_Type.Level_TJL)
                         continue;
                     if(lvrd.LootWeaponFragment == fragmentID)
                     {
@@ -164,7 +164,7 @@ public class PanelGetWeaponControler : BaseWin
                 foreach (LevelRewardData lvrd in DataManager.LevelRewads.Objects)
                 {
                     LevelData ld = DataManager.Levels.GetObject(lvrd.LevelId);
-                    if (ld.Type != (int)selmetec.eLevelMode.HARD)
+                    if (ld.Type != (int)Level_Type.Level_hard)
                         continue;
                     if (Util.ZoneIsLock(ld.ZoneId))
                         continue;
@@ -225,7 +225,7 @@ public class PanelGetWeaponControler : BaseWin
                 foreach (LevelRewardData lvrd in DataManager.LevelRewads.Objects)
                 {
                     LevelData ld = DataManager.Levels.GetObject(lvrd.LevelId);
-                    if (ld.Type != (int)selmetec.eLevelMode.NORMAL)
+                    if (ld.Type != (int)Level_Type.Level_normal)
                         continue;
                     if (Util.ZoneIsLock(ld.ZoneId))
                         continue;
@@ -285,7 +285,7 @@ public class PanelGetWeaponControler : BaseWin
                 int shopType = 400 + loginday;
                 foreach (ShopData sd in shopDataList)
                 {
-                    if (sd.Type == shopType && sd.Gift1Type == (int)Item_Type.Fragment && sd.Gift1ExtraData == fragmentID)
+                    if (sd.Type == shopType && sd.Gift1Type == (int)Item_Type.WeaponFragment && sd.Gift1ExtraData == fragmentID)
                     {
                         hasInShop = true;
                     }
@@ -349,7 +349,7 @@ public class PanelGetWeaponControler : BaseWin
                 List<SlotData> slotDatas = new List<SlotData>();
                 foreach (SlotData sd in DataManager.SlotDatas.Objects)
                 {
-                    if (sd.Type == (int)eSlotGetType.FRAGMENT && sd.ExtraData == fragmentID)
+                    if (sd.Type == (int)Item_Type.WeaponFragment && sd.ExtraData == fragmentID)
                     {
                         slotDatas.Add(sd);
                     }
@@ -388,7 +388,7 @@ public class PanelGetWeaponControler : BaseWin
                 int shopType = (int)ShopType_Single.EndlessUnlockWeapon;
                 foreach (ShopData sd in shopDataList)
                 {
-                    if (sd.Type == shopType && sd.Gift1Type == (int)Item_Type.Fragment && sd.Gift1ExtraData == fragmentID)
+                    if (sd.Type == shopType && sd.Gift1Type == (int)Item_Type.WeaponFragment && sd.Gift1ExtraData == fragmentID)
                     {
                         hasInShop = true;
                     }

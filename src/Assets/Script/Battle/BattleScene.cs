@@ -180,7 +180,7 @@ public class BattleScene : MonoBehaviour
             LoadHero(Util.GetCurrMaxID(false, GameRunningData.Instance.BattleHero.HeroId), GameRunningData.Instance.BattleHero.Weapons);
         }
 
-        GiftData gData = DataManager.GiftDatas.GetObject(GiftType.RandomPartner);
+        GiftData gData = DataManager.GiftDatas.GetObject((int)GiftData.Gift_ID.HUOBAN_GIFT);
         //Only one partner
         if (Util.IsHaveHero(gData.Gift1ExtraData))
         {
@@ -194,7 +194,7 @@ public class BattleScene : MonoBehaviour
         }
 
         //Resouce data
-        if (levelData.Type != (int)LevelType.LevelType_Glory)
+        if (levelData.Type != (int)Level_Type.Level_Endless)
         {
             int id = levelData.Type == 3 ? Util.GeHardLevelSpawnID(levelData.Id) : levelData.Id;
 
@@ -262,10 +262,10 @@ public class BattleScene : MonoBehaviour
 
         FightingBuff = (FightingControler.GetAllFighting()-levelData.RecommendedFighting)*1.0f/levelData.RecommendedFighting;
         FightingBuff = Mathf.Clamp(FightingBuff, FightingBuffMin, FightingBuffMax);
-        if (levelData.Type == (int)LevelType.LevelType_Glory)
+        if (levelData.Type == (int)Level_Type.Level_Endless)
             FightingBuff = 0;
 
-        if (levelData.Type != (int)LevelType.LevelType_Glory)
+        if (levelData.Type != (int)Level_Type.Level_Endless)
         {
             string path = AudioManager.BattleBgMusicFilePath[UnityEngine.Random.Range(0, AudioManager.BattleBgMusicFilePath.Length)];
             //按照street设置
@@ -275,7 +275,7 @@ public class BattleScene : MonoBehaviour
                 path = AudioManager.BattleBgMusicFilePath[realPath];
             }
 
-            if (levelData.Type == (int)LevelType.LevelType_Endless)
+            if (levelData.Type == (int)Level_Type.Level_Endless)
             {
                 path = AudioManager.EndlessBossFilePath;
             }
@@ -316,7 +316,7 @@ public class BattleScene : MonoBehaviour
         GameObject obj = PoolManager.Instance.BorrowResource(data.PrefabPath);
         Character mainCharacter = obj.GetComponent<Character>();
 
-        if (data.Type == BattleType.MainType)
+        if (data.Type == (int)CharacterType.ZhuJue)
         {
             hero = mainCharacter;
             CameraManager.Instance.CameraFollower.Init(obj.transform, PlayTime < 2);//The first modle must not drag
@@ -358,7 +358,7 @@ public class BattleScene : MonoBehaviour
 
             hero.InitWeapon();
 
-            if (data.Type == BattleType.MainType)
+            if (data.Type == (int)CharacterType.ZhuJue)
             {
                 hero.lifeBar.subsidiaryLifebar = BattleUIController.Instance.lifeBar;
                 hero.lifeBar.subsidiaryLifebar.Init(hero.defenceType);
@@ -385,7 +385,7 @@ public class BattleScene : MonoBehaviour
                 BroadcastMsg.Instance.Broadcast<int>(MSG_HUD.REFRESH_WEAPON_BUTTON.ToString(), 2);
                 hero.PartnerPos1 = Vector3.zero;
             }
-            else if (data.Type == BattleType.SubType)
+            else if (data.Type == (int)CharacterType.HuoBan)
             {
                 partner.Add(hero);
                 
@@ -507,7 +507,7 @@ public class BattleScene : MonoBehaviour
         }
         else
         {
-            if (param.type == (int)ZombieType.BOSS || param.type == (int)ZombieType.Monster_BOSS)
+            if (param.type == (int)CharacterType.BossZombie || param.type == (int)CharacterType.EliteZombie)
             {
                 _slowEffectTimer = 0;
                 _slowEffectCounter = 0;
@@ -519,7 +519,7 @@ public class BattleScene : MonoBehaviour
         if (param.IsZombie())
         {
             GameRunningData.Instance.AchievementKill++;
-            if (param.type == (int)ZombieType.BOSS)
+            if (param.type == (int)CharacterType.BossZombie)
             {
                 GameRunningData.Instance.AchievementBoss++;
             }
@@ -683,7 +683,7 @@ public class BattleScene : MonoBehaviour
     private void ShowBattleStats()
     {
         Clear();
-        if (levelData.Type == (int)LevelType.LevelType_Glory)
+        if (levelData.Type == (int)Level_Type.Level_Endless)
         {
             (HudManager.Instance.OpenHud(HudType.PanelBattleStatsEndless).BaseWin as GloryUIControler).Show();
         }
@@ -700,7 +700,7 @@ public class BattleScene : MonoBehaviour
         {
             CallbackBuyRseurrectionFailed(null);
         }
-        else if (levelData.Type == (int)LevelType.LevelType_Glory && heroDieTime > 3)
+        else if (levelData.Type == (int)Level_Type.Level_Endless && heroDieTime > 3)
         {
             CallbackBuyRseurrectionFailed(null);
         }
@@ -725,7 +725,7 @@ public class BattleScene : MonoBehaviour
         aircraft.GetComponent<ResurrectionFighter>().Init(PoolManager.Instance._resourcePool[PoolManager.ResurrectionFighterFilePath]);
 
         float v = levelData.FighterBombDamage;
-        if(levelData.Type == (int)LevelType.LevelType_Glory)
+        if(levelData.Type == (int)Level_Type.Level_Endless)
         {
             QuestObjective_StageForEndless qo = quest.objectives_stage as QuestObjective_StageForEndless;
             v *= qo.levelData.DamageScale;

@@ -85,7 +85,7 @@ public class AutoButton : MonoBehaviour
         {
             return AutoButton_Flag.HIDE;
         }
-        if (BattleScene.Instance.levelData.Type == Level_Type.TJL)
+        if (BattleScene.Instance.levelData.Type == (int)Level_Type.Level_TJL)
         {
             if (Util.GetTJLType(BattleScene.Instance.levelData.Id) == 1 ||
                 Util.GetTJLType(BattleScene.Instance.levelData.Id) == 2)

@@ -123,17 +123,17 @@ public class BattleOverUpgrade : BaseWin
         if (GameRunningData.Instance.LastResult)
         { 
             LevelData ld = DataManager.Levels.GetObject(GameRunningData.Instance.LevelId);
-            if (ld.Type == Level_Type.TJL)
+            if (ld.Type == (int)Level_Type.Level_TJL)
             {
                 canNextLevel = false; 
                 canAgain = GameRunningData.GetTJLTypeCount(Util.GetTJLType(ld.Id)) > 0;
             }
-            else if (ld.Type == Level_Type.LIMIT)
+            else if (ld.Type == (int)Level_Type.Level_Endless)
             {
                 canNextLevel = false;
                 canAgain = GameRunningData.GetTJLTypeCount(8) > 0;
             }
-            else if (ld.Type == Level_Type.NORMAL)
+            else if (ld.Type == (int)Level_Type.Level_normal)
             {
                 int a = GameRunningData.LoadData(Pref_Key.Last_Level.ToString(), 1);
                 if (a < GameRunningData.Instance.CurrLevel)
@@ -151,7 +151,7 @@ public class BattleOverUpgrade : BaseWin
                     canNextLevel = false;
                 }
             }
-            else if (ld.Type == Level_Type.HARD)
+            else if (ld.Type == (int)Level_Type.Level_hard)
             {
                 canAgain = GameRunningData.GetHardLevelCount(ld.Id) > 0;
                 LevelData next = DataManager.Levels.GetObject(GameRunningData.Instance.LevelId + 1);
@@ -260,7 +260,7 @@ public class BattleOverUpgrade : BaseWin
             return;
         }
 
-        if (m_LevelData.Type == Level_Type.HARD)
+        if (m_LevelData.Type == (int)Level_Type.Level_hard)
         {
             if (GameRunningData.GetHardLevelCount(m_LevelData.Id) <= 0)
             {
@@ -268,7 +268,7 @@ public class BattleOverUpgrade : BaseWin
                 return;
             }
         }
-        else if (m_LevelData.Type == Level_Type.TJL)
+        else if (m_LevelData.Type == (int)Level_Type.Level_TJL)
         {
             if (GameRunningData.GetTJLTypeCount(Util.GetTJLType(m_LevelData.Id)) <= 0)
             {

@@ -51,7 +51,7 @@ public class PanelGetHeroControler : BaseWin
                 foreach (GiftData data in gifts)
                 {
                     if (data.Gift1Type == (int)Item_Type.Character &&
-                        data.Type == (int)Category_Gift_Typs.Hero &&
+                        data.Type == (int)GiftData.Gift_TYPE.HERO_GIFT &&
                         data.Gift1ExtraData == mHeroData.Id)
                     {
                         giftData = data;
@@ -82,7 +82,7 @@ public class PanelGetHeroControler : BaseWin
                 foreach (LevelRewardData data in DataManager.LevelRewads.Objects)
                 {
                     LevelData levelData = DataManager.Levels.GetObject(data.LevelId);
-                    if (levelData.Type != (int)MapType.kTiJinLu_Map)
+                    if (levelData.Type != (int)Level_Type.Level_TJL)
                         continue;
                     if (data.LootHeroFragment == fragmentId)
                     {
@@ -141,7 +141,7 @@ public class PanelGetHeroControler : BaseWin
                 foreach (LevelRewardData data in DataManager.LevelRewads.Objects)
                 {
                     LevelData levelData = DataManager.Levels.GetObject(data.LevelId);
-                    if (levelData.Type != (int)MapType.kHero_Map_Hard)
+                    if (levelData.Type != (int)Level_Type.Level_hard)
                         continue;
                     if (Util.ZoneIsLock(levelData.ZoneId))
                         continue;
@@ -200,7 +200,7 @@ public class PanelGetHeroControler : BaseWin
                 foreach (LevelRewardData data in DataManager.LevelRewads.Objects)
                 {
                     LevelData levelData = DataManager.Levels.GetObject(data.LevelId);
-                    if (levelData.Type != (int)MapType.kAdvance_Map)
+                    if (levelData.Type != (int)Level_Type.Level_normal)
                         continue;
                     if (Util.ZoneIsLock(levelData.ZoneId))
                         continue;
@@ -300,7 +300,7 @@ public class PanelGetHeroControler : BaseWin
 
                 foreach (var item in DataManager.SlotDatas.Objects)
                 {
-                    if (item.Type == (int)Category_SlotType.Hero && item.ExtraData == fragmentId)
+                    if (item.Type == (int)Item_Type.CharacterFragment && item.ExtraData == fragmentId)
                     {
                         slotDatas.Add(item);
                     }
@@ -349,7 +349,7 @@ public class PanelGetHeroControler : BaseWin
     }
     public void Invoke_GetHero()
     {
-        Util.GetItem(Item_Type.Character, mHeroData.Id);
+        Util.GetItem(Item_Type.Character, mHeroData.Id, 1);
         CloseOwn();
     }
 }

@@ -214,7 +214,7 @@ public class MapUIControler : BaseWin
 				}
 			}
 			UILabel component = titleRoot.SetChildActive(((int)levelType).ToString()).GetComponent<UILabel>();
-			component.text = string.Format(GlobalText.LevelZoneName, levelData.ZoneId.NumToString(), levelData.ZoneName);
+			component.text = string.Format(GlobalText.LevelZoneName, Util.NumToString(levelData.ZoneId), levelData.ZoneName);
 		}
 	}
 

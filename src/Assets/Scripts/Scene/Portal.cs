@@ -38,7 +38,7 @@ public class Portal : SceneObject
             return;
         Character enemy = other.GetComponent<Character>();
 
-        if(enemy != null && enemy.type == (int)CharacterType.Hero)
+        if(enemy != null && enemy.type == (int)CharacterType.ZhuJue)
         {
             playTweener.Play(3);
         }

@@ -140,7 +140,7 @@ public class HeroIconScript : MonoBehaviour
                 mButton.SetChildActive("CZ");
             }
         }
-        else if (mCharacterData.Type == (int)Item_Type.Partner)
+        else if (mCharacterData.Type == (int)CharacterType.HuoBan)
         {
             if (PartnerControler.Instance.GetPartnerEquip(heroID))
             {
@@ -214,7 +214,7 @@ public class HeroIconScript : MonoBehaviour
 
                 BroadcastMsg.Instance.Broadcast(MSG_HUD.REFRESH_PLAY_EXPERIENCE.ToString());
             }
-            else if (mCharacterData.Type == (int)Item_Type.Partner)
+            else if (mCharacterData.Type == (int)CharacterType.HuoBan)
             {
                 PartnerControler.Instance.SetPartnerEquip(true, heroID);
             }
@@ -226,7 +226,7 @@ public class HeroIconScript : MonoBehaviour
             {
 
             }
-            else if (mCharacterData.Type == (int)Item_Type.Partner)
+            else if (mCharacterData.Type == (int)CharacterType.HuoBan)
             {
                 PartnerControler.Instance.SetPartnerEquip(false, heroID);
             }

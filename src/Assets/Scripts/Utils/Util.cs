@@ -674,7 +674,7 @@ public static class Util
 
         hero.ignoreUpdate = true;
         hero.id = _heroData.Id;
-        hero.Init();
+        hero.Init(null);
         hero.weapons = new BattleWeapon[3] { new BattleWeapon() { WeaponId = weaponID }, null, null };
         hero.weaponIndex = 0;
         hero.UpdateWeapon(null, false);

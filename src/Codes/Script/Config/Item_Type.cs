@@ -21,5 +21,6 @@ public enum Item_Type
     Lottery = 17,
     VipWeaponBuff = 18,
     VipWeaponOwn = 19,
-    EndlessGold = 20
+    EndlessGold = 20,
+    ENERGY = 21
 }

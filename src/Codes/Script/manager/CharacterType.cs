@@ -5,5 +5,8 @@ public enum CharacterType
     BossZombie = 0x4,
     EliteZombie = 0x8,
     ZhuJue = 0x64,
-    HuoBan = 200
+    HuoBan = 200,
+    cat = 300,
+    monkey = 301,
+    Skill = 302
 }

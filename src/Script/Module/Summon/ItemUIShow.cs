@@ -184,7 +184,7 @@ public class ItemUIShow : MonoBehaviour
 
     public virtual void UpdateRoot(Transform root)
     {
-        if (slotData.Type != (int)Item_Type.PveEntity)
+        if (slotData.Type != (int)Item_Type.Entity)
         {
             root.DestroyAllChild();
         }

@@ -92,7 +92,7 @@ public class LevelMainGiftShow : MonoBehaviour
 			}
 		}
 
-		if (mCurShowGift.Type == GiftType.UnlockHero) {
+		if (mCurShowGift.Type == (int)GiftData.Gift_TYPE.HERO_GIFT) {
 			weaponRoot.parent.gameObject.SetActive (false);
 			heroRoot.parent.gameObject.SetActive (true);
 
@@ -106,7 +106,7 @@ public class LevelMainGiftShow : MonoBehaviour
 			infoStar.SetChildActiveForStar (curMaxStarId);
 			attributeRestraint.SetChildActive (string.Empty);
 		} else if (mCurShowGift.Type == GiftType.ReinforceWeapon ||
-      mCurShowGift.Type == GiftType.UpgradeWeapon) {
+      mCurShowGift.Type == (int)GiftData.Gift_TYPE.WEAPON_GIFT) {
 			weaponRoot.parent.gameObject.SetActive (true);
 			heroRoot.parent.gameObject.SetActive (false);
 

@@ -157,7 +157,7 @@ public class Weapon : MonoBehaviour
                 else
                     Debug.LogWarning("target:" + enemy.name + " already exists in the same position!");
             }
-            if (weaponData.WeaponType == Weapon_Type.WeaponRifle && Targets.Count >= 5)
+            if (weaponData.WeaponType == (int)WeaponType.Sniper && Targets.Count >= 5)
                 break;
         }
 
@@ -168,7 +168,7 @@ public class Weapon : MonoBehaviour
                 BattleScene.Instance._hitCounter++;
         }
 
-        if (weaponData.WeaponType == Weapon_Type.WeaponRifle)
+        if (weaponData.WeaponType == (int)WeaponType.Sniper)
         {
             Vector3 fromPos = this.firePos.position;
             foreach (KeyValuePair<float, Character> target in Targets)
@@ -241,7 +241,7 @@ public class Weapon : MonoBehaviour
             totalSubDamage += deltaDamage * weaponData.Piercing;
         }
 
-        if (weaponData.WeaponType == Weapon_Type.WeaponRifle && Targets.Count > 0)
+        if (weaponData.WeaponType == (int)WeaponType.Sniper && Targets.Count > 0)
             return;
 
         if (!string.IsNullOrEmpty(weaponData.BulletLinePrefab))

@@ -22,7 +22,7 @@ public class Weapon_Hero : Weapon
         {
             t.SetChildActive(weaponData.AttackType.ToString());
         }
-        if (weaponData.WeaponType == Weapon_Type.WeaponMeleeAttack)
+        if (weaponData.WeaponType == (int)WeaponType.Dao)
         {
             ShowSkin(WeaponControler.Instance.GetVipWeaponBuffType());
             if(hero != null)
@@ -73,12 +73,12 @@ public class Weapon_Hero : Weapon
                 damage *= 1 + (BattleUIController.Instance.weaponjiaBei.KillNumber / 50) * 0.1f;
                 break;
         }
-        if(heroData.Type == Hero_Type.HeroNormal)
+        if(heroData.Type == (int)CharacterType.ZhuJue)
         {
             
             damage *= (hero as Hero).resurrectionDamageScale;
         }
-        else if(heroData.Type == Hero_Type.HeroVip)
+        else if(heroData.Type == (int)CharacterType.HuoBan)
         {
             damage *= heroData.WeaponBuff;
         }

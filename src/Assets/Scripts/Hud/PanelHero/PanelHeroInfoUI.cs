@@ -51,7 +51,7 @@ public class PanelHeroInfoUI : MonoBehaviour {
 
         //Hero 形象
         int _fristWeaponID = _heroData.FavoriteWeaponID;
-        if (_heroData.Type == CharacterType.PARTNER)
+        if (_heroData.Type == (int)CharacterType.HuoBan)
         {
             //队友的武器改成他选择的武器
             foreach (BattleHeroData _battleHeroData in GameRunningData.Instance.BattleAllPartners)

@@ -27,11 +27,11 @@ public class PanelHeroSelControler : BaseWin {
     public void InitHeros(int heroType)
     {
         mCharacterType = heroType;
-        if (mCharacterType == CharacterType.PARTNER)
+        if (mCharacterType == (int)CharacterType.HuoBan)
         {
             GameUIControler.SetTitle(GlobalText.Partner);
         }
-        else if (mCharacterType == CharacterType.HERO)
+        else if (mCharacterType == (int)CharacterType.ZhuJue)
         {
             GameUIControler.SetTitle(GlobalText.Hero);
         }
@@ -130,12 +130,12 @@ public class PanelHeroSelControler : BaseWin {
             return;
         }
 
-        if (mCharacterType == CharacterType.PARTNER && GameUIControler.m_pIns.mShowPartnerGift)
+        if (mCharacterType == (int)CharacterType.HuoBan && GameUIControler.m_pIns.mShowPartnerGift)
         {
             return;
         }
 
-        if (mCharacterType == CharacterType.HERO && GameUIControler.m_pIns.mShowHeroGift)
+        if (mCharacterType == (int)CharacterType.ZhuJue && GameUIControler.m_pIns.mShowHeroGift)
         {
             return;
         }
@@ -143,13 +143,13 @@ public class PanelHeroSelControler : BaseWin {
         {
             GiftData giftData = null;
             //队友礼包
-            if (mCharacterType == CharacterType.PARTNER)
+            if (mCharacterType == (int)CharacterType.HuoBan)
             {
                 giftData = DataManager.GiftDatas.GetObject(12);
                 GameUIControler.m_pIns.mShowPartnerGift = true;
             }
             //英雄礼包
-            else if (mCharacterType == CharacterType.HERO)
+            else if (mCharacterType == (int)CharacterType.ZhuJue)
             {
                 int firstGift = 10;
                 int secondGift = 10;

@@ -61,7 +61,7 @@ public class PanelHeroUpgradeControler : MonoBehaviour
             upLevel_UpButton    .SetActive(true);
             upLevel_UpButton2   .SetActive(true);
             upLevel_price       .gameObject.SetActive (true);
-            upLevel_price.UpdatePrice(new PriceItem(_heroUpgradeData.Gold , _heroUpgradeData.Gems));
+            upLevel_price.UpdatePrice(new PriceItem(_heroUpgradeData.Gold , _heroUpgradeData.Gems, 0));
             UILabel _titleText  = upLevel_UpButton2.transform.FindChild("Tips").GetComponent<UILabel>();
             UILabel _text       = upLevel_UpButton .transform.FindChild("Text").GetComponent<UILabel>();
             upLevel_UpButton.transform.FindChild("Prompt").gameObject.SetActive(HeroControler.Instance.HeroLevelPrompt(heroData.Id));

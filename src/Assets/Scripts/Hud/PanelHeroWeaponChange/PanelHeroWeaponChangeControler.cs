@@ -43,7 +43,7 @@ public class PanelHeroWeaponChangeControler : BaseWin
         {
             WeaponData _data = _allWeaponData[i];
             int _originalId = Util.GetOriginalID(_data.Id);
-            if (heroData.Type == CharacterType.PARTNER)
+            if (heroData.Type == (int)CharacterType.HuoBan)
             {
                 if (Util.IsHaveWeapon(_originalId) && _data.WeaponType == _topWeaponType)
                 {
@@ -126,7 +126,7 @@ public class PanelHeroWeaponChangeControler : BaseWin
     /// <param name="weaponData"></param>
     public void RefreshEquipeWeapon(WeaponData weaponData)
     {
-        if (heroData.Type == CharacterType.PARTNER)  //队友，它没有武器槽设定
+        if (heroData.Type == (int)CharacterType.HuoBan)  //队友，它没有武器槽设定
         {
             PartnerControler.Instance.SetPartnerChangeWeapon(heroData.Id, weaponData.Id);
         }

@@ -112,15 +112,15 @@ public class Gift : BaseWin
 
 			if (o.name.Equals ("Fighting")) {
 				int Overall = 0;
-				if (_giftData.Gift1Type == Item_Type.Weapon.ToInt ()) {
+				if (_giftData.Gift1Type == (int)Item_Type.Weapon) {
 					Overall += WeaponControler.Instance.GetCurDisplayFinalOveall (_giftData.Gift1ExtraData, true);
-				} else if (_giftData.Gift1Type == Item_Type.Hero.ToInt ()) {
+				} else if (_giftData.Gift1Type == (int)Item_Type.Character) {
 					Overall += HeroControler.Instance.GetCurFinalOverall (DataManager.GetBaseHeroData (_giftData.Gift1ExtraData));
 				}
 
-				if (_giftData.Gift2Type == Item_Type.Weapon.ToInt ()) {
+				if (_giftData.Gift2Type == (int)Item_Type.Weapon) {
 					Overall += WeaponControler.Instance.GetCurDisplayFinalOveall (_giftData.Gift2ExtraData, true);
-				} else if (_giftData.Gift2Type ==Item_Type.Hero.ToInt ()) {
+				} else if (_giftData.Gift2Type ==(int)Item_Type.Character) {
 					Overall += HeroControler.Instance.GetCurFinalOverall (DataManager.GetBaseHeroData (_giftData.Gift2ExtraData));
 				}
 				o.GetComponent<UILabel> ().text = Overall .ToString ();
@@ -169,7 +169,7 @@ public class Gift : BaseWin
 					}
 					EventDelegate.Add (o.GetComponent<UIButton> ().onClick, delegate() {
 						CollectInfoManager.Click_GiftIAP (new string[1]{_giftData.TalkingDataID});
-						if(Util.CanBuy(Item_Type.Gem.ToInt(), _giftData.PriceGem))//满足条件
+						if(Util.CanBuy((int)Item_Type.Gem, _giftData.PriceGem))//满足条件
 						{
 							OnCanBuyGift(_giftData);
 						}
@@ -228,7 +228,7 @@ public class Gift : BaseWin
 	}
 
 	protected void  OnCanBuyGift(GiftData _giftData){
-		if(Util.CanBuy(Item_Type.Gem.ToInt(), _giftData.PriceGem))//满足条件
+		if(Util.CanBuy((int)Item_Type.Gem, _giftData.PriceGem))//满足条件
 		{
 			GameRunningData.Instance.GemSize -= _giftData.PriceGem;
 			closeCallback = null; 

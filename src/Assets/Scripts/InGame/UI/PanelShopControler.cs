@@ -82,7 +82,7 @@ public class PanelShopControler : BaseWin
 
 	public void OnButtonClick (int Group,int which)
 	{
-        if (Group != (int)MainButtonType.Main_Tab) return;
+        if (Group != (int)MainButton.MainButton_Type.PanelShopControler) return;
         if (mLashWitch == which) return;
 
 

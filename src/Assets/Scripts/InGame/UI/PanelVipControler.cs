@@ -70,7 +70,7 @@ public class PanelVipControler : BaseWin
         iosText.text = mCurVipData.PriceGem.ToString();
         aloneRoot.SetChildActive((mCurVipData.Type % 100).ToString());
 
-        if (mCurVipData.Gift1Type == (int)ItemType.WEAPON || mCurVipData.Gift1Type == (int)ItemType.ALL_WPN)
+        if (mCurVipData.Gift1Type == (int)Item_Type.Weapon || mCurVipData.Gift1Type == (int)Item_Type.VipWeaponOwn)
         {
             WeaponData vipWeaponData = DataManager.GetBaseWeaponData(mCurVipData.Gift1ExtraData);
             if (vipWeaponData != null && !string.IsNullOrEmpty(vipWeaponData.IconPrefab))
@@ -170,7 +170,7 @@ public class PanelVipControler : BaseWin
     //vip商店界面右侧图标点击
     public void OnButtonClick(int Group, int which)
     {
-        if (Group != (int)MainButtonType.OtherButton) return;
+        if (Group != (int)MainButton.MainButton_Type.PanelVipControler) return;
 
         currVIPID = which;
         UpdateData();

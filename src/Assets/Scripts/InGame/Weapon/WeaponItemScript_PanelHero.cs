@@ -133,7 +133,7 @@ public class WeaponItemScript_PanelHero : MonoBehaviour
         }
         else
         {
-            if (heroData.Type == (int)HeroType.BASE_HERO)//主角
+            if (heroData.Type == (int)CharacterType.ZhuJue)//主角
             {
                 ((PanelHeroWeaponChangeControler)HudManager.Instance.OpenHud(HudType.PanelChangeWeapon).BaseWin).InitUI(mWeaponIndex, heroData);
             }
@@ -159,7 +159,7 @@ public class WeaponItemScript_PanelHero : MonoBehaviour
         }
         else
         {
-            if (heroData.Type == (int)HeroType.BASE_HERO)//主角
+            if (heroData.Type == (int)CharacterType.ZhuJue)//主角
             {
                 if (data.WeaponType != DataManager.GetBaseWeaponData(heroData.FavoriteWeaponID).WeaponType)
                 {

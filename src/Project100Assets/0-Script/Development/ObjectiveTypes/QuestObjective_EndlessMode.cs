@@ -127,7 +127,7 @@ public class QuestObjective_StageForEndless : QuestObjective_Stage
         {
             att = "1,2";
         }
-        int[] attarry = att.GetIntArrayFromString(',');
+        int[] attarry = Util.GetIntArrayFromString(att, ',');
         Attribute = attarry[Random.Range(0, attarry.Length)];
 
         isBossLevel =  quest.currStage % 5 == 0;

@@ -99,7 +99,7 @@ public class StaticObjectRandomGenerator : StaticObjectGenerator
             {
                 if (BattleScene.Instance.levelData.QuestObjectiveType.Equals("Boss"))
                 {
-                    int[] nums = BattleScene.Instance.levelData.CameraRangeX.GetIntArrayFromString(',');
+                    int[] nums = Util.GetIntArrayFromString(BattleScene.Instance.levelData.CameraRangeX, ',');
                     if (nums.Length >= 2 && _lastX + maxSpacing >= nums[nums.Length - 2] && !isBossScene)
                     {
                         ChangeToBossScene();

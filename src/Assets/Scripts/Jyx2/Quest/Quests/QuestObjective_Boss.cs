@@ -22,7 +22,7 @@ public class QuestObjective_Boss : QuestObjective_Kill
         Zombie zm = param as Zombie;
         if (this.zombieId == 0 || zm.id == this.zombieId)
         {
-            if (zm.type == (int)ZombieType.Boss)
+            if (zm.type == (int)CharacterType.BossZombie)
             {
                 counter++;
                 if (counter >= target)

@@ -111,8 +111,7 @@ public class PanelSlotControler : BaseWin {
                 starToShow = 0;
             }
 
-            Player_Hero_Data pd = DataManager.Instance.PlayerHeroDataList.Find(v => v.HeroID == hero.Id);
-            if (hero.UnlockType == 2 && pd != null)
+            if (Util.IsHaveHero(hero.Id))
             {
                 starToShow = hero.DefaultStar;
             }
@@ -144,8 +143,7 @@ public class PanelSlotControler : BaseWin {
                 starToShow = 0;
             }
 
-            Player_Weapon_Data pd = DataManager.Instance.PlayerWeaponDataList.Find(v => v.Id == weapon.Id);
-            if (weapon.UnlockType == 2 && pd !=null)
+            if (Util.IsHaveWeapon(weapon.Id))
             {
                 starToShow = weapon.DefaultStar;
             }

@@ -1,0 +1,5 @@
+public enum ButtonIndex
+{
+    MainWeapon = 1,
+    SubWeapon = 2
+}

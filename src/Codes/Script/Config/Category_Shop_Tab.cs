@@ -1,0 +1,4 @@
+public enum Category_Shop_Tab
+{
+    Fragment_Shop = 4
+}

@@ -1,0 +1,4 @@
+public enum Chapter_Type
+{
+    STORY = 0
+}

@@ -1,0 +1,4 @@
+public enum EquipType
+{
+    Weapon = 1
+}

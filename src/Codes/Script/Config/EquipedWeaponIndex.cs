@@ -1,0 +1,4 @@
+public enum EquipedWeaponIndex
+{
+    count = 3
+}

@@ -1,0 +1,4 @@
+public enum TweenPlayCode
+{
+    Applicative = 6
+}

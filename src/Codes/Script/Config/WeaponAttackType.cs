@@ -1,0 +1,5 @@
+public enum WeaponAttackType
+{
+    Ice = 1,
+    Fire = 3
+}
