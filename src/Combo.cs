@@ -1,4 +1,3 @@
-using VP.Component.Text;
 using UnityEngine;
 using Broadcast;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using PG;
 
 public class LoadingMaskPanel : BaseWin
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PG;
 
 public class MainButton : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Driver;
 
 public class BattleBaoXiang : MonoBehaviour
 {

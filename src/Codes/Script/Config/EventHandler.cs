@@ -1,4 +1,3 @@
-using BestHTTP;
 using System;
 
 #region Delegate

@@ -1,11 +1,8 @@
 using System;
-using Boomlagoon.JSON;
 using UnityEngine;
-using PG;
 using Dict = System.Collections.Generic.Dictionary<string, object>;
 using Array = System.Collections.Generic.List<object>;
 using Broadcast;
-using Kill3DEnemy;
 
 public class HudButton : MonoBehaviour
 {

@@ -2,11 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Broadcast;
-using Boomlagoon.JSON;
 using Dict = System.Collections.Generic.Dictionary<string, object>;
-using PG;
 using UnityEngine;
-using Kill3DEnemy;
 
 public class IOSBuyButton : MonoBehaviour
 {

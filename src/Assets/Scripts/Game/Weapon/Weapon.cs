@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Broadcast;
 using System.Collections.Generic;
-using ArabSheikNameSpace;
 
 public class Weapon : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Assertions;
 /// <summary>
 /// 关卡突袭部队刷新表
 /// </summary>

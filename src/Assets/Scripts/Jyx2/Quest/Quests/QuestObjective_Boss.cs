@@ -1,5 +1,4 @@
 using UnityEngine;
-using Cutscene;
 
 public class QuestObjective_Boss : QuestObjective_Kill
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Cutscene;
-using Jyx2;
 public class QuestObjective_Stage : MonoBehaviour
 {
     public bool isFinished;
