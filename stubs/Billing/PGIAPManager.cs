@@ -2,7 +2,6 @@
 // later; only a test's own AnswerPaidForTests makes it answer paid. Sign-in succeeds. Remote flags as an Android release.
 // Out of the build until src/Codes/Script/Config/EventHandler.cs (the delegates used here) is built: then delete the
 // #if and #endif lines.
-#if EVENTHANDLER_BUILT
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -96,4 +95,3 @@ public class PGIAPManager
     {
     }
 }
-#endif
