@@ -63,7 +63,7 @@ public class PanelHeroInfoControler : BaseWin
         }
         if (_heroData.Type == 200)
         {
-            BattleHeroData[] partnerDatas = GameRunningData.Instance.BattleAllPartners;
+            var partnerDatas = GameRunningData.Instance.BattleAllPartners;
             foreach (BattleHeroData bData in partnerDatas)
             {
                 if (Util.GetOriginalIDEqual(bData.HeroId, _heroData.Id))
@@ -147,7 +147,7 @@ public class PanelHeroInfoControler : BaseWin
         panelHeroInfoUI.RightRoot.SetChildActive("EquipWeapon");
         if (_heroData.Type == 200)
         {
-            BattleHeroData[] partnerDatas = GameRunningData.Instance.BattleAllPartners;
+            var partnerDatas = GameRunningData.Instance.BattleAllPartners;
             foreach (BattleHeroData bData in partnerDatas)
             {
                 if (Util.GetOriginalIDEqual(bData.HeroId, _heroData.Id))

@@ -1,0 +1,15 @@
+// The game's time scale (written for this build; the original class was missing): pause is 0, normal speed 1.
+using UnityEngine;
+
+public static class TimeManager
+{
+    public static void SetTimeScale(float scale)
+    {
+        Time.timeScale = scale;
+    }
+
+    public static float GetTimeScale()
+    {
+        return Time.timeScale;
+    }
+}
