@@ -103,8 +103,7 @@ public class DailyAwardsUIControler : BaseWin
                 continue;
             }
             GameObject go =
-                DataLookupUtils.GetRes(ResourceIndexConfig.DailyAwardIndex.ToString()).LoadResKeepInMemory(
-                    ResourceConfig_Path.Common + ResourceConfig_Path.DailyAwardsUI, ResourceExtType.Pack) as GameObject;
+                Resources.Load("Prefab/UI/DailyAwardsUI") as GameObject;
 
             GameObject _DailyAwardsUI = NGUITools.AddChild(dailyAwardBoxUIGrid.gameObject, go);
             _DailyAwardsUI.AddComponent<DailyAwardsUI>();
