@@ -41,7 +41,7 @@ public class PGIAPManager
 
     public void BuyItemTrigger(int buyId, EventResultWithPayItem success, EventResultWithPayItem fail)
     {
-        BuyData data = FindBuyData(buyId);
+        BuyData data = DataManager.GetBuyDataByID(buyId);
         bool paid = AnswerPaidForTests;
         OnBillingStart?.Invoke(data);
         NextFrame(() =>
@@ -67,11 +67,6 @@ public class PGIAPManager
         NextFrame(() => loginCallBack?.Invoke(true));
     }
 
-    // The game's own lookup, DataManager.GetBuyDataByID, called by name while DataManager.cs is left out of the build.
-    private static BuyData FindBuyData(int buyId)
-    {
-        return (BuyData)typeof(PGIAPManager).Assembly.GetType("DataManager").GetMethod("GetBuyDataByID").Invoke(null, new object[] { buyId });
-    }
 
     // A store answers later: the answer runs on the next frame, from a behaviour kept across scene loads.
     private static void NextFrame(Action answer)
