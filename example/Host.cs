@@ -32,7 +32,12 @@ public static class Host
     private static void Write(Transform t, int depth, StringBuilder sb)
     {
         if (!t.gameObject.activeInHierarchy) return;
-        sb.Append(' ', depth * 2).Append(t.name).AppendLine();
+        sb.Append(' ', depth * 2).Append(t.name);
+        UILabel label = t.GetComponent<UILabel>();
+        if (label != null && !string.IsNullOrEmpty(label.text)) sb.Append(" \"").Append(label.text).Append('"');
+        UISlider slider = t.GetComponent<UISlider>();
+        if (slider != null) sb.Append(" [").Append(slider.value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture)).Append(']');
+        sb.AppendLine();
         foreach (Transform child in t) Write(child, depth + 1, sb);
     }
 }

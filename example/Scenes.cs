@@ -4,12 +4,23 @@ using UnityEngine;
 
 public static class Scenes
 {
+    /// <summary>The NGUI root every scene has: its camera and the HudManager with its three roots.</summary>
+    public const string UIRoot = @"
+UI Root: UIPanel
+  UICamera: Camera UICamera layer=5
+  HudManager: HudManager
+    ShowHudRoot:
+    HideHudRoot:
+    StartHudRoot:
+";
+
     public const string MainMenu = @"
-MainMenu: Camera tag=MainCamera
+MainMenu: MainmenuUIControler
+  StartButton: UIButton onClick=Invoke_StartGame
 ";
 
     public const string Level = @"
-Level: Camera tag=MainCamera
+Level: GameUIControler
 ";
 
     public const string Battle = @"
@@ -18,8 +29,8 @@ Battle: Camera tag=MainCamera
 
     public static void Register()
     {
-        Engine.RegisterScene("MainMenu", () => Engine.Spawn(MainMenu));
-        Engine.RegisterScene("Level", () => Engine.Spawn(Level));
-        Engine.RegisterScene("Battle", () => Engine.Spawn(Battle));
+        Engine.RegisterScene("MainMenu", () => { Engine.Spawn(UIRoot); Engine.Spawn(MainMenu); });
+        Engine.RegisterScene("Level", () => { Engine.Spawn(UIRoot); Engine.Spawn(Level); });
+        Engine.RegisterScene("Battle", () => { Engine.Spawn(UIRoot); Engine.Spawn(Battle); });
     }
 }

@@ -59,7 +59,7 @@ namespace UnityEngine
         private static void Write(LogType type, string text, string stack)
         {
             LogType level = type == LogType.Exception ? LogType.Error : type;
-            if (level <= Verbosity) Console.Error.WriteLine("[" + type + "] " + text);
+            if (level <= Verbosity) Console.Error.WriteLine("[" + type + "] " + text + (type == LogType.Exception ? "\n" + stack : string.Empty));
             Application.Raise(text, stack, type);
         }
 
