@@ -20,7 +20,20 @@ MainMenu: MainmenuUIControler
 ";
 
     public const string Level = @"
-Level: GameUIControler
+TopBar: GameUIControler m_Day=Title/m_Day
+  m_Price: PriceIcon
+  GoldButton: UIButton onClick=InvokeOpenShopGold
+  GemButton: UIButton onClick=InvokeOpenShopGem
+  heroIconRoot:
+  Title:
+    m_Day: UILabel
+  VipBtn: UIButton onClick=InvokeOpenVIP
+    0:
+    1:
+    2:
+    3:
+    4:
+  back: UIButton onClick=CloseOwn
 ";
 
     public const string Battle = @"
