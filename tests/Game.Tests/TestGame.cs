@@ -1,4 +1,4 @@
-// Helpers the tests share: a fresh engine and a saved game of its own in a temporary folder.
+// Helpers the tests share: a fresh engine and saved game, and the start of the game as the example plays it.
 using System;
 using System.IO;
 using UnityEngine;
@@ -7,7 +7,8 @@ using UnityEngine;
 
 public static class TestGame
 {
-    /// <summary>Resets the engine stand-in and points PlayerPrefs at a new temporary folder.</summary>
+    /// <summary>Resets the engine stand-in, the game's singletons that outlive a scene, the servers' stand-ins,
+    /// and points PlayerPrefs at a new temporary folder.</summary>
     public static string Fresh()
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
@@ -15,6 +16,50 @@ public static class TestGame
         Environment.SetEnvironmentVariable("GAME_SAVE_DIR", dir);
         Engine.ResourcesRoot = null;
         Engine.Reset();
+        PoolManager.Instance.Clear();
+        GameRunningData.Instance = null;
+        PGIAPManager.sharedInstance = new PGIAPManager();
+        PGIAPManager.AnswerPaidForTests = false;
+        GameServer.Instance = new GameServer();
+        ServerLogic s = ServerLogic.Instance;
+        s.serviceMailData = s.serviceBigWheelData = s.serviceActiveData = s.serviceUserData = s.serviceUpdateRankData = string.Empty;
         return dir;
     }
+
+    /// <summary>Writes a saved game through the game's own GameRunningData, as earlier play would have left it.</summary>
+    public static void Save(Action<GameRunningData> progress)
+    {
+        GameRunningData.Instance = null;
+        progress(GameRunningData.Instance);
+        GameRunningData.Save();
+        GameRunningData.Instance = null;
+    }
+
+    /// <summary>Starts the game as the example does: the main menu, a tap past the logo, the start button,
+    /// then frames until the next scene is up.</summary>
+    public static void StartGame()
+    {
+        Scenes.Register();
+        Engine.LoadScene("MainMenu");
+        Engine.Step(1.5f);
+        Host.Click("Mask");
+        Engine.Step(0.2f);
+        Host.Click("StartButton");
+        for (int i = 0; i < 600 && Engine.ActiveScene == "MainMenu"; i++) Engine.Frame();
+        Engine.Step(1f);
+    }
+
+    /// <summary>Opens the lobby with a player who has cleared the given level.</summary>
+    public static void Lobby(int currLevel, Action<GameRunningData> progress = null)
+    {
+        Fresh();
+        Save(g =>
+        {
+            g.CurrLevel = currLevel;
+            progress?.Invoke(g);
+        });
+        StartGame();
+    }
+
+    public static string Label(string path) => Engine.Find(path).GetComponent<UILabel>().text;
 }

@@ -481,7 +481,7 @@ public static class Util
             break;
         case Item_Type.Lottery:
             int currLot = GameRunningData.LoadData(Pref_Key.BigWheelLottery.ToString(), 1);
-            GameRunningData.SaveData(Pref_Key.BigWheelLottery.ToString(), currLot + 1);
+            GameRunningData.SaveData(Pref_Key.BigWheelLottery.ToString(), currLot + Num);
             break;
         case Item_Type.EndlessGold:
             int currLotGold = GameRunningData.LoadData(Pref_Key.EndlessGold.ToString(), 0);

@@ -1,0 +1,38 @@
+using UnityEngine;
+using Xunit;
+
+public class LaunchTests
+{
+    [Fact]
+    public void NewPlayerStartsInTheTutorialBattle()
+    {
+        TestGame.Fresh();
+        TestGame.StartGame();
+
+        Assert.Equal("Battle", Engine.ActiveScene);
+        Assert.Equal(0, GameRunningData.Instance.LevelId);
+    }
+
+    [Fact]
+    public void PlayerWithProgressReachesTheLobbyThroughTheLoadingWindow()
+    {
+        TestGame.Fresh();
+        TestGame.Save(g => { g.CurrLevel = 3; g.GoldSize = 5000; g.GemSize = 200; });
+        Scenes.Register();
+        Engine.LoadScene("MainMenu");
+        Engine.Step(1.5f);
+        Host.Click("StartButton");
+        UISlider bar = Engine.Find("PanelLoading/Root/_uislider").GetComponent<UISlider>();
+        while (bar.value == 0f) Engine.Frame();
+        Assert.Equal("MainMenu", Engine.ActiveScene);
+
+        for (int i = 0; i < 600 && Engine.ActiveScene == "MainMenu"; i++) Engine.Frame();
+        Engine.Step(1f);
+
+        Assert.Equal("Level", Engine.ActiveScene);
+        Assert.Equal(-100, GameRunningData.Instance.LevelId);
+        Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.Level_PanelMain));
+        Assert.Equal("200", TestGame.Label("TopBar/m_Price/gemLabel"));
+        Assert.Equal("1", TestGame.Label("TopBar/playerLevel"));
+    }
+}
