@@ -5,7 +5,7 @@
 //   wait <seconds>        steps frames for that long
 //   show [path]           prints the active objects under the path with their labels' text and sliders' values
 //   quit                  ends the program
-// Logs go to standard error.
+// Logs go to standard error. GAME_DATE (yyyy-MM-dd) sets the device's date; GAME_SAVE_DIR the saved game's folder.
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -14,6 +14,8 @@ public static class Program
 {
     public static int Main(string[] args)
     {
+        string date = Environment.GetEnvironmentVariable("GAME_DATE");
+        if (!string.IsNullOrEmpty(date)) Engine.StartDate = DateTime.ParseExact(date, "yyyy-MM-dd", CultureInfo.InvariantCulture).AddHours(10);
         Scenes.Register();
         Engine.LoadScene("MainMenu");
         Engine.Step(1f);
