@@ -95,6 +95,7 @@ public class DailyAwardsUIControler : BaseWin
 
     IEnumerator InitDailyReward()
     {
+        dailyAwardBoxUIGrid.DestroyAllChild();
         var _DailyAwardsDatas = DataManager.DailyAwardsDatas.Objects;
         foreach (var _DailyAwardsData in _DailyAwardsDatas)
         {

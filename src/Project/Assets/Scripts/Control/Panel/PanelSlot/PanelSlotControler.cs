@@ -265,9 +265,9 @@ public class PanelSlotControler : BaseWin {
 
         (HudManager.Instance.OpenHud(HudType.PanelSlotResult).BaseWin as PanelSlotResaultControler).Init(true);
 
-        Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.REFRESH_SLOT_TIME.ToString());
         int curNumber = GameRunningData.LoadData<int>(Pref_Key.OneSlotCount.ToString(), 0) + 1;
         GameRunningData.SaveData(Pref_Key.OneSlotCount.ToString(), curNumber);
+        Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.REFRESH_SLOT_TIME.ToString());
         CollectInfoManager.Slot_FreeSlotComplete(curNumber.ToString());
     }
 
