@@ -128,7 +128,7 @@ public class HeroIconScript : MonoBehaviour
         {
             mButton.SetChildActive("HQ");
         }
-        else if(mCharacterData.Type==(int)Item_Type.Character)
+        else if(mCharacterData.Type==(int)CharacterType.ZhuJue)
         {
             if (Util.GetOriginalIDEqual(GameRunningData.Instance.BattleHero.HeroId, heroID))
             {
@@ -200,7 +200,7 @@ public class HeroIconScript : MonoBehaviour
 
         if (!mEquip)
         {
-            if (mCharacterData.Type == (int)Item_Type.Character)
+            if (mCharacterData.Type == (int)CharacterType.ZhuJue)
             {
                 AudioManager.PlaySound(AudioManager.CharacterOnFilePath, 0.1f, 1.0f);
                 AudioManager.PlaySound(mCharacterData.SetBattleSound, 0.1f, 1.0f);
@@ -222,7 +222,7 @@ public class HeroIconScript : MonoBehaviour
         }
         else
         {
-            if (mCharacterData.Type == (int)Item_Type.Character)
+            if (mCharacterData.Type == (int)CharacterType.ZhuJue)
             {
 
             }
