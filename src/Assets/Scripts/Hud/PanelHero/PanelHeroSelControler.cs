@@ -100,7 +100,7 @@ public class PanelHeroSelControler : BaseWin {
             }
             else if (HudBase.HudType == global::HudType.PanelChangeHero && titleText != null)  //替换队友和替换主角修改提示
             {
-                titleText.text = "选择" + (heroType == 1 ? "主角" : "队友");
+                titleText.text = "选择" + (heroType == (int)CharacterType.ZhuJue ? "主角" : "队友");
             }
         }
         ShowGift();
