@@ -1,6 +1,7 @@
 // The start: plays the host's (Unity's) part. Registers the game's scenes, loads MainMenu and steps frames,
 // then reads commands from standard input, one a line (a piped file runs as a script):
-//   click <path>          NGUI click on the object at that hierarchy path (or the active object whose path ends so)
+//   click <path>[#n]      NGUI click on the object at that hierarchy path (or the active object whose path ends
+//                         so; #n picks the n-th of several)
 //   axis <name> <value>   sets an input axis the game reads (Horizontal, Vertical, Fire, Roll)
 //   wait <seconds>        steps frames for that long
 //   show [path]           prints the active objects under the path with their labels' text and sliders' values

@@ -68,34 +68,33 @@ namespace UnityEngine
         }
 
         /// <summary>An object by its hierarchy path from a scene root ("UI Root/Panel/Button"), or the first
-        /// active object whose path ends with the given one.</summary>
+        /// active object whose path ends with the given one; "Name#2" picks the second such object.</summary>
         public static GameObject Find(string path)
         {
             string[] parts = path.Trim('/').Split('/');
-            foreach (GameObject root in s_Roots)
+            string last = parts[parts.Length - 1];
+            int hash = last.LastIndexOf('#'), nth = 1;
+            if (hash > 0 && int.TryParse(last.Substring(hash + 1), out nth)) parts[parts.Length - 1] = last.Substring(0, hash);
+            else nth = 1;
+            if (nth == 1)
             {
-                if (root.name != parts[0]) continue;
-                Transform t = parts.Length == 1 ? root.transform : root.transform.Find(string.Join("/", parts, 1, parts.Length - 1));
-                if (t != null) return t.gameObject;
+                foreach (GameObject root in s_Roots)
+                {
+                    if (root.name != parts[0]) continue;
+                    Transform t = parts.Length == 1 ? root.transform : root.transform.Find(string.Join("/", parts, 1, parts.Length - 1));
+                    if (t != null) return t.gameObject;
+                }
             }
-            foreach (GameObject root in s_Roots)
-            {
-                GameObject found = FindBySuffix(root.transform, parts);
-                if (found != null) return found;
-            }
-            return null;
+            List<GameObject> found = new List<GameObject>();
+            foreach (GameObject root in s_Roots) FindBySuffix(root.transform, parts, found);
+            return found.Count >= nth ? found[nth - 1] : null;
         }
 
-        private static GameObject FindBySuffix(Transform t, string[] parts)
+        private static void FindBySuffix(Transform t, string[] parts, List<GameObject> found)
         {
-            if (!t.gameObject.activeInHierarchy) return null;
-            if (EndsWith(t, parts)) return t.gameObject;
-            foreach (Transform c in t.m_Children.ToArray())
-            {
-                GameObject found = FindBySuffix(c, parts);
-                if (found != null) return found;
-            }
-            return null;
+            if (!t.gameObject.activeInHierarchy) return;
+            if (EndsWith(t, parts)) found.Add(t.gameObject);
+            foreach (Transform c in t.m_Children.ToArray()) FindBySuffix(c, parts, found);
         }
 
         private static bool EndsWith(Transform t, string[] parts)
