@@ -69,7 +69,7 @@ namespace UnityEngine
                 return dst;
             }
             if (type.Namespace == "UnityEngine" && type.IsValueType) return value;
-            object copy = Activator.CreateInstance(value.GetType(), true);
+            object copy = NewObject(value.GetType());
             foreach (FieldInfo f in SerializableClassFields(value.GetType()))
                 f.SetValue(copy, Copy(f.GetValue(value), f.FieldType, map, depth + 1));
             return copy;
@@ -84,11 +84,17 @@ namespace UnityEngine
             if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
             if (typeof(Object).IsAssignableFrom(type) || depth > 7 || !type.IsClass) return null;
-            object created = Activator.CreateInstance(type, true);
+            object created = NewObject(type);
             foreach (FieldInfo f in SerializableClassFields(type))
                 f.SetValue(created, Normalize(f.GetValue(created), f.FieldType, depth + 1));
             return created;
         }
+
+        // Unity makes a [Serializable] object without a parameterless constructor without running any constructor.
+        private static object NewObject(Type type) =>
+            type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(type, true)
+                : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 
         internal static IEnumerable<FieldInfo> SerializableClassFields(Type type)
         {

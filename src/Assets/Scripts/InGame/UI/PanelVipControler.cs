@@ -133,7 +133,7 @@ public class PanelVipControler : BaseWin
             }
             else if (child.name.Equals("XQ"))
             {
-                child.SetActive(VipControler.Instance.GetVIPLeft((VIPFLAG)mCurVipData.Id) > 0);
+                child.SetActive(VipControler.Instance.GetVIPLeft((VIPFLAG)currVIPID) > 0);
             }
 
             else if (child.name.Equals("Btn_Buy"))
