@@ -67,10 +67,10 @@ public class EndlessTests
         Engine.Step(1f);
         ShopBoxItem[] boxes = Items<ShopBoxItem>("PanelEndlessShop/Root/Grid/boxTrans");
         Assert.Equal(2, boxes.Length);
-        Click(boxes[0].transform.Find("Buy").gameObject);
+        Click(boxes[0].gameObject);
         Assert.Equal(100, GameRunningData.LoadData(Pref_Key.EndlessGold.ToString(), 0));
         Assert.Equal("100", TestGame.Label("PanelEndlessShop/Root/mEndlessGold"));
-        Click(boxes[1].transform.Find("Buy").gameObject);
+        Click(boxes[1].gameObject);
         Assert.Equal(100, GameRunningData.LoadData(Pref_Key.EndlessGold.ToString(), 0));
         Assert.Equal("试炼币不足", TestGame.Label("PanelSimpleDialog/Root/OtherTransform/Text/Label"));
 

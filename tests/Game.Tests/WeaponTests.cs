@@ -20,6 +20,7 @@ public class WeaponTests
         HudManager.Instance.CloseHud(HudType.PanelDialog);
         Host.Click("WeaponButton");
         Engine.Step(2f);
+        HudManager.Instance.CloseHud(HudType.GiftWeapon);
         return GameRunningData.Instance;
     }
 
