@@ -23,8 +23,153 @@ MainMenu: MainmenuUIControler
 Level: GameUIControler
 ";
 
+    /// <summary>The battle: BattleScene with its roots, the camera, the street, and the battle HUD (BattleUIController
+    /// with its input buttons, bars and labels).</summary>
     public const string Battle = @"
-Battle: Camera tag=MainCamera
+Battle: BattleScene
+  BattleCamera: Camera CameraManager tag=MainCamera localPosition=0,0,-10
+  StreetControl: StreetControl
+  enemiesRoot:
+  otherObjectRoot:
+  BattleUI: BattleUIController rollButton=otherUI/RollButton daoButton=otherUI/DaoButton DaZhao_RollButton=heroUI/DaoSkillButton attackButtons=otherUI/AttackButton1,otherUI/AttackButton2
+    uiCamera: Camera layer=5
+    questInfo: QuestInfo
+      labelTrans:
+        escape:
+          Count: UILabel
+        survive:
+          Text: UILabel
+          Count: UILabel
+        gold:
+          Count: UILabel
+        other: UILabel
+        endless:
+          Count: UILabel
+          Text: UILabel
+          BattleTime: UILabel
+      _uislider: UISlider
+      _battleTime: UILabel
+      progressText: UILabel
+      spawnDelayTime: UILabel
+      battleStartInfo:
+        Info: UILabel
+    goldLevel_ExtraTime: GoldLevel_ExtraTime
+      Number: UILabel
+    scoreCount: ScoreCount
+      Number: UILabel
+    HeroBar:
+      lifeBar: HeroLifeBar
+        lifeui: UI2DSprite
+        lifeText: UILabel
+      avatar:
+      level: UILabel
+      AmmoText: UILabel
+      AttributeRestraint:
+    partnerLifeBar: LifeBar active=false
+      life:
+      Head:
+    partner2LifeBar: LifeBar active=false
+      life:
+      Head:
+    partnerLifeBar_empty: PartnerGiftButton index=0
+    partner2LifeBar_empty: PartnerGiftButton index=1
+    BossBlood: active=false
+      _bossBlood: BossBlood
+        life:
+        curBlood: UI2DSprite
+        nextBlood: UI2DSprite
+        lifeSplitCount: UILabel
+        bossName: UILabel
+        uislider: UISlider
+        questGoldStage:
+          1: TweenScale TweenAlpha TweenScale.enabled=false TweenAlpha.enabled=false
+          2: TweenScale TweenAlpha TweenScale.enabled=false TweenAlpha.enabled=false
+          3: TweenScale TweenAlpha TweenScale.enabled=false TweenAlpha.enabled=false
+        _bossArmor: BossArmor
+          curBlood: UI2DSprite
+          nextBlood: UI2DSprite
+          lifeSplitCount: UILabel
+          uislider: UISlider
+    heroUI:
+      DaoSkillButton: RollButton UI2DSprite UIButton onClick=OnDaoSkillClick
+        Root:
+          Jack:
+          Rosa:
+          Viktor:
+          Raymond:
+        rollButtonMask: UI2DSprite
+        percent: UILabel
+    otherUI:
+      Joystick: VirtualJoystick UI2DSprite _camera=BattleUI/uiCamera
+        knob:
+      AttackButton1: WeaponButton axisName=Fire value=-1 Index=1
+        Empty:
+        AttackButton:
+          scaleRoot:
+            weaponRoot:
+            attributeRoot:
+              0:
+              1:
+              2:
+              3:
+            canBreakLight:
+              1:
+              2:
+              3:
+            jiabei: UILabel
+          fullAmmoAnim:
+          lockMask: active=false
+      AttackButton2: WeaponButton axisName=Fire value=-2 Index=2
+        Empty:
+        AttackButton:
+          scaleRoot:
+            weaponRoot:
+            attributeRoot:
+              0:
+              1:
+              2:
+              3:
+            canBreakLight:
+              1:
+              2:
+              3:
+            jiabei: UILabel
+          fullAmmoAnim:
+          lockMask: active=false
+      DaoButton: DaoButton axisName=Fire value=1
+        Root:
+          Jack:
+          Rosa:
+          Viktor:
+          Raymond:
+        lockMask: active=false
+        lightRoot:
+      RollButton: RollButton UI2DSprite FireButton axisName=Roll rollButton=.
+        rollButtonMask: UI2DSprite
+        percent: UILabel
+      AutoButton: AutoButton
+        auto:
+        unAuto:
+      Combo: Combo
+        Bg: TweenScale enabled=false
+          Number: UILabel TweenScale enabled=false
+          LianJi:
+            0:
+            1:
+            2:
+      BattleGo: BattleGo
+        goObj:
+      Effect_Damaged: Effect_Damaged
+        _damageEffect:
+          RandomBlood:
+            1:
+            2:
+            3:
+    weaponjiaBei: WeaponJiaBei active=false
+      zombieCount: UILabel
+    lootRewardBag:
+      1:
+      2:
 ";
 
     public static void Register()

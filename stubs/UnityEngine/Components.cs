@@ -1,5 +1,5 @@
 // Stand-in for Unity's built-in components. Nothing is drawn or heard: each keeps the state the game sets and
-// reads back (an Animator its parameters and last played state, an AudioSource whether it plays, a Camera its
+// reads back (an Animator its parameters, last played state and the timed events of its clips, an AudioSource whether it plays, a Camera its
 // orthographic mapping between world and a 1280x720 screen).
 using System;
 using System.Collections.Generic;
@@ -92,16 +92,90 @@ namespace UnityEngine
         private Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
         private HashSet<string> m_Triggers = new HashSet<string>();
 
-        public void Play(string stateName) { currentState = stateName; }
-        public void Play(string stateName, int layer) { currentState = stateName; }
-        public void Play(string stateName, int layer, float normalizedTime) { currentState = stateName; }
-        public void SetBool(string name, bool value) { m_Bools[name] = value; }
+        /// <summary>Stand-in only: what the controller's clips do at given times, which has no other form here.
+        /// Entries "name@seconds=Function" or "name@seconds=Function:arg" (an int, float or string arg) send an
+        /// animation event to the behaviours of this object, or when none of them has the function, to those of
+        /// its children (standing in for the state behaviours that reached the character's current state); "name@seconds=+path" / "=-path" turn the child
+        /// at that path on or off (an animated active flag). Entries are separated by ';'. They start when the
+        /// animator enters name: Play(name), SetTrigger(name), SetBool(name, true) turning it on, or for the empty
+        /// name (the default state) being enabled. Play of any state, or entering another of the names, drops the
+        /// ones still pending. The time runs with speed, and with the time scale unless updateMode is UnscaledTime.</summary>
+        public string events = string.Empty;
+        private readonly List<KeyValuePair<float, string>> m_Pending = new List<KeyValuePair<float, string>>();
+        private float m_ClipTime;
+
+        public void Play(string stateName)
+        {
+            currentState = stateName;
+            m_Pending.Clear();
+            Enter(stateName);
+        }
+        public void Play(string stateName, int layer) { Play(stateName); }
+        public void Play(string stateName, int layer, float normalizedTime) { Play(stateName); }
+        public void SetBool(string name, bool value)
+        {
+            bool was = GetBool(name);
+            m_Bools[name] = value;
+            if (value && !was) Enter(name);
+        }
         public bool GetBool(string name) => m_Bools.TryGetValue(name, out bool v) && v;
         public void SetInteger(string name, int value) { m_Ints[name] = value; }
         public int GetInteger(string name) => m_Ints.TryGetValue(name, out int v) ? v : 0;
         public void SetFloat(string name, float value) { m_Floats[name] = value; }
         public float GetFloat(string name) => m_Floats.TryGetValue(name, out float v) ? v : 0f;
-        public void SetTrigger(string name) { m_Triggers.Add(name); }
+        public void SetTrigger(string name) { m_Triggers.Add(name); Enter(name); }
+
+        private void Enter(string name)
+        {
+            if (string.IsNullOrEmpty(events)) return;
+            bool listed = false;
+            foreach (string entry in events.Split(';'))
+            {
+                int at = entry.IndexOf('@'), eq = entry.IndexOf('=');
+                if (at < 0 || eq < at || entry.Substring(0, at).Trim() != name) continue;
+                if (!listed) { m_Pending.Clear(); m_ClipTime = 0f; listed = true; }
+                float t = float.Parse(entry.Substring(at + 1, eq - at - 1), System.Globalization.CultureInfo.InvariantCulture);
+                m_Pending.Add(new KeyValuePair<float, string>(t, entry.Substring(eq + 1).Trim()));
+            }
+        }
+
+        private void OnEnable()
+        {
+            m_Pending.Clear();
+            Enter(string.Empty);
+        }
+
+        private void OnDisable() { m_Pending.Clear(); }
+
+        private void Update()
+        {
+            if (m_Pending.Count == 0) return;
+            m_ClipTime += (updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * speed;
+            foreach (KeyValuePair<float, string> e in m_Pending.ToArray())
+            {
+                if (e.Key > m_ClipTime || !m_Pending.Remove(e)) continue;
+                string what = e.Value;
+                if (what[0] == '+' || what[0] == '-')
+                {
+                    Transform child = transform.Find(what.Substring(1));
+                    if (child != null) child.gameObject.SetActive(what[0] == '+');
+                    continue;
+                }
+                int colon = what.IndexOf(':');
+                object arg = null;
+                if (colon >= 0)
+                {
+                    string raw = what.Substring(colon + 1);
+                    what = what.Substring(0, colon);
+                    if (int.TryParse(raw, out int i)) arg = i;
+                    else if (float.TryParse(raw, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f)) arg = f;
+                    else arg = raw;
+                }
+                if (!Lifecycle.SendMessage(gameObject, what, arg))
+                    foreach (Transform child in transform) child.gameObject.BroadcastMessage(what, arg, SendMessageOptions.DontRequireReceiver);
+            }
+        }
+
         public void ResetTrigger(string name) { m_Triggers.Remove(name); }
         /// <summary>Stand-in only: whether a trigger is set and not yet reset.</summary>
         public bool IsTriggerSet(string name) => m_Triggers.Contains(name);

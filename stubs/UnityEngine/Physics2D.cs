@@ -1,6 +1,7 @@
 // Stand-in for Unity's 2D physics, reduced to what the game uses: a Rigidbody2D's velocity moves its body, and
 // each step the overlaps of box and circle colliders (axis-aligned) send OnTriggerEnter2D/Stay2D/Exit2D, or
-// OnCollisionEnter2D/Stay2D/Exit2D when neither is a trigger. Bodies are not pushed apart.
+// OnCollisionEnter2D/Stay2D/Exit2D when neither is a trigger; colliders attached to one body do not meet.
+// Bodies are not pushed apart.
 using System;
 using System.Collections.Generic;
 
@@ -112,12 +113,14 @@ namespace UnityEngine
             List<Collider2D> live = s_Colliders.FindAll(c => !c.m_Destroyed && c.m_GameObject != null && c.isActiveAndEnabled);
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
             Rect[] rects = new Rect[live.Count];
-            for (int i = 0; i < live.Count; i++) rects[i] = live[i].WorldRect();
+            Rigidbody2D[] bodies = new Rigidbody2D[live.Count];
+            for (int i = 0; i < live.Count; i++) { rects[i] = live[i].WorldRect(); bodies[i] = live[i].attachedRigidbody; }
             for (int i = 0; i < live.Count; i++)
             {
                 for (int j = i + 1; j < live.Count; j++)
                 {
-                    if (live[i].m_GameObject == live[j].m_GameObject || !Overlaps(rects[i], rects[j])) continue;
+                    // Colliders of one object, or of one body, never meet.
+                    if (live[i].m_GameObject == live[j].m_GameObject || (bodies[i] != null && bodies[i] == bodies[j]) || !Overlaps(rects[i], rects[j])) continue;
                     now.Add((live[i], live[j]));
                 }
             }
