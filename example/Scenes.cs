@@ -53,6 +53,7 @@ Battle: BattleScene
       spawnDelayTime: UILabel
       battleStartInfo:
         Info: UILabel
+      timeTipTween: PlayAllTweenerWhenEnable UILabel
     goldLevel_ExtraTime: GoldLevel_ExtraTime
       Number: UILabel
     scoreCount: ScoreCount
@@ -143,7 +144,6 @@ Battle: BattleScene
           Viktor:
           Raymond:
         lockMask: active=false
-        lightRoot:
       RollButton: RollButton UI2DSprite FireButton axisName=Roll rollButton=.
         rollButtonMask: UI2DSprite
         percent: UILabel
@@ -170,6 +170,7 @@ Battle: BattleScene
     lootRewardBag:
       1:
       2:
+    streetRoot:
 ";
 
     public static void Register()

@@ -1,0 +1,275 @@
+// The battle jobs B1-B5, driven as the example does: the Battle scene loaded for a saved game (or reached from the
+// main menu), input through the axes the game reads, clicks on its buttons, frames stepped.
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class BattleTests
+{
+    /// <summary>A player past the tutorial (guides seen) with the given weapons and partner Leo, in battle levelId.</summary>
+    private static Hero StartBattle(int levelId, int currLevel, int weapon1, int weapon2)
+    {
+        TestGame.Fresh();
+        GameRunningData.Instance = null;
+        PoolManager.Instance.Clear();
+        foreach (string axis in new[] { "Fire", "Roll", "Horizontal", "Vertical" }) SimInput.SetAxis(axis, 0);
+        GameRunningData save = GameRunningData.Instance;
+        save.CurrLevel = currLevel;
+        save.LevelId = levelId;
+        save.FinishedGuideZoneID.AddRange(new[] { -1, 1, 2, 3, 4 });
+        save.BattleHero.Weapons = new[] { new BattleWeapon { WeaponId = 1 }, Weapon(weapon1), Weapon(weapon2) };
+        save.WeaponsBuyFlag.AddRange(new[] { weapon1, weapon2 });
+        save.CharactersBuyFlag.Add(81);
+        save.BattleAllPartners.Add(new BattleHeroData { HeroId = 81, Weapons = new[] { new BattleWeapon { WeaponId = 31 }, null, null } });
+        GameRunningData.Save();
+        Scenes.Register();
+        Engine.LoadScene("Battle");
+        Engine.Step(0.5f);
+        return BattleScene.Instance.GetHero();
+    }
+
+    private static BattleWeapon Weapon(int id) => id == 0 ? null : new BattleWeapon { WeaponId = id };
+
+    private static string Label(string path) => Engine.Find(path).GetComponent<UILabel>().text;
+
+    private static void StepUntil(System.Func<bool> done, float maxSeconds)
+    {
+        for (float t = 0; t < maxSeconds && !done(); t += 0.1f) Engine.Step(0.1f);
+        Assert.True(done());
+    }
+
+    [Fact]
+    public void B1_NewGameStartsTheTutorialBattleWithItsStreetHeroSpawnersAndObjective()
+    {
+        TestGame.Fresh();
+        GameRunningData.Instance = null;
+        PoolManager.Instance.Clear();
+        Scenes.Register();
+        Engine.LoadScene("MainMenu");
+        Engine.Step(2f);
+        Host.Click("Mask");
+        Engine.Step(0.1f);
+        Host.Click("StartButton");
+        Engine.Step(6f);
+
+        Assert.Equal("Battle", Engine.ActiveScene);
+        Hero hero = BattleScene.Instance.GetHero();
+        Assert.Equal(1, hero.id);
+        Assert.Equal(-3f, hero.transform.position.x, 2);
+        Assert.NotNull(hero.weaponMount.Find("1"));
+        Assert.Empty(BattleScene.Instance.partner);
+        Assert.Equal(3, Engine.Find("Battle/StreetControl/1").transform.childCount);
+        Assert.Equal(2, BattleScene.Instance.GetComponents<CharacterSpawner>().Length);
+        QuestObjective_Kill kill = Assert.IsType<QuestObjective_Kill>(BattleScene.Instance.quest.objectives);
+        Assert.Equal(5f, kill.target);
+        Assert.Equal("LV.1", Label("BattleUI/HeroBar/level"));
+        Assert.Equal("99999/99999", Label("BattleUI/HeroBar/lifeBar/lifeText"));
+        Assert.Contains("指挥官，欢迎来到末日战场", Host.Show("UI Root"));
+    }
+
+    [Fact]
+    public void B1_TutorialPlaysThroughItsTwoGuideZonesWithClicksAndMoves()
+    {
+        TestGame.Fresh();
+        GameRunningData.Instance = null;
+        PoolManager.Instance.Clear();
+        Scenes.Register();
+        Engine.LoadScene("MainMenu");
+        Engine.Step(2f);
+        Host.Click("Mask");
+        Engine.Step(0.1f);
+        Host.Click("StartButton");
+        Engine.Step(6f);
+        GuideUIControler guide = HudManager.Instance.GetOpenHud(HudType.PanelGuide).BaseWin as GuideUIControler;
+        Host.Click("Mask");
+        Host.Click("Mask");
+        Assert.Equal(12, guide.currGuide.Id);
+
+        Input.SetAxis("Horizontal", 1);
+        StepUntil(() => guide.currGuide.Id == 13, 5f);
+        Input.SetAxis("Horizontal", 0);
+        Input.SetAxis("Fire", 1);
+        StepUntil(() => BattleScene.Instance.quest.objectives.counter >= 2, 20f);
+        Input.SetAxis("Fire", 0);
+        Input.SetAxis("Horizontal", 1);
+        StepUntil(() => BattleScene.Instance.currHeroStage == 1, 6f);
+        Input.SetAxis("Horizontal", 0);
+        Input.SetAxis("Fire", 1);
+        StepUntil(() => guide.currGuide != null && guide.currGuide.Id == 21, 25f);
+        Input.SetAxis("Fire", 0);
+        for (int i = 0; i < 4 && guide.currGuide.Id != 22; i++)
+        {
+            Host.Click("Mask");
+            Engine.Step(0.6f);
+        }
+
+        Assert.Equal(22, guide.currGuide.Id);
+        GameRunningData.Load();
+        Assert.Contains(1, GameRunningData.Instance.FinishedGuideZoneID);
+        Assert.Contains(2, GameRunningData.Instance.FinishedGuideZoneID);
+        Assert.True(GameRunningData.Instance.GoldSize > 1000);
+    }
+
+    [Fact]
+    public void B2_TheHeroWalksWithTheHorizontalAxisWithinItsRangeAndTheCameraFollows()
+    {
+        Hero hero = StartBattle(1, 5, 11, 12);
+        Input.SetAxis("Horizontal", 1);
+        Engine.Step(2f);
+        Assert.True(hero.transform.position.x > 0.5f);
+        Assert.True(hero.animator.GetBool("moving"));
+        Assert.True(CameraManager.Instance.transform.position.x > 0f);
+
+        Engine.Step(10f);
+        Assert.Equal(hero.moveRange.xMax, hero.transform.position.x, 2);
+        Assert.Equal(13.6f, hero.moveRange.xMax, 2);
+        Assert.Equal(10f, CameraManager.Instance.transform.position.x, 2);
+    }
+
+    [Fact]
+    public void B3_FiringCountsTheAmmoDownReloadsAndTheSecondWeaponAndAPickedUpWeaponTakeTheirSlots()
+    {
+        Hero hero = StartBattle(1, 5, 11, 0);
+        Assert.Equal("无限  ", Label("BattleUI/HeroBar/AmmoText"));
+        Input.SetAxis("Fire", -1);
+        Engine.Step(0.2f);
+        Assert.Equal(1, hero.weaponIndex);
+        Assert.Equal("11/12", Label("BattleUI/HeroBar/AmmoText"));
+
+        StepUntil(() => Label("BattleUI/HeroBar/AmmoText") == "0/12", 8f);
+        Input.SetAxis("Fire", 0);
+        Assert.True(hero.changeWeaponAmmo);
+        Engine.Step(2.4f);
+        Assert.Equal("12/12", Label("BattleUI/HeroBar/AmmoText"));
+
+        GameObject loot = PoolManager.Instance.BorrowResource("Prefab/Loot/Weapon_M4");
+        loot.transform.position = hero.transform.position;
+        loot.GetComponent<Loot>().Init(PoolManager.Instance._resourcePool["Prefab/Loot/Weapon_M4"]);
+        Engine.Step(0.5f);
+        Assert.Equal(12, hero.weapons[2].WeaponId);
+        Assert.Equal(12, BattleUIController.Instance.attackButtons[1].wd.Id);
+        Assert.Equal("30/30", Label("BattleUI/HeroBar/AmmoText"));
+
+        Input.SetAxis("Fire", -2);
+        Engine.Step(0.5f);
+        Assert.Equal(2, hero.weaponIndex);
+        string ammo = Label("BattleUI/HeroBar/AmmoText");
+        Assert.EndsWith("/30", ammo);
+        Assert.True(int.Parse(ammo.Split('/')[0]) < 30);
+    }
+
+    [Fact]
+    public void B4_TheSkillStrikesAroundAfterItsCooldownMeleeHitsTheZombieInFrontAndRollDashes()
+    {
+        Hero hero = StartBattle(2, 5, 11, 12);
+        Host.Click("DaoSkillButton");
+        Assert.Equal(HeroState.Other, hero.heroState);
+        StepUntil(() => BattleUIController.Instance.DaZhao_RollButton.IsCanRoll(), 21f);
+
+        Input.SetAxis("Horizontal", 1);
+        Character near = null;
+        StepUntil(() => (near = System.Array.Find(BattleScene.Instance.GetEnemies(), e => !e.Dying && e.transform.position.x - hero.transform.position.x is > 0f and < 1.2f)) != null, 10f);
+        Input.SetAxis("Horizontal", 0);
+        float life = near.life;
+        Host.Click("DaoSkillButton");
+        Assert.Equal(HeroState.DaoSkill, hero.heroState);
+        Engine.Step(1f);
+        Assert.True(near.life < life);
+        Assert.Equal(HeroState.Other, hero.heroState);
+        Assert.False(BattleUIController.Instance.DaZhao_RollButton.IsCanRoll());
+
+        life = near.life;
+        Input.SetAxis("Fire", 1);
+        Engine.Step(0.1f);
+        Assert.Equal(HeroState.MeleeAttack, hero.heroState);
+        Engine.Step(0.5f);
+        Assert.True(near.life < life || near.Dying);
+        Input.SetAxis("Fire", 0);
+        Engine.Step(0.6f);
+        Assert.Equal(HeroState.Other, hero.heroState);
+
+        float x = hero.transform.position.x;
+        Input.SetAxis("Roll", 1);
+        Engine.Step(0.1f);
+        Input.SetAxis("Roll", 0);
+        Assert.Equal(HeroState.Rolling, hero.heroState);
+        Engine.Step(0.6f);
+        Assert.Equal(HeroState.Other, hero.heroState);
+        Assert.Equal(x + hero.heroData.RollSpeedScaleCorrection, hero.transform.position.x, 2);
+        Assert.False(BattleUIController.Instance.rollButton.IsCanRoll());
+    }
+
+    [Fact]
+    public void B4_AnArmourBrokenBySomeRestrainingFireLetsTheWeaponButtonStrikeTheBreakFinisher()
+    {
+        Hero hero = StartBattle(1, 5, 11, 38);
+        Engine.Step(5f);
+        CharacterSpawner spawner = BattleScene.Instance.gameObject.AddComponent<CharacterSpawner>();
+        spawner.parent = BattleScene.Instance.enemiesRoot;
+        spawner.data = new LevelSpawnerData { ZombieId = 5, StartX = -10, SpawnX = 1, SpawnY = -0.5f, Capacity = 1, Count = 1, Probability = 1, LootPrefabPath = string.Empty, AttackMode = string.Empty };
+        Engine.Step(0.2f);
+        Zombie shield = System.Array.Find(BattleScene.Instance.enemiesRoot.GetComponentsInChildren<Zombie>(), z => z.id == 5);
+        Assert.Equal(1f, shield.transform.position.x, 1);
+
+        Input.SetAxis("Fire", -2);
+        StepUntil(() => BattleScene.Instance.currBreakZombie.Count > 0, 5f);
+        Input.SetAxis("Fire", 0);
+        Engine.Step(0.1f);
+        Assert.Equal(851, (HudManager.Instance.GetOpenHud(HudType.PanelGuide).BaseWin as GuideUIControler).currGuide.Id);
+        Host.Click("Mask");
+        Engine.Step(0.6f);
+        Host.Click("Mask");
+        WeaponButton frost = BattleUIController.Instance.attackButtons[1];
+        Assert.True(frost.canBreak);
+        float life = shield.life;
+
+        frost.Press();
+        frost.Release();
+        Assert.Equal(HeroState.Breaking, hero.heroState);
+        Engine.Step(0.5f);
+        Assert.True(shield.life < life);
+        Assert.NotNull(Engine.Find("otherObjectRoot/Jack/Break_38"));
+        Engine.Step(0.7f);
+        Assert.Equal(HeroState.Other, hero.heroState);
+    }
+
+    [Fact]
+    public void B5_AutoBattleAdvancesTargetsAndFiresUntilManualInputTakesBack()
+    {
+        Hero hero = StartBattle(1, 5, 11, 12);
+        Host.Click("AutoButton");
+        Assert.True(hero.autoBattle);
+        Assert.Equal(2013, hero.currState.stateID);
+        Assert.True(Engine.Find("AutoButton/auto").activeSelf);
+
+        StepUntil(() => hero.currState.stateID == 2015, 8f);
+        Assert.True(hero.transform.position.x > -2f);
+        Assert.Equal(3002, BattleScene.Instance.partner[0].currState.stateID);
+        StepUntil(() => BattleScene.Instance.quest.objectives.counter >= 1, 5f);
+        string ammo = Label("BattleUI/HeroBar/AmmoText");
+        Assert.True(int.Parse(ammo.Split('/')[0]) < int.Parse(ammo.Split('/')[1]));
+
+        Input.SetAxis("Horizontal", -1);
+        Engine.Step(0.1f);
+        Assert.False(hero.autoBattle);
+        Assert.Equal(1000, hero.currState.stateID);
+        Assert.True(Engine.Find("AutoButton/unAuto").activeSelf);
+    }
+
+    [Fact]
+    public void B5_AutoBattleIsHiddenBeforeLevelTwoAndForSaleWithoutVipFromLevelNine()
+    {
+        StartBattle(1, 1, 11, 12);
+        Assert.False(Engine.Find("Battle/BattleUI/otherUI/AutoButton").activeSelf);
+
+        StartBattle(1, 9, 11, 12);
+        AutoButton button = Engine.Find("Battle/BattleUI/otherUI/AutoButton").GetComponent<AutoButton>();
+        Assert.Equal(AutoButton_Flag.BUY, button.flag);
+
+        GameRunningData.SaveData(Pref_Key.HasVIP.ToString(), true);
+        Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.REFRESH_TOP_VIP.ToString());
+        Assert.Equal(AutoButton_Flag.CAN_USE, button.flag);
+        Host.Click("AutoButton");
+        Assert.True(BattleScene.Instance.GetHero().autoBattle);
+    }
+}
