@@ -1,6 +1,6 @@
 // Stand-in for Unity's built-in components. Nothing is drawn or heard: each keeps the state the game sets and
-// reads back (an Animator its parameters, last played state and the timed events of its clips, an AudioSource whether it plays, a Camera its
-// orthographic mapping between world and a 1280x720 screen).
+// reads back (an Animator its parameters, last played state and the timed events of its clips, an AudioSource
+// whether it plays, a Camera its orthographic mapping between world and a 1280x720 screen).
 using System;
 using System.Collections.Generic;
 
@@ -95,11 +95,12 @@ namespace UnityEngine
         /// <summary>Stand-in only: what the controller's clips do at given times, which has no other form here.
         /// Entries "name@seconds=Function" or "name@seconds=Function:arg" (an int, float or string arg) send an
         /// animation event to the behaviours of this object, or when none of them has the function, to those of
-        /// its children (standing in for the state behaviours that reached the character's current state); "name@seconds=+path" / "=-path" turn the child
-        /// at that path on or off (an animated active flag). Entries are separated by ';'. They start when the
-        /// animator enters name: Play(name), SetTrigger(name), SetBool(name, true) turning it on, or for the empty
-        /// name (the default state) being enabled. Play of any state, or entering another of the names, drops the
-        /// ones still pending. The time runs with speed, and with the time scale unless updateMode is UnscaledTime.</summary>
+        /// its children (standing in for the state behaviours that reached the character's current state);
+        /// "name@seconds=+path" / "=-path" turn the child at that path on or off (an animated active flag).
+        /// Entries are separated by ';'. They start when the animator enters name: Play(name), SetTrigger(name),
+        /// SetBool(name, true) turning it on, or for the empty name (the default state) being enabled. Play of any
+        /// state, or entering another of the names, drops the ones still pending. The time runs with speed, and
+        /// with the time scale unless updateMode is UnscaledTime.</summary>
         public string events = string.Empty;
         private readonly List<KeyValuePair<float, string>> m_Pending = new List<KeyValuePair<float, string>>();
         private float m_ClipTime;
