@@ -41,12 +41,14 @@ public class MailItem : MonoBehaviour
         if (_MailBean.Type == Item_Type.None)
         {
             GameRunningData.SaveData(Pref_Key.MailIsCheck.ToString() + _MailBean.EmailID, true);
+            _MailBean.IsChecked = true;
             _New.SetActive(false);
             (HudManager.Instance.OpenHud(HudType.PanelMailInfo, false, HudType.None, true).BaseWin as MailInfoUIControler).InitData(_MailBean);
         }
         else if(_MailBean.Type == Item_Type.Entity)
         {
             GameRunningData.SaveData(Pref_Key.MailIsCheck.ToString() + _MailBean.EmailID, true);
+            _MailBean.IsChecked = true;
             _New.SetActive(false);
             (HudManager.Instance.OpenHud(HudType.PanelMailInfo, false, HudType.None, true).BaseWin as MailInfoUIControler).InitData(_MailBean);
         }
