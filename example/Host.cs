@@ -4,12 +4,30 @@ using UnityEngine;
 
 public static class Host
 {
-    /// <summary>Clicks the active object at a hierarchy path, as a touch on it would.</summary>
+    /// <summary>A tap on the active object at a hierarchy path, as NGUI reports a touch: pressed for a frame,
+    /// released and clicked, then the frame that shows what the tap did.</summary>
     public static bool Click(string path)
     {
         GameObject go = Engine.Find(path);
         if (go == null || !go.activeInHierarchy) return false;
-        go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+        go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+        Engine.Frame();
+        if (go.activeInHierarchy)
+        {
+            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+        }
+        Engine.Frame();
+        return true;
+    }
+
+    /// <summary>Types text into the input field at a path, as the device's keyboard would.</summary>
+    public static bool Type(string path, string text)
+    {
+        GameObject go = Engine.Find(path);
+        UIInput input = go == null ? null : go.GetComponent<UIInput>();
+        if (input == null) return false;
+        input.value = text;
         return true;
     }
 

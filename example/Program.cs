@@ -2,6 +2,7 @@
 // then reads commands from standard input, one a line (a piped file runs as a script):
 //   click <path>[#n]      NGUI click on the object at that hierarchy path (or the active object whose path ends
 //                         so; #n picks the n-th of several)
+//   type <path> <text>    types the text into the input field at that path (a name, a redeem code)
 //   axis <name> <value>   sets an input axis the game reads (Horizontal, Vertical, Fire, Roll)
 //   wait <seconds>        steps frames for that long
 //   show [path]           prints the active objects under the path with their labels' text and sliders' values
@@ -32,6 +33,10 @@ public static class Program
                     if (!Host.Click(rest)) Console.WriteLine("no active object at " + rest);
                     Engine.Step(0.1f);
                     break;
+                case "type":
+                    string[] t = rest.Split(' ', 2);
+                    if (!Host.Type(t[0], t.Length > 1 ? t[1] : string.Empty)) Console.WriteLine("no input field at " + t[0]);
+                    break;
                 case "axis":
                     string[] p = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                     Input.SetAxis(p[0], float.Parse(p[1], CultureInfo.InvariantCulture));
@@ -45,7 +50,7 @@ public static class Program
                 case "quit":
                     return 0;
                 default:
-                    Console.WriteLine("commands: click <path>, axis <name> <value>, wait <seconds>, show [path], quit");
+                    Console.WriteLine("commands: click <path>, type <path> <text>, axis <name> <value>, wait <seconds>, show [path], quit");
                     break;
             }
         }
