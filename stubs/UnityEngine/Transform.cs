@@ -144,7 +144,7 @@ namespace UnityEngine
 
         public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self) => Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
 
-        /// <summary>Finds a descendant by a path of child names ("a/b/c"), active or not.</summary>
+        /// <summary>Finds a descendant by a path of child names ("a/b/c"), active or not; ".." steps up to the parent.</summary>
         public Transform Find(string n)
         {
             if (n == null) return null;
@@ -152,6 +152,12 @@ namespace UnityEngine
             foreach (string part in n.Split('/'))
             {
                 if (part.Length == 0) continue;
+                if (part == "..")
+                {
+                    current = current.m_Parent;
+                    if (current == null) return null;
+                    continue;
+                }
                 Transform next = null;
                 foreach (Transform c in current.m_Children)
                 {
