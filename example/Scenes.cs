@@ -165,7 +165,7 @@ Battle: BattleScene
         unAuto:
       Combo: Combo
         Bg: TweenScale enabled=false
-          Number: UILabel TweenScale enabled=false
+          Number: UILabel TweenScale enabled=false duration=2 onFinished=OnComboTweenFinish
           LianJi:
             0:
             1:
@@ -188,6 +188,13 @@ Battle: BattleScene
 
     public static void Register()
     {
+        // The project's layer collision matrix: zombie bullets (layer 11) pass zombies (9) and bullets; the hero's
+        // bullets (10) meet only zombies, not the heroes and hitboxes on the default layer.
+        Physics2D.IgnoreLayerCollision(9, 11);
+        Physics2D.IgnoreLayerCollision(11, 11);
+        Physics2D.IgnoreLayerCollision(0, 10);
+        Physics2D.IgnoreLayerCollision(10, 10);
+        Physics2D.IgnoreLayerCollision(10, 11);
         Engine.RegisterScene("MainMenu", () => { Engine.Spawn(UIRoot); Engine.Spawn(MainMenu); });
         Engine.RegisterScene("Level", () => { Engine.Spawn(UIRoot); Engine.Spawn(Level); });
         Engine.RegisterScene("Battle", () => { Engine.Spawn(UIRoot); Engine.Spawn(Battle); });

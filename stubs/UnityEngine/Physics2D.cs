@@ -1,6 +1,7 @@
 // Stand-in for Unity's 2D physics, reduced to what the game uses: a Rigidbody2D's velocity moves its body, and
 // each step the overlaps of box and circle colliders (axis-aligned) send OnTriggerEnter2D/Stay2D/Exit2D, or
-// OnCollisionEnter2D/Stay2D/Exit2D when neither is a trigger; colliders attached to one body do not meet.
+// OnCollisionEnter2D/Stay2D/Exit2D when neither is a trigger; colliders attached to one body do not meet, nor
+// colliders on two layers the project's collision matrix (IgnoreLayerCollision) keeps apart.
 // Bodies are not pushed apart.
 using System;
 using System.Collections.Generic;
@@ -89,7 +90,17 @@ namespace UnityEngine
         private static readonly List<Collider2D> s_Colliders = new List<Collider2D>();
         private static HashSet<(Collider2D, Collider2D)> s_Contacts = new HashSet<(Collider2D, Collider2D)>();
 
+        private static readonly HashSet<int> s_IgnoredLayers = new HashSet<int>();
+
         internal static void Track(Collider2D c) { s_Colliders.Add(c); }
+
+        private static int LayerPair(int a, int b) => Math.Min(a, b) * 32 + Math.Max(a, b);
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (ignore) s_IgnoredLayers.Add(LayerPair(layer1, layer2));
+            else s_IgnoredLayers.Remove(LayerPair(layer1, layer2));
+        }
 
         internal static void Forget(Collider2D c) { s_Colliders.Remove(c); }
 
@@ -121,6 +132,7 @@ namespace UnityEngine
                 {
                     // Colliders of one object, or of one body, never meet.
                     if (live[i].m_GameObject == live[j].m_GameObject || (bodies[i] != null && bodies[i] == bodies[j]) || !Overlaps(rects[i], rects[j])) continue;
+                    if (s_IgnoredLayers.Contains(LayerPair(live[i].m_GameObject.layer, live[j].m_GameObject.layer))) continue;
                     now.Add((live[i], live[j]));
                 }
             }
