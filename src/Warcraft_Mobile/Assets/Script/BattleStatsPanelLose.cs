@@ -41,7 +41,7 @@ public class BattleStatsPanelLose : MonoBehaviour
         switch (gift.Type)
         {
             case 6:
-                HeroData heroData = DataManager.Heroes.GetObject((object)gift.Gift1ExtraData);
+                HeroData heroData = DataManager.GetBaseHeroData(gift.Gift1ExtraData);
                 name = ((heroData.Type == 100) ? "Hero" : "Partner");
                 break;
             case 1:
