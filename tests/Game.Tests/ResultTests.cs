@@ -87,6 +87,21 @@ public class ResultTests
     }
 
     [Fact]
+    public void B14_AWinThatUnlocksSomethingShowsItInPlaceOfNextAndAgainAndClosesToTheLobby()
+    {
+        Fight.Start(5, 4);
+        WinByAutoBattle();
+        Host.Click("Continue");
+        Assert.Equal(string.Format(GlobalText.BattleOverUpgrade_Unlock, "解锁通缉令"), TestGame.Label("BattleOverUpgrade/Root/unLockTip"));
+        Assert.False(Fight.Shown("BattleOverUpgrade/Root/btn_NextLevel"));
+        Assert.False(Fight.Shown("BattleOverUpgrade/Root/btn_Again"));
+
+        Host.Click("BattleOverUpgrade/Root/unLockClose");
+        Fight.StepUntil(() => Engine.ActiveScene == "Level", 5f);
+        Assert.Equal(5, GameRunningData.Instance.CurrLevel);
+    }
+
+    [Fact]
     public void B14_AfterAHardWinTheTeamIsUpgradedOnTheSpotAndNextLevelStartsTheFollowingHardLevel()
     {
         const string Upgrade = "BattleOverUpgrade/Root/";

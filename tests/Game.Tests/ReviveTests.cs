@@ -71,6 +71,21 @@ public class ReviveTests
     }
 
     [Fact]
+    public void B11_InTheEndlessModeAnUnpaidReviveEndsTheRun()
+    {
+        Hero hero = Fight.Start(3000001, 12, g => g.GemSize = 0);
+        Engine.Step(5f);
+        Die(hero, "GiftFuHuoEndless");
+        Assert.Equal("复活次数3/3", TestGame.Label("GiftFuHuoEndless/Root/Text4"));
+
+        Host.Click("GiftFuHuoEndless/Root/Ok");
+        Engine.Frame();
+        Assert.True(hero.Dying);
+        Assert.NotNull(Fight.Hud<GloryUIControler>(HudType.PanelBattleStatsEndless));
+        Assert.Equal(0, GameRunningData.Instance.GemSize);
+    }
+
+    [Fact]
     public void B11_WhenTheShieldsOfASurviveLevelFallTheHeroDiesWithoutAnOfferAndTheBattleIsLost()
     {
         Hero hero = Fight.Start(5, 6);
