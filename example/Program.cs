@@ -5,6 +5,7 @@
 //   type <path> <text>    types the text into the input field at that path (a name, a redeem code)
 //   axis <name> <value>   sets an input axis the game reads (Horizontal, Vertical, Fire, Roll)
 //   wait <seconds>        steps frames for that long
+//   pause                 the device sends the game to the background and back (as the home button does)
 //   show [path]           prints the active objects under the path with their labels' text and sliders' values
 //   quit                  ends the program
 // Logs go to standard error. GAME_DATE (yyyy-MM-dd) sets the device's date; GAME_SAVE_DIR the saved game's folder.
@@ -41,6 +42,12 @@ public static class Program
                     string[] p = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                     Input.SetAxis(p[0], float.Parse(p[1], CultureInfo.InvariantCulture));
                     break;
+                case "pause":
+                    Engine.SendApplicationPause(true);
+                    Engine.Frame();
+                    Engine.SendApplicationPause(false);
+                    Engine.Step(0.1f);
+                    break;
                 case "wait":
                     Engine.Step(float.Parse(rest, CultureInfo.InvariantCulture));
                     break;
@@ -50,7 +57,7 @@ public static class Program
                 case "quit":
                     return 0;
                 default:
-                    Console.WriteLine("commands: click <path>, type <path> <text>, axis <name> <value>, wait <seconds>, show [path], quit");
+                    Console.WriteLine("commands: click <path>, type <path> <text>, axis <name> <value>, wait <seconds>, pause, show [path], quit");
                     break;
             }
         }
