@@ -52,7 +52,7 @@ public class ReviveTests
     }
 
     [Fact]
-    public void B11_WithoutGemsTheFirstChargeOfferRaisesTheHeroOnlyOncePaid()
+    public void B11_WithoutGemsTheFirstReviveOfferRaisesTheHeroOnlyOncePaid()
     {
         Hero hero = Fight.Start(6, 6, g => g.GemSize = 0);
         Die(hero, "GiftFuHuoFirst");
@@ -67,7 +67,7 @@ public class ReviveTests
         Host.Click("GiftFuHuoFirst/Root/Ok");
         Fight.StepUntil(() => !hero.Dying, 4f);
         Assert.Equal(hero.lifeMax, hero.life);
-        Assert.True(GameRunningData.Instance.ShouChongGiftIsBuy);
+        Assert.True(GameRunningData.Instance.FuHuoGiftIsBuy);
     }
 
     [Fact]
