@@ -171,6 +171,8 @@ public class BattleEndTests
         Assert.Equal("100", TestGame.Label("PanelBattleStats/Root/_battleStatsPanelWin/coinLabel"));
         GameRunningData.Load();
         Assert.Equal(0, GameRunningData.Instance.CurrLevel);
+        Assert.Contains(1, GameRunningData.Instance.FinishedGuideZoneID);
+        Assert.Contains(2, GameRunningData.Instance.FinishedGuideZoneID);
         Host.Click("Continue");
         Fight.StepUntil(() => Engine.ActiveScene == "Level", 5f);
         Assert.Equal(0, GameRunningData.Instance.CurrLevel);

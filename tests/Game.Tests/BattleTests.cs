@@ -42,15 +42,7 @@ public class BattleTests
     public void B1_NewGameStartsTheTutorialBattleWithItsStreetHeroSpawnersAndObjective()
     {
         TestGame.Fresh();
-        GameRunningData.Instance = null;
-        PoolManager.Instance.Clear();
-        Scenes.Register();
-        Engine.LoadScene("MainMenu");
-        Engine.Step(2f);
-        Host.Click("Mask");
-        Engine.Step(0.1f);
-        Host.Click("StartButton");
-        Engine.Step(6f);
+        TestGame.StartGame();
 
         Assert.Equal("Battle", Engine.ActiveScene);
         Hero hero = BattleScene.Instance.GetHero();
@@ -65,49 +57,6 @@ public class BattleTests
         Assert.Equal("LV.1", Label("BattleUI/HeroBar/level"));
         Assert.Equal("99999/99999", Label("BattleUI/HeroBar/lifeBar/lifeText"));
         Assert.Contains("指挥官，欢迎来到末日战场", Host.Show("UI Root"));
-    }
-
-    [Fact]
-    public void B1_TutorialPlaysThroughItsTwoGuideZonesWithClicksAndMoves()
-    {
-        TestGame.Fresh();
-        GameRunningData.Instance = null;
-        PoolManager.Instance.Clear();
-        Scenes.Register();
-        Engine.LoadScene("MainMenu");
-        Engine.Step(2f);
-        Host.Click("Mask");
-        Engine.Step(0.1f);
-        Host.Click("StartButton");
-        Engine.Step(6f);
-        GuideUIControler guide = HudManager.Instance.GetOpenHud(HudType.PanelGuide).BaseWin as GuideUIControler;
-        Host.Click("Mask");
-        Host.Click("Mask");
-        Assert.Equal(12, guide.currGuide.Id);
-
-        Input.SetAxis("Horizontal", 1);
-        StepUntil(() => guide.currGuide.Id == 13, 5f);
-        Input.SetAxis("Horizontal", 0);
-        Input.SetAxis("Fire", 1);
-        StepUntil(() => BattleScene.Instance.quest.objectives.counter >= 2, 20f);
-        Input.SetAxis("Fire", 0);
-        Input.SetAxis("Horizontal", 1);
-        StepUntil(() => BattleScene.Instance.currHeroStage == 1, 6f);
-        Input.SetAxis("Horizontal", 0);
-        Input.SetAxis("Fire", 1);
-        StepUntil(() => guide.currGuide != null && guide.currGuide.Id == 21, 25f);
-        Input.SetAxis("Fire", 0);
-        for (int i = 0; i < 4 && guide.currGuide.Id != 22; i++)
-        {
-            Host.Click("Mask");
-            Engine.Step(0.6f);
-        }
-
-        Assert.Equal(22, guide.currGuide.Id);
-        GameRunningData.Load();
-        Assert.Contains(1, GameRunningData.Instance.FinishedGuideZoneID);
-        Assert.Contains(2, GameRunningData.Instance.FinishedGuideZoneID);
-        Assert.True(GameRunningData.Instance.GoldSize > 1000);
     }
 
     [Fact]
