@@ -12,7 +12,7 @@ public class MailTests
     {
         TestGame.Lobby(5, g =>
         {
-            ServerTests.Register("邮件猎人");
+            TestGame.Register("邮件猎人");
             string uid = UserAccount.Instance.UID;
             GameServer.Instance.SendMail(uid, "系统", "补偿", "服务器维护补偿", "1:0:50", ServerTime.Instance.GetTime());
             GameServer.Instance.SendMail(uid, "系统", "中奖", "你获得了一部手机", "16:1:1", ServerTime.Instance.GetTime());

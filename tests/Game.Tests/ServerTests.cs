@@ -4,13 +4,6 @@ using Xunit;
 
 public class ServerTests
 {
-    /// <summary>Registers a name on the game server and keeps the account as EditNameDialogBean does on success.</summary>
-    public static void Register(string name)
-    {
-        string reply = GameServer.Instance.Regist(name, ServerTime.Instance.GetTime()).Text;
-        UserAccount.Instance.RegistSuccess(JsonMapper.ToObject(reply.Split('|')[1]));
-    }
-
     [Fact]
     public void ARegisteredNameSendsAScoreAndReadsItBackInTheRankList()
     {

@@ -61,5 +61,12 @@ public static class TestGame
         StartGame();
     }
 
+    /// <summary>Registers a name on the game server and keeps the account as EditNameDialogBean does on success.</summary>
+    public static void Register(string name)
+    {
+        string reply = GameServer.Instance.Regist(name, ServerTime.Instance.GetTime()).Text;
+        UserAccount.Instance.RegistSuccess(LitJson.JsonMapper.ToObject(reply.Split('|')[1]));
+    }
+
     public static string Label(string path) => Engine.Find(path).GetComponent<UILabel>().text;
 }

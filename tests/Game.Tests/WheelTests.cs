@@ -6,7 +6,7 @@ public class WheelTests
 {
     static void OpenWheel()
     {
-        TestGame.Lobby(5, g => ServerTests.Register("转盘猎人"));
+        TestGame.Lobby(5, g => TestGame.Register("转盘猎人"));
         Engine.Step(1f);
         Host.Click("m_BigWheel");
         Engine.Step(0.1f);
