@@ -11,17 +11,12 @@ namespace UnityEngine
         public bool enabled = true;
         public string sortingLayerName = "Default";
         public int sortingOrder;
-        public Material material = new Material();
-        public Material sharedMaterial { get => material; set => material = value; }
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
-        public bool flipY;
     }
 
     public class LineRenderer : Renderer
@@ -29,14 +24,6 @@ namespace UnityEngine
         public Vector3[] positions = new Vector3[2];
         public Color startColor = Color.white;
         public Color endColor = Color.white;
-
-        public int positionCount
-        {
-            get => positions.Length;
-            set => Array.Resize(ref positions, value);
-        }
-
-        public void SetVertexCount(int count) => positionCount = count;
 
         public void SetPosition(int index, Vector3 position)
         {
@@ -53,7 +40,6 @@ namespace UnityEngine
     {
         public string text = string.Empty;
         public Color color = Color.white;
-        public int fontSize;
     }
 
     public class ParticleSystem : Component
@@ -78,7 +64,7 @@ namespace UnityEngine
         public void Clear() { }
     }
 
-    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+    public enum AnimatorUpdateMode { Normal, UnscaledTime }
 
     public class Animator : Behaviour
     {
@@ -87,7 +73,6 @@ namespace UnityEngine
         public AnimatorUpdateMode updateMode;
         /// <summary>Stand-in only: the state last played.</summary>
         public string currentState = string.Empty;
-        private Dictionary<string, float> m_Floats = new Dictionary<string, float>();
         private Dictionary<string, int> m_Ints = new Dictionary<string, int>();
         private Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
         private HashSet<string> m_Triggers = new HashSet<string>();
@@ -121,9 +106,6 @@ namespace UnityEngine
         }
         public bool GetBool(string name) => m_Bools.TryGetValue(name, out bool v) && v;
         public void SetInteger(string name, int value) { m_Ints[name] = value; }
-        public int GetInteger(string name) => m_Ints.TryGetValue(name, out int v) ? v : 0;
-        public void SetFloat(string name, float value) { m_Floats[name] = value; }
-        public float GetFloat(string name) => m_Floats.TryGetValue(name, out float v) ? v : 0f;
         public void SetTrigger(string name) { m_Triggers.Add(name); Enter(name); }
 
         private void Enter(string name)
@@ -178,17 +160,13 @@ namespace UnityEngine
         }
 
         public void ResetTrigger(string name) { m_Triggers.Remove(name); }
-        /// <summary>Stand-in only: whether a trigger is set and not yet reset.</summary>
-        public bool IsTriggerSet(string name) => m_Triggers.Contains(name);
     }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
         public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
         public bool bypassReverbZones;
         private bool m_Playing;
@@ -199,7 +177,6 @@ namespace UnityEngine
         public void Play() { m_Playing = true; m_StartTime = Time.unscaledTime; }
         public void Stop() { m_Playing = false; }
         public void Pause() { m_Playing = false; }
-        public void UnPause() { if (clip != null) m_Playing = true; }
         public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) { }
 
         private void OnEnable()
@@ -210,11 +187,8 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 3.6f;
         public int cullingMask = -1;
-        public float depth;
-        public Color backgroundColor = Color.black;
 
         /// <summary>The first active camera tagged MainCamera, else the first active camera.</summary>
         public static Camera main
@@ -225,7 +199,7 @@ namespace UnityEngine
                 foreach (Camera c in Object.FindObjectsOfType<Camera>())
                 {
                     if (!c.isActiveAndEnabled) continue;
-                    if (c.CompareTag("MainCamera")) return c;
+                    if (c.gameObject.CompareTag("MainCamera")) return c;
                     if (any == null) any = c;
                 }
                 return any;
@@ -247,14 +221,5 @@ namespace UnityEngine
             Vector3 local = new Vector3((position.x - Screen.width / 2f) * UnitsPerPixel, (position.y - Screen.height / 2f) * UnitsPerPixel, position.z);
             return transform.TransformPoint(local);
         }
-
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            Vector3 s = WorldToScreenPoint(position);
-            return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
-        }
-
-        public Vector3 ViewportToWorldPoint(Vector3 position) =>
-            ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z));
     }
 }

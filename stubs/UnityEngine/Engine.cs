@@ -104,14 +104,6 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>The path of an object from its scene root.</summary>
-        public static string PathOf(Transform t)
-        {
-            string path = t.gameObject.name;
-            for (Transform p = t.m_Parent; p != null; p = p.m_Parent) path = p.gameObject.name + "/" + path;
-            return path;
-        }
-
         /// <summary>Runs as many frames as fit in the given seconds (at least one).</summary>
         public static void Step(float seconds)
         {
@@ -133,14 +125,12 @@ namespace UnityEngine
                 Time.EndFixed();
             }
             Lifecycle.StartPending();
-            Input.BeginFrameUpdate();
             Lifecycle.CallAll(Lifecycle.Phase.Update);
             Invokes.Run();
             Coroutines.Resume(Coroutines.When.AfterUpdate);
             Lifecycle.CallAll(Lifecycle.Phase.LateUpdate);
             Coroutines.Resume(Coroutines.When.EndOfFrame);
             ProcessDestroyQueue();
-            Input.EndFrame();
         }
 
         internal static void ScheduleDestroy(Object obj, float delay)
@@ -516,16 +506,15 @@ namespace UnityEngine
             public MonoBehaviour Owner;
             public string Method;
             public float Time;
-            public float Repeat;
         }
 
         private static readonly List<Item> s_Items = new List<Item>();
 
         internal static void Clear() { s_Items.Clear(); }
 
-        internal static void Add(MonoBehaviour owner, string method, float delay, float repeat)
+        internal static void Add(MonoBehaviour owner, string method, float delay)
         {
-            s_Items.Add(new Item { Owner = owner, Method = method, Time = UnityEngine.Time.time + delay, Repeat = repeat });
+            s_Items.Add(new Item { Owner = owner, Method = method, Time = UnityEngine.Time.time + delay });
         }
 
         internal static void Cancel(MonoBehaviour owner, string method)
@@ -533,8 +522,6 @@ namespace UnityEngine
             s_Items.RemoveAll(i => i.Owner == (object)owner && (method == null || i.Method == method));
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-            s_Items.Exists(i => i.Owner == (object)owner && i.Method == method);
 
         internal static void Run()
         {
@@ -543,8 +530,7 @@ namespace UnityEngine
                 if (i.Time > UnityEngine.Time.time) continue;
                 if (i.Owner.m_Destroyed) { s_Items.Remove(i); continue; }
                 if (!i.Owner.isActiveAndEnabled) continue;
-                if (i.Repeat > 0f) i.Time += i.Repeat;
-                else s_Items.Remove(i);
+                s_Items.Remove(i);
                 MethodInfo m = Lifecycle.FindMethod(i.Owner.GetType(), i.Method);
                 if (m == null) Debug.LogError("Trying to Invoke method: " + i.Owner.GetType().Name + "." + i.Method + " couldn't be called.");
                 else Lifecycle.Call(i.Owner, m);

@@ -1,5 +1,5 @@
 // Stand-in for Unity's 2D physics, reduced to what the game uses: a Rigidbody2D's velocity moves its body, and
-// each step the overlaps of box and circle colliders (axis-aligned) send OnTriggerEnter2D/Stay2D/Exit2D, or
+// each step the overlaps of box colliders (axis-aligned) send OnTriggerEnter2D/Stay2D/Exit2D, or
 // OnCollisionEnter2D/Stay2D/Exit2D when neither is a trigger; colliders attached to one body do not meet, nor
 // colliders on two layers the project's collision matrix (IgnoreLayerCollision) keeps apart.
 // Bodies are not pushed apart.
@@ -9,7 +9,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     [Flags]
-    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
+    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4 }
 
     public class Rigidbody2D : Component
     {
@@ -46,8 +46,6 @@ namespace UnityEngine
             Vector3 c = transform.TransformPoint(offset);
             return new Rect(c.x, c.y, 0f, 0f);
         }
-
-        public bool OverlapPoint(Vector2 point) => WorldRect().Contains(point);
     }
 
     public class BoxCollider2D : Collider2D
@@ -63,26 +61,11 @@ namespace UnityEngine
         }
     }
 
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-
-        internal override Rect WorldRect()
-        {
-            Vector3 c = transform.TransformPoint(offset);
-            Vector3 s = transform.lossyScale;
-            float r = radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
-            return new Rect(c.x - r, c.y - r, 2f * r, 2f * r);
-        }
-    }
-
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
-        public Rigidbody2D rigidbody => collider.attachedRigidbody;
     }
 
     public static class Physics2D
@@ -154,8 +137,8 @@ namespace UnityEngine
             }
             else
             {
-                Deliver(a, "OnCollision" + suffix, new Collision2D { collider = b, otherCollider = a });
-                Deliver(b, "OnCollision" + suffix, new Collision2D { collider = a, otherCollider = b });
+                Deliver(a, "OnCollision" + suffix, new Collision2D { collider = b });
+                Deliver(b, "OnCollision" + suffix, new Collision2D { collider = a });
             }
         }
 

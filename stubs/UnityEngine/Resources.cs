@@ -12,20 +12,10 @@ namespace UnityEngine
         public TextAsset() : this(string.Empty) { }
         public TextAsset(string text) { m_Text = text; }
         public string text => m_Text;
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(m_Text);
         public override string ToString() => m_Text;
     }
 
     public class Sprite : Object { }
-
-    public class Texture : Object { }
-
-    public class Texture2D : Texture { }
-
-    public class Material : Object
-    {
-        public Color color = Color.white;
-    }
 
     public class AudioClip : Object
     {
@@ -34,8 +24,6 @@ namespace UnityEngine
     }
 
     public class RuntimeAnimatorController : Object { }
-
-    public class Font : Object { }
 
     public static class Resources
     {

@@ -20,7 +20,6 @@ namespace UnityEngine
         public static int frameCount { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float deltaTime => s_InFixed ? fixedDeltaTime : s_DeltaTime;
-        public static float smoothDeltaTime => s_DeltaTime;
         public static float timeScale { get => s_TimeScale; set => s_TimeScale = Math.Max(0f, value); }
 
         internal static void Advance(float dt)
@@ -67,14 +66,9 @@ namespace UnityEngine
         public static void LogWarning(object message) => Write(LogType.Warning, message?.ToString() ?? "Null", string.Empty);
         public static void LogError(object message) => Write(LogType.Error, message?.ToString() ?? "Null", Environment.StackTrace);
         public static void LogException(Exception exception) => Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? string.Empty);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f) { }
-        public static bool isDebugBuild => false;
     }
 
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
+    public enum RuntimePlatform { Android = 11, LinuxPlayer = 13 }
 
     public static class Application
     {
@@ -83,13 +77,9 @@ namespace UnityEngine
         internal static void Raise(string condition, string stack, LogType type) => logMessageReceived?.Invoke(condition, stack, type);
 
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static bool isPlaying => true;
-        public static bool isEditor => false;
-        public static bool isMobilePlatform => false;
         public static int targetFrameRate { get; set; } = -1;
         public static string dataPath => Engine.ResourcesRoot;
         public static string persistentDataPath => PlayerPrefs.Folder;
-        public static string streamingAssetsPath => System.IO.Path.Combine(Engine.ResourcesRoot, "StreamingAssets");
 
         public static void Quit()
         {
@@ -105,13 +95,7 @@ namespace UnityEngine
         public static int sleepTimeout { get; set; }
     }
 
-    public static class SleepTimeout
-    {
-        public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
-    }
-
-    public enum DeviceType { Unknown, Handheld, Console, Desktop }
+    public enum DeviceType { Handheld = 1, Desktop = 3 }
 
     public static class SystemInfo
     {
@@ -120,67 +104,30 @@ namespace UnityEngine
         public static string deviceUniqueIdentifier => "stand-in-device";
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, A = 97, D = 100, S = 115, W = 119, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276 }
+    public enum KeyCode { None = 0, Escape = 27, Space = 32 }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Canceled = 4 }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }
 
-    /// <summary>Device input as the host sets it: axes and keys (stand-in-only setters SetAxis/SetKey).</summary>
+    /// <summary>Device input as the host sets it: axes (stand-in-only setter SetAxis). The device has no keyboard.</summary>
     public static class Input
     {
         private static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
-        private static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> s_PressedThisFrame = new HashSet<KeyCode>();
-        private static readonly List<Touch> s_Touches = new List<Touch>();
 
         public static void SetAxis(string axisName, float value) { s_Axes[axisName] = value; }
 
-        public static void SetKey(KeyCode key, bool down)
-        {
-            if (down) { if (s_Keys.Add(key)) s_PressedThisFrame.Add(key); }
-            else s_Keys.Remove(key);
-        }
-
-        internal static void BeginFrameUpdate()
-        {
-            s_Down.Clear();
-            s_Down.UnionWith(s_PressedThisFrame);
-            s_PressedThisFrame.Clear();
-        }
-
-        internal static void EndFrame() { }
-
-        internal static void Reset()
-        {
-            s_Axes.Clear();
-            s_Keys.Clear();
-            s_Down.Clear();
-            s_PressedThisFrame.Clear();
-            s_Touches.Clear();
-        }
+        internal static void Reset() { s_Axes.Clear(); }
 
         public static float GetAxis(string axisName) => s_Axes.TryGetValue(axisName, out float v) ? v : 0f;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
         public static bool GetButton(string buttonName) => GetAxis(buttonName) != 0f;
-        public static bool GetKey(KeyCode key) => s_Keys.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
-        public static int touchCount => s_Touches.Count;
-        public static Touch GetTouch(int index) => s_Touches[index];
-        public static Touch[] touches => s_Touches.ToArray();
-        public static Vector3 mousePosition { get; set; }
-        public static bool GetMouseButton(int button) => false;
-        public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
+        public static bool GetKey(KeyCode key) => false;
     }
 
-    public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
+    public enum FullScreenMovieControlMode { CancelOnInput = 2 }
 
     public static class Handheld
     {
@@ -196,14 +143,12 @@ namespace UnityEngine
         public static void Box(Rect position, string text) { }
     }
 
+    /// <summary>The device has no clipboard: text is kept, Copy does nothing.</summary>
     public class TextEditor
     {
-        private static string s_Clipboard = string.Empty;
-
         public string text { get; set; } = string.Empty;
         public void OnFocus() { }
-        public void Copy() { s_Clipboard = text; }
-        public void Paste() { text = s_Clipboard; }
+        public void Copy() { }
     }
 
     public class UnityException : Exception

@@ -22,15 +22,8 @@ namespace UnityEngine.SceneManagement
         internal string m_Scene;
     }
 
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     public static class SceneManager
     {
-        public static Scene GetActiveScene() => new Scene { name = Engine.ActiveScene };
-
         public static void LoadScene(string sceneName) => Engine.LoadScene(sceneName);
 
         /// <summary>Loading reaches 0.9 over three frames; the scene is activated at the first frame after
