@@ -141,16 +141,12 @@ public class GameRunningData
     // Tries left today of a challenge type (Util.GetTJLType of the level; 8 = endless).
     public static int GetTJLTypeCount(int type)
     {
-        Dictionary<int, int> counts = Load(Pref_Key.TJLTypeCount.ToString(), new Dictionary<int, int>());
-        int count;
-        return counts.TryGetValue(type, out count) ? count : Util.GetTJLTypeDefaultCount(type);
+        return GetCount(Pref_Key.TJLTypeCount, type, Util.GetTJLTypeDefaultCount(type));
     }
 
     public static void SaveTJLTypeCountData(int type, int delta)
     {
-        Dictionary<int, int> counts = Load(Pref_Key.TJLTypeCount.ToString(), new Dictionary<int, int>());
-        counts[type] = GetTJLTypeCount(type) + delta;
-        Save(Pref_Key.TJLTypeCount.ToString(), counts);
+        AddCount(Pref_Key.TJLTypeCount, type, Util.GetTJLTypeDefaultCount(type), delta);
     }
 
     public static void ResetTJLCount()
@@ -161,20 +157,35 @@ public class GameRunningData
     // Tries left today of a hard level.
     public static int GetHardLevelCount(int levelId)
     {
-        Dictionary<int, int> counts = Load(Pref_Key.HardLevelCount.ToString(), new Dictionary<int, int>());
-        int count;
-        return counts.TryGetValue(levelId, out count) ? count : Util.HardLevelDefaultCount;
+        return GetCount(Pref_Key.HardLevelCount, levelId, Util.HardLevelDefaultCount);
     }
 
     public static void SaveHardLevelCount(int levelId, int delta)
     {
-        Dictionary<int, int> counts = Load(Pref_Key.HardLevelCount.ToString(), new Dictionary<int, int>());
-        counts[levelId] = GetHardLevelCount(levelId) + delta;
-        Save(Pref_Key.HardLevelCount.ToString(), counts);
+        AddCount(Pref_Key.HardLevelCount, levelId, Util.HardLevelDefaultCount, delta);
     }
 
     public static void ResetHardLevelCount()
     {
         Save<Dictionary<int, int>>(Pref_Key.HardLevelCount.ToString(), null);
+    }
+
+    // The tries left of one id in a saved table of counts, its default until it is first changed.
+    private static int GetCount(Pref_Key key, int id, int defaultCount)
+    {
+        return CountOf(Load(key.ToString(), new Dictionary<int, int>()), id, defaultCount);
+    }
+
+    private static void AddCount(Pref_Key key, int id, int defaultCount, int delta)
+    {
+        Dictionary<int, int> counts = Load(key.ToString(), new Dictionary<int, int>());
+        counts[id] = CountOf(counts, id, defaultCount) + delta;
+        Save(key.ToString(), counts);
+    }
+
+    private static int CountOf(Dictionary<int, int> counts, int id, int defaultCount)
+    {
+        int count;
+        return counts.TryGetValue(id, out count) ? count : defaultCount;
     }
 }
