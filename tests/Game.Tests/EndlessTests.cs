@@ -105,6 +105,15 @@ public class EndlessTests
         string rolled = GameRunningData.LoadData(Pref_Key.EndlessAttributes.ToString(), string.Empty);
         Assert.Contains(rolled, new[] { "2,3", "1,3", "1,2" });
         Assert.All(Items<Slot>("PanelEndlessQuest/Root/SlotButton"), s => Assert.False(s.scrollFlag));
+        // Each reel rests with the rolled attribute's item at its window.
+        Action reelsShowTheRoll = () =>
+        {
+            SlotButton reels = Engine.Find("PanelEndlessQuest/Root/SlotButton").GetComponent<SlotButton>();
+            string[] attributes = rolled.Split(',');
+            Assert.Equal(0f, reels.slot1.Slot_Root.localPosition.y + reels.slot1.Slot_Root.Find(attributes[0]).localPosition.y);
+            Assert.Equal(0f, reels.slot2.Slot_Root.localPosition.y + reels.slot2.Slot_Root.Find(attributes[1]).localPosition.y);
+        };
+        reelsShowTheRoll();
         Assert.Equal("3", TestGame.Label("PanelEndlessQuest/Root/levelCount"));
 
         HudManager.Instance.GetOpenHud(HudType.PanelEndlessQuest).BaseWin.CloseOwn();
@@ -112,6 +121,7 @@ public class EndlessTests
         Host.Click("mStreetItem");
         Engine.Step(3f);
         Assert.Equal(rolled, GameRunningData.LoadData(Pref_Key.EndlessAttributes.ToString(), string.Empty));
+        reelsShowTheRoll();
 
         Host.Click("PanelEndlessQuest/Root/AcceptButton");
         Assert.Equal(3000001, GameRunningData.Instance.LevelId);

@@ -17,7 +17,7 @@ public class LaunchTests
     public void PlayerWithProgressReachesTheLobbyThroughTheLoadingWindow()
     {
         TestGame.Fresh();
-        TestGame.Save(g => { g.CurrLevel = 3; g.GoldSize = 5000; g.GemSize = 200; });
+        TestGame.Save(g => { g.CurrLevel = 1; g.GoldSize = 5000; g.GemSize = 200; });
         Scenes.Register();
         Engine.LoadScene("MainMenu");
         Engine.Step(1.5f);
@@ -32,6 +32,8 @@ public class LaunchTests
         Assert.Equal("Level", Engine.ActiveScene);
         Assert.Equal(-100, GameRunningData.Instance.LevelId);
         Assert.NotNull(HudManager.Instance.GetOpenHud(HudType.Level_PanelMain));
+        Assert.Null(Engine.Find("EndlessButton/m_EndlessPrompt"));
+        Assert.Null(Engine.Find("SlotButton/m_SlotPrompt"));
         Assert.Equal("200", TestGame.Label("TopBar/m_Price/gemLabel"));
         Assert.Equal("1", TestGame.Label("TopBar/playerLevel"));
     }

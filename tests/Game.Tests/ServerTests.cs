@@ -70,6 +70,16 @@ public class ServerTests
         Assert.True(Engine.Find("PanelActive/Root/Tips/0").activeSelf);
         Host.Click("PanelActive/Root/rightButton");
         Assert.True(Engine.Find("PanelActive/Root/Tips/1").activeSelf);
+        Host.Click("PanelActive/Root/rightButton");
+        Assert.True(Engine.Find("PanelActive/Root/Tips/2").activeSelf);
+        string error = null;
+        LogCallback log = (text, stack, type) => { if (type == LogType.Exception) error = text; };
+        Application.logMessageReceived += log;
+        Host.Click("PanelActive/Root/ScrollView/activityRoot/2");
+        Application.logMessageReceived -= log;
+        Assert.Null(error);
+        Host.Click("PanelActive/Root/leftButton");
+        Assert.True(Engine.Find("PanelActive/Root/Tips/1").activeSelf);
 
         Host.Click("PanelActive/Root/ScrollView/activityRoot/1");
         Assert.Equal(GlobalText.EndlessNotOpened, TestGame.Label("PanelSimpleDialog/Root/OtherTransform/Text/Label"));

@@ -27,6 +27,10 @@ public class SettingsTests
         Assert.True(GameRunningData.Instance.LuckyGiftIsBuy);
         Assert.NotEqual(gems, GameRunningData.Instance.GemSize);
 
+        Host.Click("InstructionButton");
+        Assert.NotEmpty(TestGame.Label("PanelSetting/Root/instructionUI/Text"));
+        Host.Click("PanelSetting/Root/instructionUI/Close");
+
         Host.Click("TouSuButton");
         Engine.Step(0.5f);
         Assert.Equal(GlobalText.TousuText1, TestGame.Label("PanelTouSu/Root/Text1"));

@@ -87,5 +87,6 @@ public class ZombieTests
             Assert.Equal(3, boss.currState.stateID);
             boss.OnDead();
         }
+        StepUntil(() => BattleScene.Instance.enemiesRoot.GetComponentsInChildren<Trap_Group>().Length == 0, 3f);
     }
 }

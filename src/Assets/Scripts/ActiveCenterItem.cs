@@ -1,5 +1,6 @@
 // One page of the activity centre (written for this build; the original class was missing): shows the
-// activity's picture; a click answers as the activity's page would, with its Url on WEBVIEW_CALLBACK.
+// activity's picture; a click answers as the activity's page would, with its Url on WEBVIEW_CALLBACK. The last
+// page, which is not the server's, answers nothing.
 using UnityEngine;
 
 public class ActiveCenterItem : MonoBehaviour
@@ -14,7 +15,8 @@ public class ActiveCenterItem : MonoBehaviour
 
     public void OnClick()
     {
-        Broadcast.BroadcastMsg.Instance.Broadcast<string>(MSG_HUD.WEBVIEW_CALLBACK.ToString(), bean.Url);
+        if (bean != null)
+            Broadcast.BroadcastMsg.Instance.Broadcast<string>(MSG_HUD.WEBVIEW_CALLBACK.ToString(), bean.Url);
     }
 
     /// <summary>Springs the scroll view the pages are in until this page is in its centre.</summary>
