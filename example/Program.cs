@@ -8,9 +8,13 @@
 //   pause                 the device sends the game to the background and back (as the home button does)
 //   show [path]           prints the active objects under the path with their labels' text and sliders' values
 //   quit                  ends the program
+// With the argument mockfights, the designer's fight loop (MockFights) is first placed in the main menu and the frames
+// run until it has played every row of Data/MockFights and is back there; each fight is appended to
+// example/Design/MockFights.csv.
 // Logs go to standard error. GAME_DATE (yyyy-MM-dd) sets the device's date; GAME_SAVE_DIR the saved game's folder.
 using System;
 using System.Globalization;
+using System.IO;
 using UnityEngine;
 
 public static class Program
@@ -22,6 +26,14 @@ public static class Program
         Scenes.Register();
         Engine.LoadScene("MainMenu");
         Engine.Step(1f);
+        if (Array.IndexOf(args, "mockfights") >= 0)
+        {
+            Directory.CreateDirectory(Path.GetFullPath(Application.dataPath + "../../../../Design"));
+            Engine.Spawn(Scenes.MockFights);
+            Engine.Frame();
+            while (Engine.ActiveScene != "MainMenu" || MockFights.Instance.oneLevelTimesLeft > 0) Engine.Frame();
+            Engine.Step(1f);
+        }
         string line;
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
         {

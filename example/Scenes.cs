@@ -19,6 +19,9 @@ MainMenu: MainmenuUIControler
   StartButton: UIButton onClick=Invoke_StartGame
 ";
 
+    /// <summary>The designer's fight loop (测试战斗), placed in the main menu when the example is asked for it.</summary>
+    public const string MockFights = "MockFights: MockFights";
+
     public const string Level = @"
 TopBar: GameUIControler m_Day=Title/m_Day
   m_Price: PriceIcon
@@ -61,8 +64,8 @@ Battle: BattleScene
           Text: UILabel
           BattleTime: UILabel
       _uislider: UISlider
+        progressText: UILabel
       _battleTime: UILabel
-      progressText: UILabel
       spawnDelayTime: UILabel
       battleStartInfo:
         Info: UILabel

@@ -128,7 +128,16 @@ namespace UnityEngine
             Enter(string.Empty);
         }
 
-        private void OnDisable() { m_Pending.Clear(); }
+        /// <summary>As Unity does when the object is disabled: the parameters go back to their defaults and the
+        /// state to the default one.</summary>
+        private void OnDisable()
+        {
+            m_Pending.Clear();
+            m_Ints.Clear();
+            m_Bools.Clear();
+            m_Triggers.Clear();
+            currentState = string.Empty;
+        }
 
         private void Update()
         {

@@ -78,7 +78,8 @@ namespace UnityEngine
 
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static int targetFrameRate { get; set; } = -1;
-        public static string dataPath => Engine.ResourcesRoot;
+        /// <summary>As in Unity, the folder that holds the Resources folder, with no separator at its end.</summary>
+        public static string dataPath => System.IO.Path.GetDirectoryName(Engine.ResourcesRoot);
         public static string persistentDataPath => PlayerPrefs.Folder;
 
         public static void Quit()

@@ -59,7 +59,7 @@ public class BattleEndTests
         Hero hero = Fight.Start(1, 5);
         QuestObjective_Kill kill = Assert.IsType<QuestObjective_Kill>(BattleScene.Instance.quest.objectives);
         Assert.Equal(13.6f, hero.moveRange.xMax, 2);
-        Assert.Equal("0%", TestGame.Label(Info + "progressText"));
+        Assert.Equal("0%", TestGame.Label(Info + "_uislider/progressText"));
 
         Input.SetAxis("Horizontal", 1);
         Engine.Step(2.5f);
@@ -70,7 +70,7 @@ public class BattleEndTests
         Fight.StepUntil(() => Fight.Shown("BattleGo/goObj"), 8f);
         Assert.Equal(0, BattleScene.Instance.currHeroStage);
         Assert.Equal(3f, kill.counter);
-        Fight.StepUntil(() => TestGame.Label(Info + "progressText") == "30%", 5f);
+        Fight.StepUntil(() => TestGame.Label(Info + "_uislider/progressText") == "30%", 5f);
 
         Input.SetAxis("Horizontal", 1);
         Fight.StepUntil(() => BattleScene.Instance.currHeroStage == 1, 10f);
@@ -81,7 +81,7 @@ public class BattleEndTests
         Host.Click("AutoButton");
         Fight.StepUntil(() => BattleScene.Instance.quest.isFinished, 60f);
         Assert.Equal(2, BattleScene.Instance.currHeroStage);
-        Fight.StepUntil(() => TestGame.Label(Info + "progressText") == "100%", 5f);
+        Fight.StepUntil(() => TestGame.Label(Info + "_uislider/progressText") == "100%", 5f);
         Fight.StepUntil(() => Fight.Hud<BattleStatsPanelController>(HudType.PanelBattleStats) != null, 5f);
         Assert.True(Fight.Shown("PanelBattleStats/Root/_battleStatsPanelWin"));
     }
@@ -91,6 +91,7 @@ public class BattleEndTests
     {
         Fight.Start(7, 8);
         Assert.Equal("击败屠夫", TestGame.Label(Info + "labelTrans/other"));
+        Assert.DoesNotContain("0%", Host.Show(Info));
         Host.Click("AutoButton");
         Fight.StepUntil(() => BattleScene.Instance.quest.objectives_stage.curStageIndex == 2, 60f);
         Assert.Equal(0f, BattleScene.Instance.quest.objectives.counter);

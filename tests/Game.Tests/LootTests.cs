@@ -17,8 +17,11 @@ public class LootTests
 
         Zombie walker = ZombieTests.Spawn(1, hero.transform.position.x + 0.3f);
         walker.TakeDamage(1e6f, 0, hero);
+        ZombieTests.StepUntil(() => BattleScene.Instance.enemiesRoot.GetComponentInChildren<Loot_Gold>() != null, 1f);
+        Loot coin = BattleScene.Instance.enemiesRoot.GetComponentInChildren<Loot_Gold>();
         Engine.Step(2f);
         Assert.Equal(gold + 10, save.GoldSize);
+        Assert.False(coin.gameObject.activeSelf);
 
         hero.TakeDamage(500);
         float life = hero.life;
@@ -39,7 +42,9 @@ public class LootTests
 
         Zombie shield = ZombieTests.Spawn(5, hero.transform.position.x + 0.3f);
         shield.TakeDamage(1e6f, 0, hero);
+        ZombieTests.StepUntil(() => coin.gameObject.activeSelf, 1f);
         Engine.Step(2f);
+        Assert.False(coin.gameObject.activeSelf);
         Assert.Equal(1, BattleScene.Instance.quest.objectives_stage.lootCount);
         Assert.True(BattleUIController.Instance.lootRewardBag.Find("1").gameObject.activeSelf);
         Assert.Equal(gold + 10 + Value("Gold2") + 50, save.GoldSize);

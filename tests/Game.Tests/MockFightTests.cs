@@ -1,8 +1,8 @@
 // The fight loop (B15). Nothing in the game creates MockFights: it is a tool object a designer drops into the
-// MainMenu scene. Started so here (a GameObject with MockFights on the main menu), it plays the battles of
+// MainMenu scene, as the example does when started with the argument mockfights. It plays the battles of
 // Data/MockFights one after another at the rows' time scale, each row's Times times, with auto battle; a dead
 // hero is made again instead of the game being over; each battle's outcome is appended to the designer's
-// Design/MockFights.csv four folders above the data folder.
+// Design/MockFights.csv beside the project.
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -21,7 +21,7 @@ public class MockFightTests
             Scenes.Register();
             Engine.LoadScene("MainMenu");
             Engine.Step(0.5f);
-            new GameObject("MockFights").AddComponent<MockFights>();
+            Engine.Spawn(Scenes.MockFights);
             Fight.StepUntil(() => BattleScene.Instance != null && BattleScene.Instance.PlayTime > 1, 5f);
             Hero hero = BattleScene.Instance.GetHero();
             Assert.Equal(1, BattleScene.Instance.levelData.Id);
