@@ -1,7 +1,5 @@
 // Stand-in for the PG billing and sign-in SDK (not the SDK): it never takes money, so a purchase answers unpaid a frame
 // later; only a test's own AnswerPaidForTests makes it answer paid. Sign-in succeeds. Remote flags as an Android release.
-// Out of the build until src/Codes/Script/Config/EventHandler.cs (the delegates used here) is built: then delete the
-// #if and #endif lines.
 using System;
 using System.Collections;
 using System.Collections.Generic;

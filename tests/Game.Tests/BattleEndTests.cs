@@ -1,41 +1,12 @@
-// The battle's objectives and their HUD (B10), and the tutorial's end, driven as the example does: a saved game,
+// The battle's objectives and their HUD, and the tutorial's end, driven as the example does: a saved game,
 // the Battle scene, input through the axes the game reads, clicks on its buttons, frames stepped.
 using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>What the battle-end tests share: a battle started from a saved game, and stepping until something shows.</summary>
+/// <summary>What the battle-end tests share: whether an object shows, and the window of an open HUD.</summary>
 public static class Fight
 {
-    /// <summary>A player past the guides, with M4 (12) and the rifle (11) beside the sabre, partner Leo, in level levelId.</summary>
-    public static Hero Start(int levelId, int currLevel, Action<GameRunningData> progress = null)
-    {
-        TestGame.Fresh();
-        TestGame.Save(g =>
-        {
-            g.CurrLevel = currLevel;
-            g.LevelId = levelId;
-            g.FinishedGuideZoneID.AddRange(new[] { -1, 1, 2, 3, 4, 85, 105 });
-            g.BattleHero.Weapons = new[] { new BattleWeapon { WeaponId = 1 }, new BattleWeapon { WeaponId = 11 }, new BattleWeapon { WeaponId = 12 } };
-            g.WeaponsBuyFlag.AddRange(new[] { 11, 12 });
-            g.CharactersBuyFlag.Add(81);
-            g.BattleAllPartners.Add(new BattleHeroData { HeroId = 81, Weapons = new[] { new BattleWeapon { WeaponId = 31 }, null, null } });
-            progress?.Invoke(g);
-        });
-        GameRunningData.Load();
-        foreach (string axis in new[] { "Fire", "Roll", "Horizontal", "Vertical" }) SimInput.SetAxis(axis, 0);
-        Scenes.Register();
-        Engine.LoadScene("Battle");
-        Engine.Step(0.5f);
-        return BattleScene.Instance.GetHero();
-    }
-
-    public static void StepUntil(Func<bool> done, float maxSeconds)
-    {
-        for (float t = 0; t < maxSeconds && !done(); t += 0.1f) Engine.Step(0.1f);
-        Assert.True(done());
-    }
-
     public static bool Shown(string path)
     {
         GameObject go = Engine.Find(path);
@@ -56,7 +27,7 @@ public class BattleEndTests
     [Fact]
     public void B10_KillWavesOpenTheStreetPartByPartAndTheLastKillEndsTheBattleInItsResult()
     {
-        Hero hero = Fight.Start(1, 5);
+        Hero hero = TestGame.Battle(1, 5);
         QuestObjective_Kill kill = Assert.IsType<QuestObjective_Kill>(BattleScene.Instance.quest.objectives);
         Assert.Equal(13.6f, hero.moveRange.xMax, 2);
         Assert.Equal("0%", TestGame.Label(Info + "_uislider/progressText"));
@@ -65,76 +36,76 @@ public class BattleEndTests
         Engine.Step(2.5f);
         Input.SetAxis("Horizontal", 0);
         Input.SetAxis("Fire", -2);
-        Fight.StepUntil(() => BattleScene.Instance.quest.objectives_stage.curStageIndex == 1, 30f);
+        TestGame.StepUntil(() => BattleScene.Instance.quest.objectives_stage.curStageIndex == 1, 30f);
         Input.SetAxis("Fire", 0);
-        Fight.StepUntil(() => Fight.Shown("BattleGo/goObj"), 8f);
+        TestGame.StepUntil(() => Fight.Shown("BattleGo/goObj"), 8f);
         Assert.Equal(0, BattleScene.Instance.currHeroStage);
         Assert.Equal(3f, kill.counter);
-        Fight.StepUntil(() => TestGame.Label(Info + "_uislider/progressText") == "30%", 5f);
+        TestGame.StepUntil(() => TestGame.Label(Info + "_uislider/progressText") == "30%", 5f);
 
         Input.SetAxis("Horizontal", 1);
-        Fight.StepUntil(() => BattleScene.Instance.currHeroStage == 1, 10f);
+        TestGame.StepUntil(() => BattleScene.Instance.currHeroStage == 1, 10f);
         Input.SetAxis("Horizontal", 0);
         Assert.Equal(23.6f, hero.moveRange.xMax, 2);
         Assert.Equal(new Vector2(10, 20), CameraManager.Instance.CameraFollower.rangeX);
 
         Host.Click("AutoButton");
-        Fight.StepUntil(() => BattleScene.Instance.quest.isFinished, 60f);
+        TestGame.StepUntil(() => BattleScene.Instance.quest.isFinished, 60f);
         Assert.Equal(2, BattleScene.Instance.currHeroStage);
-        Fight.StepUntil(() => TestGame.Label(Info + "_uislider/progressText") == "100%", 5f);
-        Fight.StepUntil(() => Fight.Hud<BattleStatsPanelController>(HudType.PanelBattleStats) != null, 5f);
+        TestGame.StepUntil(() => TestGame.Label(Info + "_uislider/progressText") == "100%", 5f);
+        TestGame.StepUntil(() => Fight.Hud<BattleStatsPanelController>(HudType.PanelBattleStats) != null, 5f);
         Assert.True(Fight.Shown("PanelBattleStats/Root/_battleStatsPanelWin"));
     }
 
     [Fact]
     public void B10_OnlyTheBossCountsAndItsDeathEndsTheBattleAndClearsTheStreet()
     {
-        Fight.Start(7, 8);
+        TestGame.Battle(7, 8);
         Assert.Equal("击败屠夫", TestGame.Label(Info + "labelTrans/other"));
         Assert.DoesNotContain("0%", Host.Show(Info));
         Host.Click("AutoButton");
-        Fight.StepUntil(() => BattleScene.Instance.quest.objectives_stage.curStageIndex == 2, 60f);
+        TestGame.StepUntil(() => BattleScene.Instance.quest.objectives_stage.curStageIndex == 2, 60f);
         Assert.Equal(0f, BattleScene.Instance.quest.objectives.counter);
 
-        Fight.StepUntil(() => BattleScene.Instance.quest.isFinished, 60f);
+        TestGame.StepUntil(() => BattleScene.Instance.quest.isFinished, 60f);
         Assert.Equal(1f, BattleScene.Instance.quest.objectives.counter);
         Engine.Frame();
         Assert.All(BattleScene.Instance.GetEnemies(), e => Assert.True(e.Dying || !e.IsZombie()));
-        Fight.StepUntil(() => Fight.Shown("PanelBattleStats/Root/_battleStatsPanelWin"), 15f);
+        TestGame.StepUntil(() => Fight.Shown("PanelBattleStats/Root/_battleStatsPanelWin"), 15f);
     }
 
     [Fact]
     public void B10_ASurviveLevelCountsItsWavesAndShieldsAndEndsWithTheLastWave()
     {
-        Fight.Start(5, 8);
+        TestGame.Battle(5, 8);
         Engine.Step(1f);
         Assert.Equal("第0/3波", TestGame.Label(Info + "labelTrans/survive/Count"));
         Assert.Equal("防护罩：5/5", TestGame.Label(Info + "labelTrans/survive/Text"));
         Host.Click("AutoButton");
-        Fight.StepUntil(() => TestGame.Label(Info + "labelTrans/survive/Count") == "第1/3波", 30f);
-        Fight.StepUntil(() => BattleScene.Instance.quest.isFinished, 60f);
+        TestGame.StepUntil(() => TestGame.Label(Info + "labelTrans/survive/Count") == "第1/3波", 30f);
+        TestGame.StepUntil(() => BattleScene.Instance.quest.isFinished, 60f);
         Assert.Equal(3f, BattleScene.Instance.quest.objectives.counter);
-        Fight.StepUntil(() => Fight.Shown("PanelBattleStats/Root/TouchText"), 20f);
+        TestGame.StepUntil(() => Fight.Shown("PanelBattleStats/Root/TouchText"), 20f);
         Assert.True(Fight.Shown("PanelBattleStats/Root/_battleStatsPanelWin/scoreIcons/2"));
     }
 
     [Fact]
     public void B10_TheGoldLevelTurnsDamageToTheMoneyTruckIntoScoreAndTheScoreIntoGold()
     {
-        Hero hero = Fight.Start(1000101, 9);
+        Hero hero = TestGame.Battle(1000101, 9);
         Assert.Equal("00:40", TestGame.Label(Info + "labelTrans/gold/Count"));
         Input.SetAxis("Horizontal", 1);
         Engine.Step(3f);
         Input.SetAxis("Horizontal", 0);
         Input.SetAxis("Fire", -2);
         QuestObjective_Gold gold = Assert.IsType<QuestObjective_Gold>(BattleScene.Instance.quest.objectives);
-        Fight.StepUntil(() => gold.scoreCount > 0, 10f);
+        TestGame.StepUntil(() => gold.scoreCount > 0, 10f);
         Assert.Equal(((int)gold.scoreCount).ToString(), TestGame.Label("BattleUI/scoreCount/Number"));
 
-        Fight.StepUntil(() => BattleScene.Instance.quest.isFinished, 60f);
+        TestGame.StepUntil(() => BattleScene.Instance.quest.isFinished, 60f);
         Input.SetAxis("Fire", 0);
         string grade = new[] { "B", "A", "S" }[gold.bossLifeStage - 1];
-        Fight.StepUntil(() => Fight.Shown("PanelBattleStats/Root/TouchText"), 20f);
+        TestGame.StepUntil(() => Fight.Shown("PanelBattleStats/Root/TouchText"), 20f);
         Assert.True(Fight.Shown("PanelBattleStats/Root/_battleStatsPanelGold/scoreIcons/" + grade));
         int reward = GameRunningData.Load<System.Collections.Generic.Dictionary<int, int>>(Pref_Key.GoldLevel_Record.ToString())[1000101];
         Assert.Equal(reward.ToString(), TestGame.Label("PanelBattleStats/Root/_battleStatsPanelGold/coinLabel"));
@@ -151,16 +122,16 @@ public class BattleEndTests
         Host.Click("Mask");
         Host.Click("Mask");
         Input.SetAxis("Horizontal", 1);
-        Fight.StepUntil(() => guide.currGuide.Id == 13, 5f);
+        TestGame.StepUntil(() => guide.currGuide.Id == 13, 5f);
         Input.SetAxis("Horizontal", 0);
         Input.SetAxis("Fire", 1);
-        Fight.StepUntil(() => BattleScene.Instance.quest.objectives.counter >= 2, 20f);
+        TestGame.StepUntil(() => BattleScene.Instance.quest.objectives.counter >= 2, 20f);
         Input.SetAxis("Fire", 0);
         Input.SetAxis("Horizontal", 1);
-        Fight.StepUntil(() => BattleScene.Instance.currHeroStage == 1, 6f);
+        TestGame.StepUntil(() => BattleScene.Instance.currHeroStage == 1, 6f);
         Input.SetAxis("Horizontal", 0);
         Input.SetAxis("Fire", 1);
-        Fight.StepUntil(() => guide.currGuide != null && guide.currGuide.Id == 21, 25f);
+        TestGame.StepUntil(() => guide.currGuide != null && guide.currGuide.Id == 21, 25f);
         Input.SetAxis("Fire", 0);
         for (int i = 0; i < 6 && HudManager.Instance.GetOpenHud(HudType.PanelBattleStats) == null; i++)
         {
@@ -168,14 +139,14 @@ public class BattleEndTests
             Engine.Step(0.6f);
         }
 
-        Fight.StepUntil(() => Fight.Shown("PanelBattleStats/Root/TouchText"), 10f);
+        TestGame.StepUntil(() => Fight.Shown("PanelBattleStats/Root/TouchText"), 10f);
         Assert.Equal("100", TestGame.Label("PanelBattleStats/Root/_battleStatsPanelWin/coinLabel"));
         GameRunningData.Load();
         Assert.Equal(0, GameRunningData.Instance.CurrLevel);
         Assert.Contains(1, GameRunningData.Instance.FinishedGuideZoneID);
         Assert.Contains(2, GameRunningData.Instance.FinishedGuideZoneID);
         Host.Click("Continue");
-        Fight.StepUntil(() => Engine.ActiveScene == "Level", 5f);
+        TestGame.StepUntil(() => Engine.ActiveScene == "Level", 5f);
         Assert.Equal(0, GameRunningData.Instance.CurrLevel);
     }
 }

@@ -1,4 +1,4 @@
-// The battle jobs B1-B5, driven as the example does: the Battle scene loaded for a saved game (or reached from the
+// The battle jobs, driven as the example does: the Battle scene loaded for a saved game (or reached from the
 // main menu), input through the axes the game reads, clicks on its buttons, frames stepped.
 using System.Collections.Generic;
 using UnityEngine;
@@ -6,38 +6,6 @@ using Xunit;
 
 public class BattleTests
 {
-    /// <summary>A player past the tutorial (guides seen) with the given weapons and partner Leo, in battle levelId.</summary>
-    private static Hero StartBattle(int levelId, int currLevel, int weapon1, int weapon2)
-    {
-        TestGame.Fresh();
-        GameRunningData.Instance = null;
-        PoolManager.Instance.Clear();
-        foreach (string axis in new[] { "Fire", "Roll", "Horizontal", "Vertical" }) SimInput.SetAxis(axis, 0);
-        GameRunningData save = GameRunningData.Instance;
-        save.CurrLevel = currLevel;
-        save.LevelId = levelId;
-        save.FinishedGuideZoneID.AddRange(new[] { -1, 1, 2, 3, 4 });
-        save.BattleHero.Weapons = new[] { new BattleWeapon { WeaponId = 1 }, Weapon(weapon1), Weapon(weapon2) };
-        save.WeaponsBuyFlag.AddRange(new[] { weapon1, weapon2 });
-        save.CharactersBuyFlag.Add(81);
-        save.BattleAllPartners.Add(new BattleHeroData { HeroId = 81, Weapons = new[] { new BattleWeapon { WeaponId = 31 }, null, null } });
-        GameRunningData.Save();
-        Scenes.Register();
-        Engine.LoadScene("Battle");
-        Engine.Step(0.5f);
-        return BattleScene.Instance.GetHero();
-    }
-
-    private static BattleWeapon Weapon(int id) => id == 0 ? null : new BattleWeapon { WeaponId = id };
-
-    private static string Label(string path) => Engine.Find(path).GetComponent<UILabel>().text;
-
-    private static void StepUntil(System.Func<bool> done, float maxSeconds)
-    {
-        for (float t = 0; t < maxSeconds && !done(); t += 0.1f) Engine.Step(0.1f);
-        Assert.True(done());
-    }
-
     [Fact]
     public void B1_NewGameStartsTheTutorialBattleWithItsStreetHeroSpawnersAndObjective()
     {
@@ -54,15 +22,15 @@ public class BattleTests
         Assert.Equal(2, BattleScene.Instance.GetComponents<CharacterSpawner>().Length);
         QuestObjective_Kill kill = Assert.IsType<QuestObjective_Kill>(BattleScene.Instance.quest.objectives);
         Assert.Equal(5f, kill.target);
-        Assert.Equal("LV.1", Label("BattleUI/HeroBar/level"));
-        Assert.Equal("99999/99999", Label("BattleUI/HeroBar/lifeBar/lifeText"));
+        Assert.Equal("LV.1", TestGame.Label("BattleUI/HeroBar/level"));
+        Assert.Equal("99999/99999", TestGame.Label("BattleUI/HeroBar/lifeBar/lifeText"));
         Assert.Contains("指挥官，欢迎来到末日战场", Host.Show("UI Root"));
     }
 
     [Fact]
     public void B2_TheHeroWalksWithTheHorizontalAxisWithinItsRangeAndTheCameraFollows()
     {
-        Hero hero = StartBattle(1, 5, 11, 12);
+        Hero hero = TestGame.Battle(1, 5);
         Input.SetAxis("Horizontal", 1);
         Engine.Step(2f);
         Assert.True(hero.transform.position.x > 0.5f);
@@ -78,18 +46,18 @@ public class BattleTests
     [Fact]
     public void B3_FiringCountsTheAmmoDownReloadsAndTheSecondWeaponAndAPickedUpWeaponTakeTheirSlots()
     {
-        Hero hero = StartBattle(1, 5, 11, 0);
-        Assert.Equal("无限  ", Label("BattleUI/HeroBar/AmmoText"));
+        Hero hero = TestGame.Battle(1, 5, 0);
+        Assert.Equal("无限  ", TestGame.Label("BattleUI/HeroBar/AmmoText"));
         Input.SetAxis("Fire", -1);
         Engine.Step(0.2f);
         Assert.Equal(1, hero.weaponIndex);
-        Assert.Equal("11/12", Label("BattleUI/HeroBar/AmmoText"));
+        Assert.Equal("11/12", TestGame.Label("BattleUI/HeroBar/AmmoText"));
 
-        StepUntil(() => Label("BattleUI/HeroBar/AmmoText") == "0/12", 8f);
+        TestGame.StepUntil(() => TestGame.Label("BattleUI/HeroBar/AmmoText") == "0/12", 8f);
         Input.SetAxis("Fire", 0);
         Assert.True(hero.changeWeaponAmmo);
         Engine.Step(2.4f);
-        Assert.Equal("12/12", Label("BattleUI/HeroBar/AmmoText"));
+        Assert.Equal("12/12", TestGame.Label("BattleUI/HeroBar/AmmoText"));
 
         GameObject loot = PoolManager.Instance.BorrowResource("Prefab/Loot/Weapon_M4");
         loot.transform.position = hero.transform.position;
@@ -97,12 +65,12 @@ public class BattleTests
         Engine.Step(0.5f);
         Assert.Equal(12, hero.weapons[2].WeaponId);
         Assert.Equal(12, BattleUIController.Instance.attackButtons[1].wd.Id);
-        Assert.Equal("30/30", Label("BattleUI/HeroBar/AmmoText"));
+        Assert.Equal("30/30", TestGame.Label("BattleUI/HeroBar/AmmoText"));
 
         Input.SetAxis("Fire", -2);
         Engine.Step(0.5f);
         Assert.Equal(2, hero.weaponIndex);
-        string ammo = Label("BattleUI/HeroBar/AmmoText");
+        string ammo = TestGame.Label("BattleUI/HeroBar/AmmoText");
         Assert.EndsWith("/30", ammo);
         Assert.True(int.Parse(ammo.Split('/')[0]) < 30);
     }
@@ -110,14 +78,14 @@ public class BattleTests
     [Fact]
     public void B4_TheSkillStrikesAroundAfterItsCooldownMeleeHitsTheZombieInFrontAndRollDashes()
     {
-        Hero hero = StartBattle(2, 5, 11, 12);
+        Hero hero = TestGame.Battle(2, 5);
         Host.Click("DaoSkillButton");
         Assert.Equal(HeroState.Other, hero.heroState);
-        StepUntil(() => BattleUIController.Instance.DaZhao_RollButton.IsCanRoll(), 21f);
+        TestGame.StepUntil(() => BattleUIController.Instance.DaZhao_RollButton.IsCanRoll(), 21f);
 
         Input.SetAxis("Horizontal", 1);
         Character near = null;
-        StepUntil(() => (near = System.Array.Find(BattleScene.Instance.GetEnemies(), e => !e.Dying && e.transform.position.x - hero.transform.position.x is > 0f and < 1.2f)) != null, 10f);
+        TestGame.StepUntil(() => (near = System.Array.Find(BattleScene.Instance.GetEnemies(), e => !e.Dying && e.transform.position.x - hero.transform.position.x is > 0f and < 1.2f)) != null, 10f);
         Input.SetAxis("Horizontal", 0);
         float life = near.life;
         Host.Click("DaoSkillButton");
@@ -151,7 +119,7 @@ public class BattleTests
     [Fact]
     public void B4_AnArmourBrokenBySomeRestrainingFireLetsTheWeaponButtonStrikeTheBreakFinisher()
     {
-        Hero hero = StartBattle(1, 5, 11, 38);
+        Hero hero = TestGame.Battle(1, 5, 38, progress: g => g.FinishedGuideZoneID.Remove(85));
         Engine.Step(5f);
         CharacterSpawner spawner = BattleScene.Instance.gameObject.AddComponent<CharacterSpawner>();
         spawner.parent = BattleScene.Instance.enemiesRoot;
@@ -161,7 +129,7 @@ public class BattleTests
         Assert.Equal(1f, shield.transform.position.x, 1);
 
         Input.SetAxis("Fire", -2);
-        StepUntil(() => BattleScene.Instance.currBreakZombie.Count > 0, 5f);
+        TestGame.StepUntil(() => BattleScene.Instance.currBreakZombie.Count > 0, 5f);
         Input.SetAxis("Fire", 0);
         Engine.Step(0.1f);
         Assert.Equal(851, (HudManager.Instance.GetOpenHud(HudType.PanelGuide).BaseWin as GuideUIControler).currGuide.Id);
@@ -185,17 +153,17 @@ public class BattleTests
     [Fact]
     public void B5_AutoBattleAdvancesTargetsAndFiresUntilManualInputTakesBack()
     {
-        Hero hero = StartBattle(1, 5, 11, 12);
+        Hero hero = TestGame.Battle(1, 5);
         Host.Click("AutoButton");
         Assert.True(hero.autoBattle);
         Assert.Equal(2013, hero.currState.stateID);
         Assert.True(Engine.Find("AutoButton/auto").activeSelf);
 
-        StepUntil(() => hero.currState.stateID == 2015, 8f);
+        TestGame.StepUntil(() => hero.currState.stateID == 2015, 8f);
         Assert.True(hero.transform.position.x > -2f);
         Assert.Equal(3002, BattleScene.Instance.partner[0].currState.stateID);
-        StepUntil(() => BattleScene.Instance.quest.objectives.counter >= 1, 5f);
-        string ammo = Label("BattleUI/HeroBar/AmmoText");
+        TestGame.StepUntil(() => BattleScene.Instance.quest.objectives.counter >= 1, 5f);
+        string ammo = TestGame.Label("BattleUI/HeroBar/AmmoText");
         Assert.True(int.Parse(ammo.Split('/')[0]) < int.Parse(ammo.Split('/')[1]));
 
         Input.SetAxis("Horizontal", -1);
@@ -208,10 +176,10 @@ public class BattleTests
     [Fact]
     public void B5_AutoBattleIsHiddenBeforeLevelTwoAndForSaleWithoutVipFromLevelNine()
     {
-        StartBattle(1, 1, 11, 12);
+        TestGame.Battle(1, 1);
         Assert.False(Engine.Find("Battle/BattleUI/otherUI/AutoButton").activeSelf);
 
-        StartBattle(1, 9, 11, 12);
+        TestGame.Battle(1, 9);
         AutoButton button = Engine.Find("Battle/BattleUI/otherUI/AutoButton").GetComponent<AutoButton>();
         Assert.Equal(AutoButton_Flag.BUY, button.flag);
 

@@ -1,6 +1,3 @@
-// Job B7: shots lower a zombie's life, count the combo and kill it; a bite on the hero resets the combo. The
-// element rule (a third more damage and a yellow number on the element a weapon beats, a third less on the one
-// that beats it) and the crit shown on a zombie whose shield is broken.
 using System;
 using UnityEngine;
 using Xunit;
@@ -13,14 +10,14 @@ public class DamageTests
     [Fact]
     public void B7_PistolShotsCountTheComboAndKillAWalkerAndABiteOnTheHeroResetsTheCombo()
     {
-        Hero hero = ZombieTests.Start(1);
-        ZombieTests.StepUntil(() => BattleScene.Instance.enemiesRoot.GetComponentsInChildren<Zombie>().Length == 3, 5f);
+        Hero hero = TestGame.Battle(1, 5, 38, alone: true);
+        TestGame.StepUntil(() => BattleScene.Instance.enemiesRoot.GetComponentsInChildren<Zombie>().Length == 3, 5f);
         Input.SetAxis("Horizontal", 1);
-        ZombieTests.StepUntil(() => hero.transform.position.x > 1f, 3f);
+        TestGame.StepUntil(() => hero.transform.position.x > 1f, 3f);
         Input.SetAxis("Horizontal", 0);
 
         Input.SetAxis("Fire", -1);
-        ZombieTests.StepUntil(() => BattleScene.Instance.quest.objectives.counter >= 1, 10f);
+        TestGame.StepUntil(() => BattleScene.Instance.quest.objectives.counter >= 1, 10f);
         Assert.Contains(BattleScene.Instance.enemiesRoot.GetComponentsInChildren<Zombie>(), z => z.Dying && z.life == 0);
         int combo = Combo.ComboCounter;
         Assert.True(combo >= 3);
@@ -35,7 +32,7 @@ public class DamageTests
         Assert.Equal(0, Combo.ComboCounter);
         Assert.False(BattleUIController.Instance.GetComponentInChildren<Combo>().Bg.activeSelf);
 
-        ZombieTests.StepUntil(() => Combo.ComboCounter >= 2, 3f);
+        TestGame.StepUntil(() => Combo.ComboCounter >= 2, 3f);
         Input.SetAxis("Fire", 0);
         Engine.Step(2.5f);
         Assert.Equal(0, Combo.ComboCounter);
@@ -45,7 +42,7 @@ public class DamageTests
     [Fact]
     public void B7_IceHitsTheThunderSpitterHarderInYellowTheFireRunnerSofterInGreenAndABrokenShieldShowsCrits()
     {
-        Hero hero = ZombieTests.Start(1);
+        Hero hero = TestGame.Battle(1, 5, 38, alone: true);
         Zombie walker = ZombieTests.Spawn(1, 9), spitter = ZombieTests.Spawn(4, 10), runner = ZombieTests.Spawn(3, 11);
         foreach ((Zombie zombie, float damage, Color color, string mark) in new[]
         {

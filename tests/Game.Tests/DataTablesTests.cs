@@ -25,7 +25,7 @@ public class DataTablesTests
         }
         Assert.Empty(problems);
 
-        Assert.Equal(59, DataManager.GetBaseWeaponData(59).Id);
+        Assert.Equal(59, DataManager.GetBaseWeaponData(5903).Id);
         WeaponUpgrades first = DataManager.WeaponUpgrades.GetObject(DataManager.GetBaseWeaponData(11).Id);
         Assert.NotNull(DataManager.WeaponUpgrades.GetObject(first.ToId));
         foreach (HudType type in System.Enum.GetValues(typeof(HudType)))

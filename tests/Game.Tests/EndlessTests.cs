@@ -6,13 +6,6 @@ using Xunit;
 
 public class EndlessTests
 {
-    /// <summary>Registers a nickname as the EditName dialog does: ServerLogic.Regist, then UserAccount.RegistSuccess.</summary>
-    internal static void Register()
-    {
-        ServerLogic.Instance.Regist("Tester", string.Empty, reply => UserAccount.Instance.RegistSuccess(JsonMapper.ToObject(reply.Split('|')[1])), null);
-        Engine.Frame();
-    }
-
     /// <summary>The end of the server's current season, as the endless lobby saves it once it has seen the season.</summary>
     static long SeasonEnd() =>
         DateTimeExtension.currenttimemillis(JsonUtil.getSeasonInfo(GameServer.Instance.GetRankSeasonInfo(string.Empty, Engine.Now).Text).EndTime) / 1000;
@@ -35,7 +28,7 @@ public class EndlessTests
             GameRunningData.SaveData(Pref_Key.EndlessLevel.ToString(), 7);
             GameRunningData.SaveData(Pref_Key.EndlessGold.ToString(), 250);
         });
-        Register();
+        TestGame.Register("Tester");
         string rival = JsonMapper.ToObject(GameServer.Instance.Regist("Rival", Engine.Now).Text.Split('|')[1])["u_id"].ToString();
         GameServer.Instance.UpdateRankInfo(rival, "Rival", 3000, Engine.Now);
 
@@ -82,7 +75,7 @@ public class EndlessTests
     public void WithoutASeasonTheLobbySaysSoAndCloses()
     {
         TestGame.Lobby(12);
-        Register();
+        TestGame.Register("Tester");
         Engine.StartDate = new DateTime(2017, 7, 20);
 
         Host.Click("EndlessButton");
@@ -96,7 +89,7 @@ public class EndlessTests
     public void ARunRollsTwoAttributesKeepsThemAndGoesIntoBattle()
     {
         TestGame.Lobby(12, g => GameRunningData.SaveData(Pref_Key.SeasonEndTime.ToString(), SeasonEnd()));
-        Register();
+        TestGame.Register("Tester");
         Host.Click("EndlessButton");
         Engine.Step(1f);
 
@@ -132,7 +125,7 @@ public class EndlessTests
     public void NearTheSeasonsEndARunAsksFirstAndWithNoTriesLeftItIsRefused()
     {
         TestGame.Lobby(12);
-        Register();
+        TestGame.Register("Tester");
         Engine.StartDate = new DateTime(2017, 8, 6, 23, 40, 0);
         GameRunningData.SaveTJLTypeCountData(8, -GameRunningData.GetTJLTypeCount(8));
         Host.Click("EndlessButton");

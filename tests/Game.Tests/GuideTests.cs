@@ -1,4 +1,4 @@
-// The guide (M29): a zone's steps typed out by the narrator and advanced by taps, by the move they ask for or by the
+// The guide: a zone's steps typed out by the narrator and advanced by taps, by the move they ask for or by the
 // button they point at; finished zones kept in the saved game, chained zones, skip; as a player meets them.
 using UnityEngine;
 using Xunit;

@@ -4,11 +4,18 @@ using Xunit;
 public class LaunchTests
 {
     [Fact]
-    public void NewPlayerStartsInTheTutorialBattle()
+    public void ASaveBelowLevelZeroIsWipedAtTheMainMenuAndTheTutorialStartsAfresh()
     {
         TestGame.Fresh();
+        TestGame.Save(g =>
+        {
+            g.GoldSize = 5000;
+            GameRunningData.SaveData(Pref_Key.Player_Level.ToString(), 7);
+        });
         TestGame.StartGame();
 
+        Assert.Equal(1, GameRunningData.LoadData(Pref_Key.Player_Level.ToString(), 1));
+        Assert.Equal(new GameRunningData().GoldSize, GameRunningData.Instance.GoldSize);
         Assert.Equal("Battle", Engine.ActiveScene);
         Assert.Equal(0, GameRunningData.Instance.LevelId);
     }

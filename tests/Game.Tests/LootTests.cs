@@ -1,6 +1,3 @@
-// Job B8: a killed zombie drops its gold, the random loot its table row names (a sure handful of gold and one of
-// a med kit, gems or a wheel ticket) and, for the shield zombie, a chest; what lands near the hero is picked up
-// into the saved game.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -11,13 +8,13 @@ public class LootTests
     [Fact]
     public void B8_KilledZombiesDropGoldRandomLootAndAChestAndTheHeroPicksThemUp()
     {
-        Hero hero = ZombieTests.Start(1);
+        Hero hero = TestGame.Battle(1, 5, 38, alone: true);
         GameRunningData save = GameRunningData.Instance;
         int gold = save.GoldSize, gem = save.GemSize, tickets = GameRunningData.LoadData(Pref_Key.BigWheelLottery.ToString(), 1);
 
         Zombie walker = ZombieTests.Spawn(1, hero.transform.position.x + 0.3f);
         walker.TakeDamage(1e6f, 0, hero);
-        ZombieTests.StepUntil(() => BattleScene.Instance.enemiesRoot.GetComponentInChildren<Loot_Gold>() != null, 1f);
+        TestGame.StepUntil(() => BattleScene.Instance.enemiesRoot.GetComponentInChildren<Loot_Gold>() != null, 1f);
         Loot coin = BattleScene.Instance.enemiesRoot.GetComponentInChildren<Loot_Gold>();
         Engine.Step(2f);
         Assert.Equal(gold + 10, save.GoldSize);
@@ -42,7 +39,7 @@ public class LootTests
 
         Zombie shield = ZombieTests.Spawn(5, hero.transform.position.x + 0.3f);
         shield.TakeDamage(1e6f, 0, hero);
-        ZombieTests.StepUntil(() => coin.gameObject.activeSelf, 1f);
+        TestGame.StepUntil(() => coin.gameObject.activeSelf, 1f);
         Engine.Step(2f);
         Assert.False(coin.gameObject.activeSelf);
         Assert.Equal(1, BattleScene.Instance.quest.objectives_stage.lootCount);

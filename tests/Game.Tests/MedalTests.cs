@@ -52,7 +52,7 @@ public class MedalTests
         Assert.Equal(1000, next._achievementData.Target);
         Assert.Equal("120", next._ProgressGameObject.transform.Find("Text").GetComponent<UILabel>().text);
 
-        EndlessTests.Register();
+        TestGame.Register("Tester");
         Host.Click("DailyButton");
         Engine.Step(1f);
         Click(Row(daily, (int)DailyData_Type.Endless)._ToButton);

@@ -1,4 +1,4 @@
-// The fight loop (B15). Nothing in the game creates MockFights: it is a tool object a designer drops into the
+// The fight loop. Nothing in the game creates MockFights: it is a tool object a designer drops into the
 // MainMenu scene, as the example does when started with the argument mockfights. It plays the battles of
 // Data/MockFights one after another at the rows' time scale, each row's Times times, with auto battle; a dead
 // hero is made again instead of the game being over; each battle's outcome is appended to the designer's
@@ -22,27 +22,27 @@ public class MockFightTests
             Engine.LoadScene("MainMenu");
             Engine.Step(0.5f);
             Engine.Spawn(Scenes.MockFights);
-            Fight.StepUntil(() => BattleScene.Instance != null && BattleScene.Instance.PlayTime > 1, 5f);
+            TestGame.StepUntil(() => BattleScene.Instance != null && BattleScene.Instance.PlayTime > 1, 5f);
             Hero hero = BattleScene.Instance.GetHero();
             Assert.Equal(1, BattleScene.Instance.levelData.Id);
             Assert.Equal(2f, Time.timeScale);
             Assert.True(hero.autoBattle);
 
             hero.TakeDamage(1e9f);
-            Fight.StepUntil(() => !hero.Dying, 5f);
+            TestGame.StepUntil(() => !hero.Dying, 5f);
             Assert.Equal(1, MockFights.Instance.heroDieTime);
             Assert.Null(HudManager.Instance.GetOpenHud(HudType.GiftFuHuo));
 
-            Fight.StepUntil(() => MockFights.Instance.oneLevelTimesLeft == 1, 60f);
+            TestGame.StepUntil(() => MockFights.Instance.oneLevelTimesLeft == 1, 60f);
             BattleScene first = BattleScene.Instance;
-            Fight.StepUntil(() => BattleScene.Instance != first && BattleScene.Instance.PlayTime > 0, 5f);
+            TestGame.StepUntil(() => BattleScene.Instance != first && BattleScene.Instance.PlayTime > 0, 5f);
             Assert.Equal(1, BattleScene.Instance.levelData.Id);
             string[] lines = File.ReadAllLines(record);
             Assert.Equal("LevelID,HeroLife,HeroDieTime,PartnerLife,PlayTime", lines[0]);
             Assert.Equal(new[] { "1", "1" }, new[] { lines[1].Split(',')[0], lines[1].Split(',')[2] });
 
-            Fight.StepUntil(() => MockFights.Instance.currCsvId == 2, 60f);
-            Fight.StepUntil(() => BattleScene.Instance.levelData.Id == 7, 5f);
+            TestGame.StepUntil(() => MockFights.Instance.currCsvId == 2, 60f);
+            TestGame.StepUntil(() => BattleScene.Instance.levelData.Id == 7, 5f);
             Assert.Equal(2, BattleScene.Instance.GetHero().id);
             Assert.Equal(82, BattleScene.Instance.partner[0].id);
         }

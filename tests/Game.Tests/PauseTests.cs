@@ -1,4 +1,4 @@
-// Pause, resume and quit (B12): the device sends the app to the background and back (the engine stand-in's
+// Pause, resume and quit: the device sends the app to the background and back (the engine stand-in's
 // SendApplicationPause), which opens the pause window; and the partner bought there from the empty partner bar.
 using UnityEngine;
 using Xunit;
@@ -15,7 +15,7 @@ public class PauseTests
     [Fact]
     public void B12_ComingBackToTheAppPausesTheBattleContinueResumesItAndBackQuitsToTheLobby()
     {
-        Fight.Start(4, 6);
+        TestGame.Battle(4, 6);
         Engine.Step(1f);
         LeaveAndComeBack();
         Assert.Equal(0f, Time.timeScale);
@@ -32,14 +32,14 @@ public class PauseTests
 
         LeaveAndComeBack();
         Host.Click("PausePanel/Root/_back");
-        Fight.StepUntil(() => Engine.ActiveScene == "Level", 5f);
+        TestGame.StepUntil(() => Engine.ActiveScene == "Level", 5f);
         Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]
     public void B12_ThePausePopsThePartnerOfferForTheEmptyBarAndTheBoughtPartnerJoinsTheBattle()
     {
-        Fight.Start(6, 6, g => g.BattleAllPartners.Clear());
+        TestGame.Battle(6, 6, alone: true);
         Assert.True(Fight.Shown("BattleUI/partnerLifeBar_empty"));
         LeaveAndComeBack();
         Assert.Equal("安娜", TestGame.Label("GiftHero/Root/Gift1Text"));

@@ -1,4 +1,4 @@
-// The battle's result (B13) and the quick upgrade after it (B14): rewards, stars, loot and progress saved, then
+// The battle's result and the quick upgrade after it: rewards, stars, loot and progress saved, then
 // Next level, Again or the lobby, driven through the result windows' own buttons.
 using System.Collections.Generic;
 using UnityEngine;
@@ -11,14 +11,14 @@ public class ResultTests
     private static void WinByAutoBattle()
     {
         Host.Click("AutoButton");
-        Fight.StepUntil(() => Fight.Shown("PanelBattleStats/Root/TouchText"), 90f);
+        TestGame.StepUntil(() => Fight.Shown("PanelBattleStats/Root/TouchText"), 90f);
     }
 
     [Fact]
     public void B13_AFirstWinPaysTheLevelsGoldExperienceAndLootSavesItsStarsAndOpensTheNextLevel()
     {
         Random.InitState(6);
-        Fight.Start(6, 5);
+        TestGame.Battle(6, 5);
         WinByAutoBattle();
 
         Assert.Equal("220", TestGame.Label(Win + "coinLabel"));
@@ -42,12 +42,12 @@ public class ResultTests
     [Fact]
     public void B13_VipDoublesTheGoldAndExperienceOfAChallengeHeldForItsFortySecondsWhichSpendsATry()
     {
-        Fight.Start(1000201, 9);
+        TestGame.Battle(1000201, 9);
         GameRunningData.SaveData(Pref_Key.HasVIP.ToString(), true);
         Assert.Equal("00:40", TestGame.Label("BattleUI/questInfo/labelTrans/gold/Count"));
         Engine.Step(31f);
         Assert.Equal("00:09", TestGame.Label("BattleUI/questInfo/labelTrans/gold/Count"));
-        Fight.StepUntil(() => Fight.Shown("PanelBattleStats/Root/TouchText"), 30f);
+        TestGame.StepUntil(() => Fight.Shown("PanelBattleStats/Root/TouchText"), 30f);
 
         Assert.Equal("600", TestGame.Label(Win + "coinLabel"));
         Assert.Equal("60", TestGame.Label(Win + "expLabel"));
@@ -61,20 +61,20 @@ public class ResultTests
     [Fact]
     public void B13_AnEndlessRunEndsInItsRecordOfFloorAndScoreSpendsATryAndAgainStartsAnother()
     {
-        Hero hero = Fight.Start(3000001, 12);
+        Hero hero = TestGame.Battle(3000001, 12);
         QuestObjective_EndLess endless = Assert.IsType<QuestObjective_EndLess>(BattleScene.Instance.quest.objectives);
         Input.SetAxis("Fire", -2);
-        Fight.StepUntil(() => endless.score > 0, 20f);
+        TestGame.StepUntil(() => endless.score > 0, 20f);
         Input.SetAxis("Fire", 0);
         Engine.Step(1f);
         Assert.Equal("1", TestGame.Label("BattleUI/questInfo/labelTrans/endless/Count"));
         Assert.Equal(endless.score.ToString(), TestGame.Label("BattleUI/questInfo/labelTrans/endless/Text"));
 
         hero.TakeDamage(1e9f);
-        Fight.StepUntil(() => Fight.Shown("GiftFuHuo/Root/CloseButton"), 3f);
+        TestGame.StepUntil(() => Fight.Shown("GiftFuHuo/Root/CloseButton"), 3f);
         Host.Click("GiftFuHuo/Root/CloseButton");
         Assert.NotNull(Fight.Hud<GloryUIControler>(HudType.PanelBattleStatsEndless));
-        Fight.StepUntil(() => TestGame.Label("PanelBattleStatsEndless/Root/mCeng") == "1", 3f);
+        TestGame.StepUntil(() => TestGame.Label("PanelBattleStatsEndless/Root/mCeng") == "1", 3f);
         Assert.Equal(endless.score.ToString(), TestGame.Label("PanelBattleStatsEndless/Root/mScore"));
         Assert.Equal(endless.score, GameRunningData.LoadData(Pref_Key.EndlessScore.ToString(), 0));
         Assert.Equal(1, GameRunningData.LoadData(Pref_Key.EndlessLevel.ToString(), 0));
@@ -82,14 +82,14 @@ public class ResultTests
 
         BattleScene first = BattleScene.Instance;
         Host.Click("PanelBattleStatsEndless/Root/AgainButton");
-        Fight.StepUntil(() => BattleScene.Instance != first && BattleScene.Instance.PlayTime > 0, 5f);
+        TestGame.StepUntil(() => BattleScene.Instance != first && BattleScene.Instance.PlayTime > 0, 5f);
         Assert.Equal(3000001, BattleScene.Instance.levelData.Id);
     }
 
     [Fact]
     public void B14_AWinThatUnlocksSomethingShowsItInPlaceOfNextAndAgainAndClosesToTheLobby()
     {
-        Fight.Start(5, 4);
+        TestGame.Battle(5, 4);
         WinByAutoBattle();
         Host.Click("Continue");
         Assert.Equal(string.Format(GlobalText.BattleOverUpgrade_Unlock, "解锁通缉令"), TestGame.Label("BattleOverUpgrade/Root/unLockTip"));
@@ -97,7 +97,7 @@ public class ResultTests
         Assert.False(Fight.Shown("BattleOverUpgrade/Root/btn_Again"));
 
         Host.Click("BattleOverUpgrade/Root/unLockClose");
-        Fight.StepUntil(() => Engine.ActiveScene == "Level", 5f);
+        TestGame.StepUntil(() => Engine.ActiveScene == "Level", 5f);
         Assert.Equal(5, GameRunningData.Instance.CurrLevel);
     }
 
@@ -105,7 +105,7 @@ public class ResultTests
     public void B14_AfterAHardWinTheTeamIsUpgradedOnTheSpotAndNextLevelStartsTheFollowingHardLevel()
     {
         const string Upgrade = "BattleOverUpgrade/Root/";
-        Fight.Start(2000101, 8);
+        TestGame.Battle(2000101, 8);
         GameRunningData.SaveData(Pref_Key.Player_Level.ToString(), 5);
         WinByAutoBattle();
         Assert.Equal(2, GameRunningData.GetHardLevelCount(2000101));
@@ -124,7 +124,7 @@ public class ResultTests
 
         BattleScene first = BattleScene.Instance;
         Host.Click(Upgrade + "btn_NextLevel");
-        Fight.StepUntil(() => BattleScene.Instance != first && BattleScene.Instance.PlayTime > 0, 5f);
+        TestGame.StepUntil(() => BattleScene.Instance != first && BattleScene.Instance.PlayTime > 0, 5f);
         Assert.Equal(2000102, BattleScene.Instance.levelData.Id);
         Assert.Equal("LV.2", TestGame.Label("BattleUI/HeroBar/level"));
     }

@@ -1,4 +1,4 @@
-// The hero's death and the revive offer (B11): paid in gems or bought, the bomber run raises the hero; refused,
+// The hero's death and the revive offer: paid in gems or bought, the bomber run raises the hero; refused,
 // unpaid or with the objective failed, the battle is lost.
 using UnityEngine;
 using Xunit;
@@ -8,21 +8,21 @@ public class ReviveTests
     private static void Die(Hero hero, string offer)
     {
         hero.TakeDamage(1e9f);
-        Fight.StepUntil(() => Fight.Shown(offer + "/Root/Ok"), 3f);
+        TestGame.StepUntil(() => Fight.Shown(offer + "/Root/Ok"), 3f);
         Assert.Equal(0f, Time.timeScale);
     }
 
     [Fact]
     public void B11_ADeathOffersARevivePaidInGemsAndTheBomberRunRaisesTheHero()
     {
-        Hero hero = Fight.Start(6, 6, g => g.GemSize = 50);
+        Hero hero = TestGame.Battle(6, 6, progress: g => g.GemSize = 50);
         Die(hero, "GiftFuHuo");
         Assert.Equal("花费20钻石立即复活", TestGame.Label("GiftFuHuo/Root/Text1"));
 
         Host.Click("GiftFuHuo/Root/Ok");
         Assert.Equal(30, GameRunningData.Instance.GemSize);
         Assert.True(Fight.Shown("Battle/enemiesRoot/ResurrectionFighter"));
-        Fight.StepUntil(() => !hero.Dying, 4f);
+        TestGame.StepUntil(() => !hero.Dying, 4f);
         Assert.True(hero.gameObject.activeSelf);
         Assert.Equal(hero.lifeMax, hero.life);
         Engine.Step(1.5f);
@@ -34,14 +34,14 @@ public class ReviveTests
     [Fact]
     public void B11_ARefusedReviveLosesTheBattleAndAfterItOnlyAgainIsOffered()
     {
-        Hero hero = Fight.Start(6, 6);
+        Hero hero = TestGame.Battle(6, 6);
         Die(hero, "GiftFuHuo");
         Host.Click("GiftFuHuo/Root/CloseButton");
 
         Assert.False(hero.gameObject.activeSelf);
         Assert.True(Fight.Shown("PanelBattleStats/Root/_battleStatsPanelLose"));
         Assert.False(Fight.Shown("PanelBattleStats/Root/_battleStatsPanelWin"));
-        Fight.StepUntil(() => Fight.Shown("PanelBattleStats/Root/TouchText"), 2f);
+        TestGame.StepUntil(() => Fight.Shown("PanelBattleStats/Root/TouchText"), 2f);
         GameRunningData.Load();
         Assert.False(GameRunningData.Instance.LastResult);
         Assert.Equal(6, GameRunningData.Instance.CurrLevel);
@@ -54,7 +54,7 @@ public class ReviveTests
     [Fact]
     public void B11_WithoutGemsTheFirstReviveOfferRaisesTheHeroOnlyOncePaid()
     {
-        Hero hero = Fight.Start(6, 6, g => g.GemSize = 0);
+        Hero hero = TestGame.Battle(6, 6, progress: g => g.GemSize = 0);
         Die(hero, "GiftFuHuoFirst");
 
         Host.Click("GiftFuHuoFirst/Root/Ok");
@@ -65,7 +65,7 @@ public class ReviveTests
 
         PGIAPManager.AnswerPaidForTests = true;
         Host.Click("GiftFuHuoFirst/Root/Ok");
-        Fight.StepUntil(() => !hero.Dying, 4f);
+        TestGame.StepUntil(() => !hero.Dying, 4f);
         Assert.Equal(hero.lifeMax, hero.life);
         Assert.True(GameRunningData.Instance.FuHuoGiftIsBuy);
     }
@@ -73,7 +73,7 @@ public class ReviveTests
     [Fact]
     public void B11_InTheEndlessModeAnUnpaidReviveEndsTheRun()
     {
-        Hero hero = Fight.Start(3000001, 12, g => g.GemSize = 0);
+        Hero hero = TestGame.Battle(3000001, 12, progress: g => g.GemSize = 0);
         Engine.Step(5f);
         Die(hero, "GiftFuHuoEndless");
         Assert.Equal("复活次数3/3", TestGame.Label("GiftFuHuoEndless/Root/Text4"));
@@ -88,11 +88,11 @@ public class ReviveTests
     [Fact]
     public void B11_WhenTheShieldsOfASurviveLevelFallTheHeroDiesWithoutAnOfferAndTheBattleIsLost()
     {
-        Hero hero = Fight.Start(5, 6);
+        Hero hero = TestGame.Battle(5, 6);
         QuestObjective_Survive survive = Assert.IsType<QuestObjective_Survive>(BattleScene.Instance.quest.objectives);
         survive.targetParamCount = 6;
 
-        Fight.StepUntil(() => HudManager.Instance.GetOpenHud(HudType.PanelBattleStats) != null, 10f);
+        TestGame.StepUntil(() => HudManager.Instance.GetOpenHud(HudType.PanelBattleStats) != null, 10f);
         Assert.True(survive.isFailed);
         Assert.True(Fight.Shown("PanelBattleStats/Root/_battleStatsPanelLose"));
         Assert.Null(HudManager.Instance.GetOpenHud(HudType.GiftFuHuo));

@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using Xunit;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -59,6 +60,37 @@ public static class TestGame
             progress?.Invoke(g);
         });
         StartGame();
+    }
+
+    /// <summary>The Battle scene in level levelId for a player past the guides at currLevel, with the sabre, the rifle (11)
+    /// and weapon2 (0: none), and partner Leo unless alone; progress changes the saved game before the scene loads.</summary>
+    public static Hero Battle(int levelId, int currLevel, int weapon2 = 12, bool alone = false, Action<GameRunningData> progress = null)
+    {
+        Fresh();
+        foreach (string axis in new[] { "Fire", "Roll", "Horizontal", "Vertical" }) { SimInput.SetAxis(axis, 0); Input.SetAxis(axis, 0); }
+        Save(g =>
+        {
+            g.CurrLevel = currLevel;
+            g.LevelId = levelId;
+            g.FinishedGuideZoneID.AddRange(new[] { -1, 1, 2, 3, 4, 85, 105 });
+            g.BattleHero.Weapons = new[] { new BattleWeapon { WeaponId = 1 }, new BattleWeapon { WeaponId = 11 }, weapon2 == 0 ? null : new BattleWeapon { WeaponId = weapon2 } };
+            g.WeaponsBuyFlag.AddRange(new[] { 11, weapon2 });
+            g.CharactersBuyFlag.Add(81);
+            if (!alone) g.BattleAllPartners.Add(new BattleHeroData { HeroId = 81, Weapons = new[] { new BattleWeapon { WeaponId = 31 }, null, null } });
+            progress?.Invoke(g);
+        });
+        GameRunningData.Load();
+        Scenes.Register();
+        Engine.LoadScene("Battle");
+        Engine.Step(0.5f);
+        return BattleScene.Instance.GetHero();
+    }
+
+    /// <summary>Steps frames until done holds, for at most maxSeconds, and fails if it does not.</summary>
+    public static void StepUntil(Func<bool> done, float maxSeconds)
+    {
+        for (float t = 0; t < maxSeconds && !done(); t += 1f / 30f) Engine.Frame();
+        Assert.True(done());
     }
 
     /// <summary>Registers a name on the game server and keeps the account as EditNameDialogBean does on success.</summary>

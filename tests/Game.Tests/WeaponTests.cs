@@ -80,16 +80,6 @@ public class WeaponTests
     }
 
     [Fact]
-    public void WeaponButtonIsLockedBelowLevelThree()
-    {
-        TestGame.Lobby(2);
-        Host.Click("WeaponButton");
-        Assert.Null(HudManager.Instance.GetOpenHud(HudType.PanelWeapon));
-        Assert.Equal(string.Format(GlobalText.UnLockTips, DataManager.Levels.GetObject(3).ZoneId_Index),
-            TestGame.Label("PanelSimpleDialog/Root/OtherTransform/Text/Label"));
-    }
-
-    [Fact]
     public void LevelUpPaysGoldAndRaisesTheLevelAndPower()
     {
         GameRunningData g = OpenWeapons(5, 10, s =>

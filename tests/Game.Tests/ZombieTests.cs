@@ -1,29 +1,9 @@
-// Job B6: zombies spawned by the level's table chase and bite the hero; the bosses' skill states, found by the
-// class names in Data/States, hurt the hero and hand back to the chase through their triggers.
 using System;
 using UnityEngine;
 using Xunit;
 
 public class ZombieTests
 {
-    /// <summary>A player past the tutorial, alone with a pistol and a frost rifle, in battle levelId.</summary>
-    internal static Hero Start(int levelId)
-    {
-        TestGame.Fresh();
-        foreach (string axis in new[] { "Fire", "Roll", "Horizontal", "Vertical" }) { SimInput.SetAxis(axis, 0); Input.SetAxis(axis, 0); }
-        GameRunningData g = GameRunningData.Instance;
-        g.CurrLevel = 5;
-        g.LevelId = levelId;
-        g.FinishedGuideZoneID.AddRange(new[] { -1, 1, 2, 3, 4, 85, 105 });
-        g.BattleHero.Weapons = new[] { new BattleWeapon { WeaponId = 1 }, new BattleWeapon { WeaponId = 11 }, new BattleWeapon { WeaponId = 38 } };
-        g.WeaponsBuyFlag.AddRange(new[] { 11, 38 });
-        GameRunningData.Save();
-        Scenes.Register();
-        Engine.LoadScene("Battle");
-        Engine.Step(0.5f);
-        return BattleScene.Instance.GetHero();
-    }
-
     /// <summary>A zombie of the given id put at x on the hero's line by a spawner, as a level's table row would.</summary>
     internal static Zombie Spawn(int zombieId, float x, string lootPath = "", int lootCount = 0, int lootValue = 0)
     {
@@ -36,30 +16,24 @@ public class ZombieTests
             LootPrefabPath = lootPath, LootCount = lootCount, LootValue = lootValue,
         };
         Zombie zombie = null;
-        StepUntil(() => (zombie = Array.Find(BattleScene.Instance.enemiesRoot.GetComponentsInChildren<Zombie>(), z => z.id == zombieId && !z.Dying)) != null, 2f);
+        TestGame.StepUntil(() => (zombie = Array.Find(BattleScene.Instance.enemiesRoot.GetComponentsInChildren<Zombie>(), z => z.id == zombieId && !z.Dying)) != null, 2f);
         return zombie;
-    }
-
-    internal static void StepUntil(Func<bool> done, float maxSeconds)
-    {
-        for (float t = 0; t < maxSeconds && !done(); t += 1f / 30f) Engine.Frame();
-        Assert.True(done());
     }
 
     [Fact]
     public void B6_TheLevelTableSpawnsWalkersThatComeForTheHeroAndBiteHim()
     {
-        Hero hero = Start(1);
+        Hero hero = TestGame.Battle(1, 5, 38, alone: true);
         Zombie[] walkers = null;
-        StepUntil(() => (walkers = BattleScene.Instance.enemiesRoot.GetComponentsInChildren<Zombie>()).Length == 3, 5f);
+        TestGame.StepUntil(() => (walkers = BattleScene.Instance.enemiesRoot.GetComponentsInChildren<Zombie>()).Length == 3, 5f);
         Assert.All(walkers, z => Assert.Equal(1, z.id));
         Assert.All(walkers, z => Assert.IsType<IdleState>(z.currState));
 
         Input.SetAxis("Horizontal", 1);
-        StepUntil(() => hero.transform.position.x > 1f, 3f);
+        TestGame.StepUntil(() => hero.transform.position.x > 1f, 3f);
         Input.SetAxis("Horizontal", 0);
-        StepUntil(() => Array.Exists(walkers, z => z.currState is AttackMoveState), 2f);
-        StepUntil(() => hero.life < hero.lifeMax, 8f);
+        TestGame.StepUntil(() => Array.Exists(walkers, z => z.currState is AttackMoveState), 2f);
+        TestGame.StepUntil(() => hero.life < hero.lifeMax, 8f);
 
         Assert.Contains(walkers, z => z.currState is AttackState && Mathf.Abs(z.transform.position.x - hero.transform.position.x) < 1.5f);
         Assert.Equal((int)hero.life + "/" + (int)hero.lifeMax, TestGame.Label("BattleUI/HeroBar/lifeBar/lifeText"));
@@ -68,7 +42,7 @@ public class ZombieTests
     [Fact]
     public void B6_BossSkillsFoundByTheirClassNamesHurtTheHeroAndTheTriggersTurnBackToTheChase()
     {
-        Hero hero = Start(1);
+        Hero hero = TestGame.Battle(1, 5, 38, alone: true);
         foreach ((int zombieId, int skill) in new[] { (12, 18), (12, 17), (12, 19), (10, 14), (10, 15), (11, 16) })
         {
             Zombie boss = Spawn(zombieId, hero.transform.position.x + 4);
@@ -78,7 +52,7 @@ public class ZombieTests
 
             float life = hero.life;
             bool hurtBySkill = false;
-            StepUntil(() =>
+            TestGame.StepUntil(() =>
             {
                 hurtBySkill |= boss.currState.stateID == skill && hero.life < life;
                 return boss.currState.stateID != skill;
@@ -87,6 +61,6 @@ public class ZombieTests
             Assert.Equal(3, boss.currState.stateID);
             boss.OnDead();
         }
-        StepUntil(() => BattleScene.Instance.enemiesRoot.GetComponentsInChildren<Trap_Group>().Length == 0, 3f);
+        TestGame.StepUntil(() => BattleScene.Instance.enemiesRoot.GetComponentsInChildren<Trap_Group>().Length == 0, 3f);
     }
 }

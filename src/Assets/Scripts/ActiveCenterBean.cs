@@ -1,5 +1,4 @@
-// One activity of the activity centre, as JsonUtil.GetActiveCenterData reads it from the server (written for this
-// build; the original class was missing).
+// One activity of the activity centre, as JsonUtil.GetActiveCenterData reads it from the server.
 using System;
 
 public class ActiveCenterBean

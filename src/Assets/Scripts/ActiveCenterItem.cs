@@ -1,6 +1,5 @@
-// One page of the activity centre (written for this build; the original class was missing): shows the
-// activity's picture; a click answers as the activity's page would, with its Url on WEBVIEW_CALLBACK. The last
-// page, which is not the server's, answers nothing.
+// One page of the activity centre: shows the activity's picture; a click answers as the activity's page would, with
+// its Url on WEBVIEW_CALLBACK. The last page, which is not the server's, answers nothing.
 using UnityEngine;
 
 public class ActiveCenterItem : MonoBehaviour

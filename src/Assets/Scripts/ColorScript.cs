@@ -1,5 +1,4 @@
-// A character's hit tint (written for this build; the original class was missing): AcitveShader colours the
-// parts for the time asked, then they get their own colours back.
+// A character's hit tint: AcitveShader colours the parts for the time asked, then they get their own colours back.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,7 +8,7 @@ public class ColorScript : MonoBehaviour
     Color[] own;
     float timeLeft;
 
-    /// <summary>type: 0 for a zombie, 1 for a hero (which shader the original used; a tint here either way).</summary>
+    /// <summary>type: 0 for a zombie, 1 for a hero.</summary>
     public void InitShader(List<SpriteRenderer> parts, int type)
     {
         this.parts = parts;

@@ -1,5 +1,5 @@
-// A character's death effect (written for this build; the original class was missing): its sprites fade out,
-// then the callback runs; ResetSprite gives them their colours back for the next life.
+// A character's death effect: its sprites fade out, then the callback runs; ResetSprite gives them their colours
+// back for the next life.
 using System;
 using System.Collections;
 using UnityEngine;

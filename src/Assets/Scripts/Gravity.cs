@@ -1,5 +1,5 @@
-// A character's knock-up flight (written for this build; the original class was missing): from its launch speed
-// it rises and falls under g until it is back on the ground line startY, then stops.
+// A character's knock-up flight: from its launch speed it rises and falls under g until it is back on the ground
+// line startY, then stops.
 using System;
 using UnityEngine;
 

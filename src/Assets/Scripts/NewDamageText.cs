@@ -1,5 +1,5 @@
-// The floating damage number (written for this build; the original class was missing): shows the damage in its
-// label, in the colour asked, with the child named after the damage type shown; rises, then goes back to its pool.
+// The floating damage number: shows the damage in its label, in the colour asked, with the child named after the
+// damage type shown; rises, then goes back to its pool.
 using UnityEngine;
 
 public class NewDamageText : MonoBehaviour

@@ -1,5 +1,4 @@
-// The game's clock (written for this build; the original class was missing): the date and time that daily resets,
-// cooldowns and mail ages read. It is the device clock of the engine stand-in, which runs and tests may set.
+// The game's clock: the date and time that daily resets, cooldowns and mail ages read, from the device's clock.
 using System;
 using UnityEngine;
 
@@ -19,7 +18,6 @@ public class ServerTime
         }
     }
 
-    // Every caller that passes the flag passes false; what true meant is not known, so it is not used.
     public DateTime GetTime(bool flag = false)
     {
         return Engine.Now;

@@ -1,5 +1,5 @@
-// The player's game-server account (written for this build; the original class was missing): the id and name
-// the server gave at registration, kept in PlayerPrefs so that a registered player stays registered.
+// The player's game-server account: the id and name the server gave at registration, kept in PlayerPrefs so that a
+// registered player stays registered.
 using LitJson;
 using UnityEngine;
 

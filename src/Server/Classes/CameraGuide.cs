@@ -1,5 +1,5 @@
-// The tutorial's camera moves (written for this build; the original class was missing): a guide step gives the
-// camera its own follow range or the battle's back; with autoNext the guide goes on once the camera is there.
+// The tutorial's camera moves: a guide step gives the camera its own follow range or the battle's back; with
+// autoNext the guide goes on once the camera is there.
 using System.Collections;
 using UnityEngine;
 

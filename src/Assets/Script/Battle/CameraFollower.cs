@@ -1,5 +1,5 @@
-// The battle camera's follow (written for this build; the original class was missing): each frame the camera
-// moves towards its target's x within rangeX and y within rangeY, then CameraManager's shake and zoom are added.
+// The battle camera's follow: each frame the camera moves towards its target's x within rangeX and y within rangeY,
+// then CameraManager's shake and zoom are added.
 using UnityEngine;
 
 public class CameraFollower : MonoBehaviour

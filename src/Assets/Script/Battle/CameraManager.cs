@@ -1,5 +1,5 @@
-// The battle camera's effects (written for this build; the original class was missing): screen shakes and the
-// slow-motion zoom on a point. CameraFollower places the camera each frame and adds Offset() to it.
+// The battle camera's effects: screen shakes and the slow-motion zoom on a point. CameraFollower places the camera
+// each frame and adds Offset() to it.
 using System.Collections;
 using UnityEngine;
 

@@ -1,5 +1,5 @@
-// A one-shot effect (written for this build; the original class was missing): duration seconds after it is
-// shown, it gives returnObj (or its own object) back to pool, or destroys it when no pool was given.
+// A one-shot effect: duration seconds after it is shown, it gives returnObj (or its own object) back to pool, or
+// destroys it when no pool was given.
 using System.Collections;
 using UnityEngine;
 

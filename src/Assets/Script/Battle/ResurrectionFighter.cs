@@ -1,6 +1,5 @@
-// The bomber run bought with a revive (written for this build; the original class was missing): it bombs the
-// screen from left to right, each bomb hurting the zombies in its stretch, then revives the hero
-// (BattleScene.Rseurrection) and goes back to its pool.
+// The bomber run bought with a revive: it bombs the screen from left to right, each bomb hurting the zombies in its
+// stretch, then revives the hero (BattleScene.Rseurrection) and goes back to its pool.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

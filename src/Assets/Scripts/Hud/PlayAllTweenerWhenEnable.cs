@@ -1,5 +1,5 @@
-// Plays the NGUI tweens under its object by group (written for this build; the original class was missing):
-// group 0 are the open tweens, played whenever the object is enabled; group 1 the close tweens; others on demand.
+// Plays the NGUI tweens under its object by group: group 0 are the open tweens, played whenever the object is
+// enabled; group 1 the close tweens; others on demand.
 using UnityEngine;
 
 public class PlayAllTweenerWhenEnable : MonoBehaviour

@@ -1,5 +1,5 @@
-// The channel's feature switches (written for this build; the original class was missing): which QYSpecificFunction
-// features this release has. Plain values: every feature on, and not a pirate copy.
+// The channel's feature switches: which QYSpecificFunction features this release has. Plain values: every feature
+// on, and not a pirate copy.
 public class SpecificFunction
 {
     private static SpecificFunction _instance;

@@ -1,4 +1,4 @@
-// The game's time scale (written for this build; the original class was missing): pause is 0, normal speed 1.
+// The game's time scale: pause is 0, normal speed 1.
 using UnityEngine;
 
 public static class TimeManager

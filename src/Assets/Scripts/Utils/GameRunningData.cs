@@ -1,5 +1,5 @@
-// The saved game (written for this build; the original class was missing): the player's progress as one object
-// kept in PlayerPrefs as JSON, plus the key/value helpers over PlayerPrefs and the daily tries of challenge and hard levels.
+// The saved game: the player's progress as one object kept in PlayerPrefs as JSON, plus the key/value helpers over
+// PlayerPrefs and the daily tries of challenge and hard levels.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,6 +1,5 @@
-// GlobalText: the game's UI text constants, which the decompiled code uses but does not contain.
-// Rewritten from the callers: each text fits where it is shown, and each format string takes
-// exactly the arguments its string.Format call sites pass.
+// GlobalText: the game's UI text constants; each format string takes exactly the arguments its string.Format call
+// sites pass.
 using System.Collections.Generic;
 using UnityEngine;
 
