@@ -4,6 +4,7 @@
 //                         so; #n picks the n-th of several)
 //   type <path> <text>    types the text into the input field at that path (a name, a redeem code)
 //   axis <name> <value>   sets an input axis the game reads (Horizontal, Vertical, Fire, Roll)
+//   key <name> <1|0>      holds a key down (1) until it is let go (0): Escape, the phone's back key; Space
 //   wait <seconds>        steps frames for that long
 //   pause                 the device sends the game to the background and back (as the home button does)
 //   show [path]           prints the active objects under the path with their labels' text and sliders' values
@@ -54,6 +55,10 @@ public static class Program
                     string[] p = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                     Input.SetAxis(p[0], float.Parse(p[1], CultureInfo.InvariantCulture));
                     break;
+                case "key":
+                    string[] k = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    Input.SetKey(Enum.Parse<KeyCode>(k[0]), k[1] == "1");
+                    break;
                 case "pause":
                     Engine.SendApplicationPause(true);
                     Engine.Frame();
@@ -69,7 +74,7 @@ public static class Program
                 case "quit":
                     return 0;
                 default:
-                    Console.WriteLine("commands: click <path>, type <path> <text>, axis <name> <value>, wait <seconds>, pause, show [path], quit");
+                    Console.WriteLine("commands: click <path>, type <path> <text>, axis <name> <value>, key <name> <1|0>, wait <seconds>, pause, show [path], quit");
                     break;
             }
         }

@@ -114,18 +114,30 @@ namespace UnityEngine
         public TouchPhase phase { get; set; }
     }
 
-    /// <summary>Device input as the host sets it: axes (stand-in-only setter SetAxis). The device has no keyboard.</summary>
+    /// <summary>Device input as the host sets it: axes and the keys held (stand-in-only setters SetAxis and SetKey).</summary>
     public static class Input
     {
         private static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
+        private static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
 
         public static void SetAxis(string axisName, float value) { s_Axes[axisName] = value; }
 
-        internal static void Reset() { s_Axes.Clear(); }
+        /// <summary>Stand-in only: the key is held down until it is set back.</summary>
+        public static void SetKey(KeyCode key, bool held)
+        {
+            if (held) s_Keys.Add(key);
+            else s_Keys.Remove(key);
+        }
+
+        internal static void Reset()
+        {
+            s_Axes.Clear();
+            s_Keys.Clear();
+        }
 
         public static float GetAxis(string axisName) => s_Axes.TryGetValue(axisName, out float v) ? v : 0f;
         public static bool GetButton(string buttonName) => GetAxis(buttonName) != 0f;
-        public static bool GetKey(KeyCode key) => false;
+        public static bool GetKey(KeyCode key) => s_Keys.Contains(key);
     }
 
     public enum FullScreenMovieControlMode { CancelOnInput = 2 }

@@ -43,6 +43,10 @@ public class GuideTests
         Host.Click("Mask");
         Assert.Equal(12, guide.currGuide.Id);
         Assert.Equal(new Vector2(0, 10), CameraManager.Instance.CameraFollower.rangeX);
+        Input.SetKey(KeyCode.Space, true);
+        Engine.Step(0.2f);
+        Assert.Equal(13, guide.currGuide.Id);
+        Input.SetKey(KeyCode.Space, false);
 
         TestGame.Lobby(0, g => g.FinishedGuideZoneID.AddRange(new[] { -1, 1, 2 }));
         Host.Click("GiftWeapon/Root/CloseButton");

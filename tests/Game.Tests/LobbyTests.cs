@@ -43,5 +43,9 @@ public class LobbyTests
         Assert.Null(HudManager.Instance.GetOpenHud(HudType.PanelEndLess));
         string level10 = DataManager.Levels.GetObject(10).ZoneId_Index;
         Assert.Equal(string.Format(GlobalText.UnLockTips, level10), TestGame.Label("PanelSimpleDialog/Root/OtherTransform/Text/Label"));
+
+        Input.SetKey(KeyCode.Escape, true);
+        Engine.Frame();
+        Assert.True(Engine.QuitRequested);
     }
 }
