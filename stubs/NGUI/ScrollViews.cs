@@ -7,7 +7,7 @@ using UnityEngine;
 [AddComponentMenu("NGUI/Interaction/Scroll View")]
 public class UIScrollView : MonoBehaviour
 {
-    public enum Movement { Horizontal, Vertical, Unrestricted }
+    public enum Movement { Horizontal, Vertical }
 
     public Movement movement = Movement.Horizontal;
 

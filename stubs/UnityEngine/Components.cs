@@ -8,14 +8,12 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        public bool enabled = true;
         public string sortingLayerName = "Default";
         public int sortingOrder;
     }
 
     public class SpriteRenderer : Renderer
     {
-        public Sprite sprite;
         public Color color = Color.white;
     }
 
@@ -34,18 +32,14 @@ namespace UnityEngine
         public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
     }
 
-    public class MeshRenderer : Renderer { }
-
     public class TextMesh : Component
     {
         public string text = string.Empty;
-        public Color color = Color.white;
     }
 
     public class ParticleSystem : Component
     {
         public bool emissionEnabled = true;
-        public bool playing = true;
 
         public struct EmissionModule
         {
@@ -58,10 +52,6 @@ namespace UnityEngine
         }
 
         public EmissionModule emission => new EmissionModule { m_System = this };
-        public bool isPlaying => playing;
-        public void Play() { playing = true; }
-        public void Stop() { playing = false; }
-        public void Clear() { }
     }
 
     public enum AnimatorUpdateMode { Normal, UnscaledTime }
@@ -96,8 +86,6 @@ namespace UnityEngine
             m_Pending.Clear();
             Enter(stateName);
         }
-        public void Play(string stateName, int layer) { Play(stateName); }
-        public void Play(string stateName, int layer, float normalizedTime) { Play(stateName); }
         public void SetBool(string name, bool value)
         {
             bool was = GetBool(name);
@@ -214,8 +202,6 @@ namespace UnityEngine
                 return any;
             }
         }
-
-        public static Camera current => main;
 
         private float UnitsPerPixel => orthographicSize * 2f / Screen.height;
 

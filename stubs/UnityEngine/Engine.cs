@@ -458,7 +458,6 @@ namespace UnityEngine
                     if (co.m_Done) continue;
                 }
                 else if (y is WaitForSeconds w) c.m_ResumeTime = Time.time + w.m_Seconds;
-                else if (y is WaitForSecondsRealtime wr) c.m_ResumeTime = Time.realtimeSinceStartup + wr.m_Seconds;
                 return;
             }
         }
@@ -479,7 +478,6 @@ namespace UnityEngine
                 else if (when != When.AfterUpdate) ready = false;
                 else if (c.m_WaitingOn != null) ready = c.m_WaitingOn.m_Done;
                 else if (y is WaitForSeconds) ready = Time.time >= c.m_ResumeTime && c.m_YieldFrame < Time.frameCount;
-                else if (y is WaitForSecondsRealtime) ready = Time.realtimeSinceStartup >= c.m_ResumeTime;
                 else if (y is AsyncOperation op) ready = op.isDone;
                 else ready = c.m_YieldFrame < Time.frameCount;
                 if (ready) Advance(c);

@@ -65,7 +65,6 @@ namespace UnityEngine
     {
         public Collider2D collider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 
     public static class Physics2D

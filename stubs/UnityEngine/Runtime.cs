@@ -96,7 +96,7 @@ namespace UnityEngine
         public static int sleepTimeout { get; set; }
     }
 
-    public enum DeviceType { Handheld = 1, Desktop = 3 }
+    public enum DeviceType { Desktop = 3 }
 
     public static class SystemInfo
     {
@@ -154,8 +154,6 @@ namespace UnityEngine
 
     public class UnityException : Exception
     {
-        public UnityException() { }
         public UnityException(string message) : base(message) { }
-        public UnityException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

@@ -24,8 +24,6 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        public static void LoadScene(string sceneName) => Engine.LoadScene(sceneName);
-
         /// <summary>Loading reaches 0.9 over three frames; the scene is activated at the first frame after
         /// allowSceneActivation is true, as Unity does.</summary>
         public static AsyncOperation LoadSceneAsync(string sceneName)
