@@ -413,9 +413,9 @@ namespace UnityEngine
 
         internal static void Clear() { s_All.Clear(); }
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            Coroutine c = new Coroutine { m_Owner = owner, m_Routine = routine, m_MethodName = methodName };
+            Coroutine c = new Coroutine { m_Owner = owner, m_Routine = routine };
             s_All.Add(c);
             Advance(c);
             return c;
@@ -449,7 +449,7 @@ namespace UnityEngine
                 c.m_YieldTick = s_Tick;
                 if (y is IEnumerator nested)
                 {
-                    c.m_WaitingOn = Start(c.m_Owner, nested, null);
+                    c.m_WaitingOn = Start(c.m_Owner, nested);
                     if (c.m_WaitingOn.m_Done) continue;
                 }
                 else if (y is Coroutine co)

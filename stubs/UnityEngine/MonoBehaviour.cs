@@ -22,7 +22,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour m_Owner;
         internal IEnumerator m_Routine;
-        internal string m_MethodName;
         internal bool m_Done;
         internal Coroutine m_WaitingOn;
         internal object m_Yield;
@@ -41,7 +40,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;
             }
-            return Coroutines.Start(this, routine, null);
+            return Coroutines.Start(this, routine);
         }
 
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
@@ -53,7 +52,7 @@ namespace UnityEngine
             object[] args = m.GetParameters().Length == 1 ? new[] { value } : null;
             IEnumerator routine = m.Invoke(this, args) as IEnumerator;
             if (routine == null || !gameObject.m_ActiveInHierarchy) return null;
-            return Coroutines.Start(this, routine, methodName);
+            return Coroutines.Start(this, routine);
         }
 
         public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, c => c.m_Routine == routine);
