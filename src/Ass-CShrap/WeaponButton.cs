@@ -142,6 +142,7 @@ public class WeaponButton : InputAxisButton
 		{
 			TransformExtension.SetChildActive(transform, "Empty");
 			TransformExtension.DestroyAllChild(weaponRoot);
+			wd = null;
 			
 			canBreak = false;   //如刚刚赢取者武器打破了护甲，此时切枪，应重新变为不可冲破
 			canBreakCoolDown = 0;
