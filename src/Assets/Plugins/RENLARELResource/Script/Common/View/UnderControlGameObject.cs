@@ -6,15 +6,19 @@ public class UnderControlGameObject : MonoBehaviour
     public bool Show = true;
     public PGIAPManager.Mobile_Type onlyThisMobileTypeShow = PGIAPManager.Mobile_Type.NONE;
     public QYSpecificFunction onlyThisFuncTrueShow;
-    void OnEnable()
+    void Awake()
     {
         Broadcast.BroadcastMsg.Instance.AddListener(MSG_HUD.SPECIFICFUNTION_CONN_SUCCESS.ToString(), Refresh);
+    }
+
+    void OnEnable()
+    {
         if (Root == null)
             Root = this.gameObject;
         Refresh();
     }
 
-    void OnDisable()
+    void OnDestroy()
     {
         Broadcast.BroadcastMsg.Instance.ReleaseListener(MSG_HUD.SPECIFICFUNTION_CONN_SUCCESS.ToString(), Refresh);
     }
