@@ -15,6 +15,7 @@ public class AnimStageState : State {
 	{
 		base.Enter ();
 		mAnimCurrState = -1;
+		mAnimTimeTemp = 0;
 	}
 	
 	public override void Execute ()
