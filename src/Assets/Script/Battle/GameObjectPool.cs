@@ -79,7 +79,12 @@ public class GameObjectPool
             
             if (poolable.obj == null)
             {
-                poolable.obj = Object.Instantiate(_prefab) as GameObject;                
+                if (!poolable.borrowable)
+                {
+                    poolable.borrowable = true;
+                    _borrowedCount--;
+                }
+                continue;
             }
             if (poolable.obj.Equals(obj))
             {
@@ -113,5 +118,6 @@ public class GameObjectPool
             Object.Destroy(poolable.obj);
         }
         _poolables.Clear();
+        _borrowedCount = 0;
     }
 }
