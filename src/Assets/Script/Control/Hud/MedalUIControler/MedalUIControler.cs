@@ -25,6 +25,7 @@ public class MedalUIControler : BaseWin
     private List<DailyData> _Dailys;
     public MainButton dailyButton;
     public static bool RefreshFlag;
+    private Coroutine _initDataRoutine;
     void Awake()
     {
         RefreshFlag = true;
@@ -33,7 +34,11 @@ public class MedalUIControler : BaseWin
     {
         if (RefreshFlag)
         {
-            StartCoroutine(InitData());
+            if (_initDataRoutine != null)
+            {
+                StopCoroutine(_initDataRoutine);
+            }
+            _initDataRoutine = StartCoroutine(InitData());
             RefreshFlag = false;
         }
     }
