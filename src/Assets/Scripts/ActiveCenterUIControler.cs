@@ -69,6 +69,13 @@ public class ActiveCenterUIControler : BaseWin
     {
         activitys = JsonUtil.GetActiveCenterData(_param);
 
+        for (int i = activityRoot.childCount - 1; i >= 0; i--)
+        {
+            var old = activityRoot.GetChild(i);
+            old.parent = null;
+            GameObject.Destroy(old.gameObject);
+        }
+
         for (int i = 0; i < activitys.Count; i++)
         {
             var t = PoolManager.Instance.BorrowResource(PoolManager.ActivityScrollViewFilePath).transform;
