@@ -448,7 +448,15 @@ public class CharacterSpawner : MonoBehaviour
 		if (potal != null)
 		{
 			potal.id = data.ZombieId;
-			potal.Init(PoolManager.Instance._resourcePool[data.PrefabPath]);
+			//加载资源
+			if (data.Capacity > 0)
+			{
+				potal.Init(_pool);
+			}
+			else
+			{
+				potal.Init(PoolManager.Instance._resourcePool[data.PrefabPath]);
+			}
 
 			return true;
 		}
