@@ -49,8 +49,8 @@ public class Character : SceneObject
 
                     Transform t = LifeBarMount.transform;
                     t.AttachChild(_lifeBar.transform, false);
+                    _lifeBar.type = type;
 				}
-				_lifeBar.type = type;
 			}
 			return _lifeBar;
 		}
@@ -760,7 +760,10 @@ public class Character : SceneObject
             return;
         }
 
-        damageScaleTemp = damageScale;
+        if (_invincibleingDuration <= 0)
+        {
+            damageScaleTemp = damageScale;
+        }
 
         // If the new invincibility duration is longer than current then take it
         if (_invincibleingDuration < duration)
