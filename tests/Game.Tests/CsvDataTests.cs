@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -23,6 +24,17 @@ public class CsvDataTests
         Assert.Equal("Walk", walk.StateName);
         Assert.Equal(1f, walk.StateTime);
         Assert.Null(table.GetObject(2));
+
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Assert.Equal(0.5f, new CsvData<StateData>(Resources.Load<TextAsset>("Data/States").text, "Id")[0].StateTime);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -140,7 +141,7 @@ public class CsvData<T> where T : new()
 				T[] array4 = new T[array3.Length - startX];
 				for (int j = startX; j < array3.Length; j++)
 				{
-					array4[j - startX] = (T)Convert.ChangeType(array3[j], typeFromHandle);
+					array4[j - startX] = (T)Convert.ChangeType(array3[j], typeFromHandle, CultureInfo.InvariantCulture);
 				}
 				array2[i - startY] = array4;
 			}
@@ -166,7 +167,7 @@ public class CsvData<T> where T : new()
 			}
 			return array2;
 		}
-		return Convert.ChangeType(cell, propertyType);
+		return Convert.ChangeType(cell, propertyType, CultureInfo.InvariantCulture);
 	}
 
 	public T this[int index] => _objects[index];
@@ -195,6 +196,6 @@ public class CsvData<T> where T : new()
 
 	public T RandomObject()
 	{
-		return GetObject(UnityEngine.Random.Range(0, Length));
+		return _objects[UnityEngine.Random.Range(0, Length)];
 	}
 }
