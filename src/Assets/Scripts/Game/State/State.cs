@@ -71,6 +71,7 @@ public class State : MonoBehaviour
                     {
                         StateChangeTriggerForZombie.TriggerOnce_RemoveTriggerData(triggerData, c as Zombie);
                     }
+                    return true;
                 }
             }
             else if (c is Hero)
@@ -87,6 +88,7 @@ public class State : MonoBehaviour
                             if (state.coolDownFlag)
                             {
                                 c.ChangeState(ids[0]);
+                                return true;
                             }
                             else
                             {
