@@ -97,9 +97,9 @@ public class Weapon_Hero : Weapon
 
             if (breakFireAnimator == null)
             {
-                if (string.IsNullOrEmpty(weaponData.FirePrefabNamePath))
+                if (string.IsNullOrEmpty(weaponData.BreakFirePrefabNamePath))
                 {
-                    Debug.LogError(weaponData.Name + "FirePrefabName is null!");
+                    Debug.LogError(weaponData.Name + "BreakFirePrefabName is null!");
                     return;
                 }
 
