@@ -113,7 +113,7 @@ public class PanelHeroStarControler : MonoBehaviour
             return;
         }
 
-        if (FragmentUtils.GetHeroFragment(_heroStarUpgradData.FromId) < _heroStarUpgradData.Fragment)
+        if (FragmentUtils.GetHeroFragment(_heroData.Id) < _heroStarUpgradData.Fragment)
         {
             PanelGetHeroControler hudShop = (HudManager.Instance.OpenHud(HudType.PanelGetHero).BaseWin as PanelGetHeroControler);
             hudShop.InitUI(_heroData);
