@@ -31,6 +31,13 @@ public class BattleTests
     public void B2_TheHeroWalksWithTheHorizontalAxisWithinItsRangeAndTheCameraFollows()
     {
         Hero hero = TestGame.Battle(1, 5);
+        Vector3 start = hero.transform.position;
+        Input.SetAxis("Vertical", 1);
+        Engine.Step(0.5f);
+        Input.SetAxis("Vertical", 0);
+        Assert.Equal(start.x, hero.transform.position.x, 2);
+        Assert.True(hero.transform.position.y > start.y);
+
         Input.SetAxis("Horizontal", 1);
         Engine.Step(2f);
         Assert.True(hero.transform.position.x > 0.5f);

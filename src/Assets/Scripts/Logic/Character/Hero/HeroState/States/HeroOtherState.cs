@@ -22,7 +22,7 @@ public class HeroOtherState : State {
 		Vector3 dir = new Vector3(SimInput.GetAxis("Horizontal"), SimInput.GetAxis("Vertical"));
 		bool hasInput = dir.sqrMagnitude > 0;
 	    dir.Normalize();
-	    if (hasInput)
+	    if (hasInput && dir.x != 0)
 	        dir.x = Mathf.Sign(dir.x);
 		
 		if( SimInput.GetAxis("Fire") != 0 && h.currWeaponData.WeaponType!=0 ){
