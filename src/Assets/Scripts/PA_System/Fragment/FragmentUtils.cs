@@ -104,7 +104,7 @@ public class FragmentUtils
 				int hFgNum = GetHeroFragment(nbaseId);
 
 				HeroData mhInfo = DataManager.GetBaseHeroData( nbaseId );
-				if(mhInfo.FragmentTotal <= hFgNum)
+				if(mhInfo.FragmentTotal > 0 && mhInfo.FragmentTotal <= hFgNum)
 				{
                     AddFragment(Fragment_Type.Hero, GetFragmentIDByHeroMechID(mhInfo.Id), -mhInfo.FragmentTotal, false);
 
