@@ -134,6 +134,10 @@ public class PartnerControler
 
     public void SetPartnerEquip(int equipIndex, int heroId)
     {
+        if (GetPartnerEquip(heroId))//不可以换位置
+        {
+            return;
+        }
 
         for (int i = 0; i < GameRunningData.Instance.BattleAllPartners.Count; i++)
         {
