@@ -4,7 +4,7 @@ public class Roadblock_CarSpawn : Roadblock
 {
     public override void InitData()
     {
-        ZombieData data = DataManager.Zombies.GetObject(id);
+        data = DataManager.Zombies.GetObject(id);
         if (data == null)
         {
             throw new UnityException("Can't find zombie data by id:" + id);
