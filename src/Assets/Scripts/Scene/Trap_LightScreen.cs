@@ -22,6 +22,10 @@ public class Trap_LightScreen : Trap
         InitData();
 
         Dying = false;
+        BombCount = 4;
+        BombCooldownTime = 0;
+        randomDeltaPos = Vector3.zero;
+        this.transform.FindChild("Pivot").gameObject.SetActive(true);
 
     }
 
