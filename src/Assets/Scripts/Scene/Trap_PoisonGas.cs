@@ -89,7 +89,7 @@ public class Trap_PoisonGas : Trap
     public void ParticleEnable(bool show)
     {
         var emission = ParticleControl.emission;
-        emission.enabled = true;
+        emission.enabled = show;
     }
 
 	public virtual void 	PoisonGasInfo()
