@@ -280,7 +280,7 @@ public class Zombie : Character
 
 	public override Character FindTarget()
 	{
-		if(BattleScene.Instance.isComplete)
+		if(BattleScene.Instance == null || BattleScene.Instance.isComplete)
             return null;
 
 		Character hero = BattleScene.Instance.hero;
