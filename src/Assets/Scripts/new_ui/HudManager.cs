@@ -186,7 +186,7 @@ public class HudManager : MonoBehaviour
 
         foreach (HudBase chide in hudWaitClear)
         {
-            Instance.CloseHud(chide.HudType, true);
+            Instance.CloseHud(chide.HudType, false);
         }
         RemoveAllHuds();
     }
