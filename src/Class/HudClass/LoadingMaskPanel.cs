@@ -38,7 +38,7 @@ public class LoadingMaskPanel : BaseWin
 
     private void Update()
     {
-        currentShowTime += RealTime.deltaTime;
+        currentShowTime += RealTime.deltaTime * 1000f;
         if (currentShowTime > 6000)
         {
             currentShowTime = 0;
