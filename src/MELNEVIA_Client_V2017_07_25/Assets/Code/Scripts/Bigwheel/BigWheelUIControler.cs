@@ -53,6 +53,7 @@ public class BigWheelUIControler : ServerBaseWin
         }
         else
         {
+            ServerLogic.Instance.serviceBigWheelData = string.Empty;
             initPKinfoFail("解析失败");
             (HudManager.Instance.OpenHud(HudType.PanelDialog, false, HudType.None, true).BaseWin as DialogUIControl).ShowConnectFail(GlobalText.ConnectFail, CloseOwn);
         }
