@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class FreeMoveState : State
 {
@@ -19,12 +20,12 @@ public class FreeMoveState : State
 		base.Enter ();
 		_wanderTarget = null;
 
-		wanderingProbability = float.Parse (stateData.Param1);
-		wanderRangeScale = float.Parse (stateData.Param2);
-		aroundHero = float.Parse (stateData.Param3) == 1;
+		wanderingProbability = float.Parse (stateData.Param1, CultureInfo.InvariantCulture);
+		wanderRangeScale = float.Parse (stateData.Param2, CultureInfo.InvariantCulture);
+		aroundHero = float.Parse (stateData.Param3, CultureInfo.InvariantCulture) == 1;
 
 		if (!string.IsNullOrEmpty (stateData.Param4))
-			faceTarget = float.Parse (stateData.Param4) == 1;
+			faceTarget = float.Parse (stateData.Param4, CultureInfo.InvariantCulture) == 1;
 
 		_curPos = c.transform.position;
 		_lastPos = _curPos;
