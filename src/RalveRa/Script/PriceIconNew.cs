@@ -53,6 +53,7 @@ public class PriceIconNew : MonoBehaviour
 
     public void UpdatePrice(PriceItem _price)
     {
+        Init();
         if (goldRoot != null)
         {
             goldRoot.gameObject.SetActive(_price.GoldSize > 0);
@@ -85,6 +86,7 @@ public class PriceIconNew : MonoBehaviour
 
     public void UpdatePriceForEndless(PriceItem _price)
     {
+        Init();
         if (goldRoot != null)
         {
             goldRoot.gameObject.SetActive(_price.GoldSize > 0);
