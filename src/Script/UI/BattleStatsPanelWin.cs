@@ -235,6 +235,7 @@ public class BattleStatsPanelWin : MonoBehaviour {
 
 
 		//奖励扭蛋道具
+		mLootLotteryAmount = 0;
 		if(reward.LootLotteryAmount > 0 && Random.value < reward.LootLotteryProbability)
 		{
 			mLootLotteryAmount = reward.LootLotteryAmount;
