@@ -141,7 +141,7 @@ public class Bullet : DamageBody {
 		}
 		if(attackType!=0 && !target.IsHero()){	//曲线挑战的连击要求
 			killNum++;
-			if(_weapon.hero!=null && _weapon.hero.type == (int)CharacterType.ZhuJue ){
+			if(_weapon!=null && _weapon.hero!=null && _weapon.hero.type == (int)CharacterType.ZhuJue ){
 				Broadcast.BroadcastMsg.Instance.Broadcast<int>(MSG_HUD.ADD_COMBO.ToString(), 1);
 			}
 		}
@@ -159,7 +159,7 @@ public class Bullet : DamageBody {
 			}
 		}
 		if (!string.IsNullOrEmpty (HitEffectPrefab)){
-			if(!Util.IsAttributeRestraint(((Hero)_weapon.hero).currWeaponData.AttackType,target.defenceType)){
+			if(_weapon!=null && _weapon.hero is Hero && !Util.IsAttributeRestraint(((Hero)_weapon.hero).currWeaponData.AttackType,target.defenceType)){
                 Transform hitPrefab = target.AddHitEffect(HitEffectPrefab, target.hitEffectPos);
                 if (hitPrefab != null)
                 {
