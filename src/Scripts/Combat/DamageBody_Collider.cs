@@ -33,7 +33,6 @@ public class DamageBody_Collider : MonoBehaviour {
 		if(damageBody!=null)
 		{	
 			if (!intervalDamage) {
-				damageBody.OnTriggerEnter2D(collider);
 				return;
 			}
 			
