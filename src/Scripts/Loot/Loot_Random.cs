@@ -92,8 +92,7 @@ public class Loot_Random : MonoBehaviour {
 	private LootUnit RandomLootCount(RandomLoot _rLoot)
 	{
 		if(_rLoot.lootObj == null)return null;
-		System.Random rControler = new System.Random();
-		int _realLootCount = rControler.Next(_rLoot.minCount,_rLoot.maxCount+1);
+		int _realLootCount = Random.Range(_rLoot.minCount,_rLoot.maxCount+1);
 		if(_realLootCount <= 0)return null;
 		int _realLootValue = (int)_rLoot.maxValue/_rLoot.maxCount*_realLootCount; 
 		LootUnit _currLoot = new LootUnit{
