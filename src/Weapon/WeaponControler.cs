@@ -271,6 +271,7 @@ public class WeaponControler
         List<BattleHeroData> lstBd = GameRunningData.Instance.BattleAllPartners;
         foreach (BattleHeroData bd in lstBd)
         {
+            if (bd == null || bd.Weapons[0] == null) continue;
             int wid = bd.Weapons[0].WeaponId;
             ret = WeaponLevelPrompt(wid);
             if (ret)
@@ -297,6 +298,7 @@ public class WeaponControler
         List<BattleHeroData> lstBd = GameRunningData.Instance.BattleAllPartners;
         foreach (BattleHeroData bd in lstBd)
         {
+            if (bd == null || bd.Weapons[0] == null) continue;
             int wid = bd.Weapons[0].WeaponId;
             ret = WeaponStarPrompt(wid);
             if (ret)
