@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using System.Globalization;
 
 public static class Util
 {
@@ -163,7 +164,7 @@ public static class Util
         string[] strs = src.Split(_split);
         float[] array = new float[strs.Length];
         for (int i = 0; i < strs.Length; i++) {
-            float.TryParse(strs[i], out array[i]);
+            float.TryParse(strs[i], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out array[i]);
         }
         return array;
     }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class Guide_MoveState : GuideState
 {
@@ -12,9 +13,9 @@ public class Guide_MoveState : GuideState
 		
 		if(!string.IsNullOrEmpty(stateData.Param2))
 		{
-			appearDeltaX=float.Parse(stateData.Param2);
+			appearDeltaX=float.Parse(stateData.Param2, CultureInfo.InvariantCulture);
 		}
-        targetPosX = float.Parse(stateData.Param3);
+        targetPosX = float.Parse(stateData.Param3, CultureInfo.InvariantCulture);
         if (targetPosX > -100f)
         {
             appearDeltaX = targetPosX - this.c.transform.position.x;

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using Broadcast;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class Weapon : MonoBehaviour
 {
@@ -110,7 +111,7 @@ public class Weapon : MonoBehaviour
             bulletScript.maxDistance = weaponData.BulletsMaxRange;
             bulletScript.moveSpeed = new Vector2(weaponData.BulletsSpeed * (hero.Flipped ? -1 : 1), 0);
             bulletScript.FreezingTime = weaponData.FreezingTime;
-            bulletScript.Knockback = float.Parse(weaponData.Knockback);
+            bulletScript.Knockback = float.Parse(weaponData.Knockback, CultureInfo.InvariantCulture);
             bulletScript.damageRange = new Vector2(weaponData.RangeX, weaponData.RangeY);
             bulletScript.SetFlipped(!hero.Flipped);
             bulletScript.HitEffectPrefab = "Prefab/Weapons/GunHit/"+weaponData.HitEffectPrefab;
@@ -236,7 +237,7 @@ public class Weapon : MonoBehaviour
                 }
             }
             target.Value.Freeze(weaponData.FreezingTime);
-            target.Value.Knockback(float.Parse(weaponData.Knockback), null);
+            target.Value.Knockback(float.Parse(weaponData.Knockback, CultureInfo.InvariantCulture), null);
             totalSubDamage += deltaDamage * weaponData.Piercing;
         }
 

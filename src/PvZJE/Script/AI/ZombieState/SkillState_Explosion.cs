@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class SkillState_Explosion : State
 {
@@ -14,8 +15,8 @@ public class SkillState_Explosion : State
 		base.Enter ();
 		z = c as Zombie;
 		z.animator.SetTrigger ("explosionTrigger");
-		_damageScale = float.Parse (stateData.Param1);
-		_bulletSpeed = float.Parse (stateData.Param2);
+		_damageScale = float.Parse (stateData.Param1, CultureInfo.InvariantCulture);
+		_bulletSpeed = float.Parse (stateData.Param2, CultureInfo.InvariantCulture);
 
 		GameObject obj = PoolManager.Instance.BorrowResource (PoolManager.RangeWarnCircleFilePath);
 		fh = obj.GetComponent<FollowHero> ();

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class SkillState_Laser : State
 {
@@ -19,12 +20,12 @@ public class SkillState_Laser : State
 		base.Enter ();
 		z = c as Zombie;
 		_damageIntervalTemp = _damageInterval;
-		_damageScale = float.Parse (stateData.Param1);
-		_knockBackDist = float.Parse (stateData.Param2);
-		_damageInterval = float.Parse (stateData.Param3);
+		_damageScale = float.Parse (stateData.Param1, CultureInfo.InvariantCulture);
+		_knockBackDist = float.Parse (stateData.Param2, CultureInfo.InvariantCulture);
+		_damageInterval = float.Parse (stateData.Param3, CultureInfo.InvariantCulture);
 		_animParam = stateData.Param4;
 		_moveFlag = true;
-		canMove = float.Parse (stateData.Param5) == 1;
+		canMove = float.Parse (stateData.Param5, CultureInfo.InvariantCulture) == 1;
 		GetAttackCollider ();
 	}
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class SkillState_Sprint : SkillState_Laser
 {
@@ -11,7 +12,7 @@ public class SkillState_Sprint : SkillState_Laser
 	{
 		base.Enter ();
 
-		mSpeed = float.Parse (stateData.Param5);
+		mSpeed = float.Parse (stateData.Param5, CultureInfo.InvariantCulture);
 
 		c.animator.SetTrigger (_animParam);
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 public class AppearState : State {
 	float mAmplitudeX;
@@ -12,9 +13,9 @@ public class AppearState : State {
 	public override void Enter ()
 	{
 		base.Enter ();
-		mAmplitudeX = float.Parse(stateData.Param1);
-		mAmplitudeY = float.Parse(stateData.Param2);
-		mDuration = float.Parse(stateData.Param3);
+		mAmplitudeX = float.Parse(stateData.Param1, CultureInfo.InvariantCulture);
+		mAmplitudeY = float.Parse(stateData.Param2, CultureInfo.InvariantCulture);
+		mDuration = float.Parse(stateData.Param3, CultureInfo.InvariantCulture);
 		mTimes = int.Parse(stateData.Param4);
 		foreach (var triggerData in triggerDatas) {
 			if(triggerData.InScreen == 0)

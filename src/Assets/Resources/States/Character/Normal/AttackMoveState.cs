@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class AttackMoveState : State
 {
@@ -18,7 +19,7 @@ public class AttackMoveState : State
 		}
 		else
 		{
-			_attackXLimit=float.Parse(stateData.Param1);
+			_attackXLimit=float.Parse(stateData.Param1, CultureInfo.InvariantCulture);
 		}
 	}
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Broadcast;
+using System.Globalization;
 
 public class GuideState : State
 {
@@ -26,7 +27,7 @@ public class GuideState : State
     public override void Init(StateData _stateData,Character _source)
     {
         base.Init(_stateData,_source);
-        mAutoNextGuide = (float.Parse(stateData.Param1) == 1);
+        mAutoNextGuide = (float.Parse(stateData.Param1, CultureInfo.InvariantCulture) == 1);
     }
 
     public override void Exit()

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class HeroAutoTargetState : State
 {
@@ -9,14 +10,14 @@ public class HeroAutoTargetState : State
     {
         base.Enter();
         h = c as Hero;
-        moveXLimit = float.Parse(stateData.Param1);
+        moveXLimit = float.Parse(stateData.Param1, CultureInfo.InvariantCulture);
         if (string.IsNullOrEmpty(stateData.Param2))
         {
             moveXLimitMin = 0;
         }
         else
         {
-            moveXLimitMin = float.Parse(stateData.Param2);
+            moveXLimitMin = float.Parse(stateData.Param2, CultureInfo.InvariantCulture);
         }
        
         h.heroState = HeroState.Other;//解决动画偶尔不满足条件问题
