@@ -25,7 +25,7 @@ public class BattleEndTests
     private const string Info = "BattleUI/questInfo/";
 
     [Fact]
-    public void B10_KillWavesOpenTheStreetPartByPartAndTheLastKillEndsTheBattleInItsResult()
+    public void KillWavesOpenTheStreetPartByPartAndTheLastKillEndsTheBattleInItsResult()
     {
         Hero hero = TestGame.Battle(1, 5);
         QuestObjective_Kill kill = Assert.IsType<QuestObjective_Kill>(BattleScene.Instance.quest.objectives);
@@ -58,7 +58,7 @@ public class BattleEndTests
     }
 
     [Fact]
-    public void B10_OnlyTheBossCountsAndItsDeathEndsTheBattleAndClearsTheStreet()
+    public void OnlyTheBossCountsAndItsDeathEndsTheBattleAndClearsTheStreet()
     {
         TestGame.Battle(7, 8);
         Assert.Equal("击败屠夫", TestGame.Label(Info + "labelTrans/other"));
@@ -75,7 +75,7 @@ public class BattleEndTests
     }
 
     [Fact]
-    public void B10_ASurviveLevelCountsItsWavesAndShieldsAndEndsWithTheLastWave()
+    public void ASurviveLevelCountsItsWavesAndShieldsAndEndsWithTheLastWave()
     {
         TestGame.Battle(5, 8);
         Engine.Step(1f);
@@ -90,7 +90,7 @@ public class BattleEndTests
     }
 
     [Fact]
-    public void B10_TheGoldLevelTurnsDamageToTheMoneyTruckIntoScoreAndTheScoreIntoGold()
+    public void TheGoldLevelTurnsDamageToTheMoneyTruckIntoScoreAndTheScoreIntoGold()
     {
         Hero hero = TestGame.Battle(1000101, 9);
         Assert.Equal("00:40", TestGame.Label(Info + "labelTrans/gold/Count"));

@@ -7,7 +7,7 @@ using Xunit;
 public class BattleTests
 {
     [Fact]
-    public void B1_NewGameStartsTheTutorialBattleWithItsStreetHeroSpawnersAndObjective()
+    public void NewGameStartsTheTutorialBattleWithItsStreetHeroSpawnersAndObjective()
     {
         TestGame.Fresh();
         TestGame.StartGame();
@@ -28,7 +28,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void B2_TheHeroWalksWithTheHorizontalAxisWithinItsRangeAndTheCameraFollows()
+    public void TheHeroWalksWithTheHorizontalAxisWithinItsRangeAndTheCameraFollows()
     {
         Hero hero = TestGame.Battle(1, 5);
         Vector3 start = hero.transform.position;
@@ -51,7 +51,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void B3_FiringCountsTheAmmoDownReloadsAndTheSecondWeaponAndAPickedUpWeaponTakeTheirSlots()
+    public void FiringCountsTheAmmoDownReloadsAndTheSecondWeaponAndAPickedUpWeaponTakeTheirSlots()
     {
         Hero hero = TestGame.Battle(1, 5, 0);
         Assert.Equal("无限  ", TestGame.Label("BattleUI/HeroBar/AmmoText"));
@@ -83,7 +83,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void B4_TheSkillStrikesAroundAfterItsCooldownMeleeHitsTheZombieInFrontAndRollDashes()
+    public void TheSkillStrikesAroundAfterItsCooldownMeleeHitsTheZombieInFrontAndRollDashes()
     {
         Hero hero = TestGame.Battle(2, 5);
         Host.Click("DaoSkillButton");
@@ -124,7 +124,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void B4_AnArmourBrokenBySomeRestrainingFireLetsTheWeaponButtonStrikeTheBreakFinisher()
+    public void AnArmourBrokenBySomeRestrainingFireLetsTheWeaponButtonStrikeTheBreakFinisher()
     {
         Hero hero = TestGame.Battle(1, 5, 38, progress: g => g.FinishedGuideZoneID.Remove(85));
         Engine.Step(5f);
@@ -158,7 +158,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void B5_AutoBattleAdvancesTargetsAndFiresUntilManualInputTakesBack()
+    public void AutoBattleAdvancesTargetsAndFiresUntilManualInputTakesBack()
     {
         Hero hero = TestGame.Battle(1, 5);
         Host.Click("AutoButton");
@@ -181,7 +181,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void B5_AutoBattleIsHiddenBeforeLevelTwoAndForSaleWithoutVipFromLevelNine()
+    public void AutoBattleIsHiddenBeforeLevelTwoAndForSaleWithoutVipFromLevelNine()
     {
         TestGame.Battle(1, 1);
         Assert.False(Engine.Find("Battle/BattleUI/otherUI/AutoButton").activeSelf);

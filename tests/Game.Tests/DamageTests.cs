@@ -8,7 +8,7 @@ public class DamageTests
         Array.Find(UnityEngine.Object.FindObjectsOfType<NewDamageText>(), t => t.transform.position == c.headEffectpos.position);
 
     [Fact]
-    public void B7_PistolShotsCountTheComboAndKillAWalkerAndABiteOnTheHeroResetsTheCombo()
+    public void PistolShotsCountTheComboAndKillAWalkerAndABiteOnTheHeroResetsTheCombo()
     {
         Hero hero = TestGame.Battle(1, 5, 38, alone: true);
         TestGame.StepUntil(() => BattleScene.Instance.enemiesRoot.GetComponentsInChildren<Zombie>().Length == 3, 5f);
@@ -40,7 +40,7 @@ public class DamageTests
     }
 
     [Fact]
-    public void B7_IceHitsTheThunderSpitterHarderInYellowTheFireRunnerSofterInGreenAndABrokenShieldShowsCrits()
+    public void IceHitsTheThunderSpitterHarderInYellowTheFireRunnerSofterInGreenAndABrokenShieldShowsCrits()
     {
         Hero hero = TestGame.Battle(1, 5, 38, alone: true);
         Zombie walker = ZombieTests.Spawn(1, 9), spitter = ZombieTests.Spawn(4, 10), runner = ZombieTests.Spawn(3, 11);

@@ -6,7 +6,7 @@ using Xunit;
 public class LootTests
 {
     [Fact]
-    public void B8_KilledZombiesDropGoldRandomLootAndAChestAndTheHeroPicksThemUp()
+    public void KilledZombiesDropGoldRandomLootAndAChestAndTheHeroPicksThemUp()
     {
         Hero hero = TestGame.Battle(1, 5, 38, alone: true);
         GameRunningData save = GameRunningData.Instance;

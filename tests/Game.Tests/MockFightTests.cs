@@ -10,7 +10,7 @@ using Xunit;
 public class MockFightTests
 {
     [Fact]
-    public void B15_TheFightLoopPlaysTheTablesBattlesOneAfterAnotherAndRemakesADeadHero()
+    public void TheFightLoopPlaysTheTablesBattlesOneAfterAnotherAndRemakesADeadHero()
     {
         TestGame.Fresh();
         string record = Path.GetFullPath(Application.dataPath + "../../../../Design/MockFights.csv");

@@ -13,7 +13,7 @@ public class PauseTests
     }
 
     [Fact]
-    public void B12_ComingBackToTheAppPausesTheBattleContinueResumesItAndBackQuitsToTheLobby()
+    public void ComingBackToTheAppPausesTheBattleContinueResumesItAndBackQuitsToTheLobby()
     {
         TestGame.Battle(4, 6);
         Engine.Step(1f);
@@ -37,7 +37,7 @@ public class PauseTests
     }
 
     [Fact]
-    public void B12_ThePausePopsThePartnerOfferForTheEmptyBarAndTheBoughtPartnerJoinsTheBattle()
+    public void ThePausePopsThePartnerOfferForTheEmptyBarAndTheBoughtPartnerJoinsTheBattle()
     {
         TestGame.Battle(6, 6, alone: true);
         Assert.True(Fight.Shown("BattleUI/partnerLifeBar_empty"));

@@ -15,7 +15,7 @@ public class ResultTests
     }
 
     [Fact]
-    public void B13_AFirstWinPaysTheLevelsGoldExperienceAndLootSavesItsStarsAndOpensTheNextLevel()
+    public void AFirstWinPaysTheLevelsGoldExperienceAndLootSavesItsStarsAndOpensTheNextLevel()
     {
         Random.InitState(6);
         TestGame.Battle(6, 5);
@@ -40,7 +40,7 @@ public class ResultTests
     }
 
     [Fact]
-    public void B13_VipDoublesTheGoldAndExperienceOfAChallengeHeldForItsFortySecondsWhichSpendsATry()
+    public void VipDoublesTheGoldAndExperienceOfAChallengeHeldForItsFortySecondsWhichSpendsATry()
     {
         TestGame.Battle(1000201, 9);
         GameRunningData.SaveData(Pref_Key.HasVIP.ToString(), true);
@@ -59,7 +59,7 @@ public class ResultTests
     }
 
     [Fact]
-    public void B13_AnEndlessRunEndsInItsRecordOfFloorAndScoreSpendsATryAndAgainStartsAnother()
+    public void AnEndlessRunEndsInItsRecordOfFloorAndScoreSpendsATryAndAgainStartsAnother()
     {
         Hero hero = TestGame.Battle(3000001, 12);
         QuestObjective_EndLess endless = Assert.IsType<QuestObjective_EndLess>(BattleScene.Instance.quest.objectives);
@@ -87,7 +87,7 @@ public class ResultTests
     }
 
     [Fact]
-    public void B14_AWinThatUnlocksSomethingShowsItInPlaceOfNextAndAgainAndClosesToTheLobby()
+    public void AWinThatUnlocksSomethingShowsItInPlaceOfNextAndAgainAndClosesToTheLobby()
     {
         TestGame.Battle(5, 4);
         WinByAutoBattle();
@@ -102,7 +102,7 @@ public class ResultTests
     }
 
     [Fact]
-    public void B14_AfterAHardWinTheTeamIsUpgradedOnTheSpotAndNextLevelStartsTheFollowingHardLevel()
+    public void AfterAHardWinTheTeamIsUpgradedOnTheSpotAndNextLevelStartsTheFollowingHardLevel()
     {
         const string Upgrade = "BattleOverUpgrade/Root/";
         TestGame.Battle(2000101, 8);

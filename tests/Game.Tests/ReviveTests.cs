@@ -13,7 +13,7 @@ public class ReviveTests
     }
 
     [Fact]
-    public void B11_ADeathOffersARevivePaidInGemsAndTheBomberRunRaisesTheHero()
+    public void ADeathOffersARevivePaidInGemsAndTheBomberRunRaisesTheHero()
     {
         Hero hero = TestGame.Battle(6, 6, progress: g => g.GemSize = 50);
         Die(hero, "GiftFuHuo");
@@ -32,7 +32,7 @@ public class ReviveTests
     }
 
     [Fact]
-    public void B11_ARefusedReviveLosesTheBattleAndAfterItOnlyAgainIsOffered()
+    public void ARefusedReviveLosesTheBattleAndAfterItOnlyAgainIsOffered()
     {
         Hero hero = TestGame.Battle(6, 6);
         Die(hero, "GiftFuHuo");
@@ -52,7 +52,7 @@ public class ReviveTests
     }
 
     [Fact]
-    public void B11_WithoutGemsTheFirstReviveOfferRaisesTheHeroOnlyOncePaid()
+    public void WithoutGemsTheFirstReviveOfferRaisesTheHeroOnlyOncePaid()
     {
         Hero hero = TestGame.Battle(6, 6, progress: g => g.GemSize = 0);
         Die(hero, "GiftFuHuoFirst");
@@ -71,7 +71,7 @@ public class ReviveTests
     }
 
     [Fact]
-    public void B11_InTheEndlessModeAnUnpaidReviveEndsTheRun()
+    public void InTheEndlessModeAnUnpaidReviveEndsTheRun()
     {
         Hero hero = TestGame.Battle(3000001, 12, progress: g => g.GemSize = 0);
         Engine.Step(5f);
@@ -86,7 +86,7 @@ public class ReviveTests
     }
 
     [Fact]
-    public void B11_WhenTheShieldsOfASurviveLevelFallTheHeroDiesWithoutAnOfferAndTheBattleIsLost()
+    public void WhenTheShieldsOfASurviveLevelFallTheHeroDiesWithoutAnOfferAndTheBattleIsLost()
     {
         Hero hero = TestGame.Battle(5, 6);
         QuestObjective_Survive survive = Assert.IsType<QuestObjective_Survive>(BattleScene.Instance.quest.objectives);

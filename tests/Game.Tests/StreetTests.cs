@@ -11,7 +11,7 @@ public class StreetTests
     }
 
     [Fact]
-    public void B9_ClearingAnEndlessFloorOpensTheLiftDoorThatTakesTheHeroUpAFloor()
+    public void ClearingAnEndlessFloorOpensTheLiftDoorThatTakesTheHeroUpAFloor()
     {
         Hero hero = TestGame.Battle(3000001, 5, 38, alone: true);
         QuestObjective_EndLess quest = Assert.IsType<QuestObjective_EndLess>(BattleScene.Instance.quest.objectives);
@@ -36,7 +36,7 @@ public class StreetTests
     }
 
     [Fact]
-    public void B9_TheFireTrapBurnsTheHeroStandingInItAndThePortalBuildsThePortStreet()
+    public void TheFireTrapBurnsTheHeroStandingInItAndThePortalBuildsThePortStreet()
     {
         Hero hero = TestGame.Battle(4, 5, 38, alone: true);
         FireTrap trap = null;
@@ -60,7 +60,7 @@ public class StreetTests
     }
 
     [Fact]
-    public void B9_TheEscapePlaneAtTheEndOfTheStreetEndsTheEscapeLevel()
+    public void TheEscapePlaneAtTheEndOfTheStreetEndsTheEscapeLevel()
     {
         Hero hero = TestGame.Battle(3, 5, 38, alone: true);
         Input.SetAxis("Horizontal", 1);

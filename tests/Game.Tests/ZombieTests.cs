@@ -21,7 +21,7 @@ public class ZombieTests
     }
 
     [Fact]
-    public void B6_TheLevelTableSpawnsWalkersThatComeForTheHeroAndBiteHim()
+    public void TheLevelTableSpawnsWalkersThatComeForTheHeroAndBiteHim()
     {
         Hero hero = TestGame.Battle(1, 5, 38, alone: true);
         Zombie[] walkers = null;
@@ -40,7 +40,7 @@ public class ZombieTests
     }
 
     [Fact]
-    public void B6_BossSkillsFoundByTheirClassNamesHurtTheHeroAndTheTriggersTurnBackToTheChase()
+    public void BossSkillsFoundByTheirClassNamesHurtTheHeroAndTheTriggersTurnBackToTheChase()
     {
         Hero hero = TestGame.Battle(1, 5, 38, alone: true);
         foreach ((int zombieId, int skill) in new[] { (12, 18), (12, 17), (12, 19), (10, 14), (10, 15), (11, 16) })
