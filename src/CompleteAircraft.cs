@@ -25,7 +25,7 @@ public class CompleteAircraft : MonoBehaviour
 
         Character character = other.GetComponent<Character>();
 
-        if (character != null && character.type == 100)
+        if (character != null && character.type == (int)CharacterType.ZhuJue)
         {
             if (BattleScene.Instance.quest.objectives is QuestObjective_Escape)
             {

@@ -1044,9 +1044,9 @@ public class Character : SceneObject
 	{ 
 		switch(type)
 		{
-		case 1:
-		case 4:
-		case 8:
+		case (int)CharacterType.OrdinaryZombie:
+		case (int)CharacterType.BossZombie:
+		case (int)CharacterType.EliteZombie:
 			return true;
 		default:
 			return false;
@@ -1057,8 +1057,8 @@ public class Character : SceneObject
 	{ 
 		switch(type)
 		{
-		case 100:
-		case 200:
+		case (int)CharacterType.ZhuJue:
+		case (int)CharacterType.HuoBan:
 			return true;
 		default:
 			return false;
@@ -1068,7 +1068,7 @@ public class Character : SceneObject
 	{ 
 		switch(type)
 		{
-		case 0:
+		case (int)CharacterType.Other:
 			return true;
 		default:
 			return false;

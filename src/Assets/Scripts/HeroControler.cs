@@ -22,7 +22,7 @@ public class HeroControler
         }
     }
 
-    public List<HeroData> GetAllHeroDataShouldShow(int _heroType = 100)
+    public List<HeroData> GetAllHeroDataShouldShow(int _heroType = (int)CharacterType.ZhuJue)
     {
         List<HeroData> herodatas = new List<HeroData>();
         foreach (var hero in DataManager.Heroes.Objects)
@@ -43,7 +43,7 @@ public class HeroControler
         return herodatas;
     }
 
-    public List<HeroData> getAllBuyHeroData(int _heroType = 100)
+    public List<HeroData> getAllBuyHeroData(int _heroType = (int)CharacterType.ZhuJue)
     {
         List<HeroData> herodatas = new List<HeroData>();
         List<HeroData> allHeroData = Instance.GetAllHeroDataShouldShow(_heroType);
@@ -57,7 +57,7 @@ public class HeroControler
         return herodatas;
     }
 
-    public int GetPromptCount(int _heroType = 100)
+    public int GetPromptCount(int _heroType = (int)CharacterType.ZhuJue)
     {
         if (_heroType == 100 && GameRunningData.Instance.CurrLevel < 1)//英雄商店解锁
         {
@@ -89,7 +89,7 @@ public class HeroControler
         return num;
     }
 
-    public bool GetPrompt_Level(int _heroType = 100)
+    public bool GetPrompt_Level(int _heroType = (int)CharacterType.ZhuJue)
     {
         if (_heroType == 100 && GameRunningData.Instance.CurrLevel < 1)//英雄商店解锁
         {
@@ -115,7 +115,7 @@ public class HeroControler
         return false;
     }
 
-    public bool GetPrompt_Star(int _heroType = 100)
+    public bool GetPrompt_Star(int _heroType = (int)CharacterType.ZhuJue)
     {
         if (_heroType == 100 && GameRunningData.Instance.CurrLevel < 1)//英雄商店解锁
         {

@@ -95,7 +95,7 @@ public class Zombie : Character
 		//关卡管理下面初始化Boss信息   1. 不是技能Boss关卡   2。 是技能Boss关卡针对Boss/异形初始化
 		if(BattleScene.Instance != null)
 		{
-			if(BattleScene.Instance.quest.objectives is QuestObjective_Boss && type == 4){
+			if(BattleScene.Instance.quest.objectives is QuestObjective_Boss && type == (int)CharacterType.BossZombie){
 				QuestObjective_Boss boss = BattleScene.Instance.quest.objectives as QuestObjective_Boss;
 				if(boss.zombieId == 0 || boss.zombieId == id){
 					//for 技能boss
@@ -115,7 +115,7 @@ public class Zombie : Character
 				}
 			}else{
 				//未死光 或者未全部生成 其中Boss数为0   生成boss血条
-				if(BattleScene.Instance.quest.objectives is QuestObjective_Kill && (type == 4 || type == 8))
+				if(BattleScene.Instance.quest.objectives is QuestObjective_Kill && (type == (int)CharacterType.BossZombie || type == (int)CharacterType.EliteZombie))
 				{
 					lifeBar.subsidiaryLifebar = BattleUIController.Instance._bossBlood;
 					BattleUIController.Instance._bossBlood.ShowBossBlood(data);
@@ -148,7 +148,7 @@ public class Zombie : Character
 
 					if(stage.isBossLevel)
 					{
-						if(type == 4 || type == 8)
+						if(type == (int)CharacterType.BossZombie || type == (int)CharacterType.EliteZombie)
 						{
 							int num = stage.quest.currStage/30 + 1;
 							if(num > 3)
@@ -201,7 +201,7 @@ public class Zombie : Character
 		if(shadow != null)
 		{
 			//处理帅的投影不正确		- 2016年5月19日
-			if(type == 4 || type == 8)
+			if(type == (int)CharacterType.BossZombie || type == (int)CharacterType.EliteZombie)
 			{
                 shadow.transform.SetChildActive("2");
 			}else{
@@ -288,7 +288,7 @@ public class Zombie : Character
 			return null;
 
         //boss直接锁定
-        if (type == 4 || type == 8)
+        if (type == (int)CharacterType.BossZombie || type == (int)CharacterType.EliteZombie)
             return hero;
 
 		Vector3 distance = this.transform.position - hero.transform.position;
@@ -401,7 +401,7 @@ public class Zombie : Character
 		bool _allLife = (life == lifeMax);
 
 		//battle_0和battle_4这个时间段Boss的受击声音是不同的
-		if(type == 4 || type == 8)
+		if(type == (int)CharacterType.BossZombie || type == (int)CharacterType.EliteZombie)
 		{
 			if(breakTime > 0)
 			{
@@ -439,7 +439,7 @@ public class Zombie : Character
 		}
 
 		if(base.TakeDamage(damage, attackType, null)){
-			if(type !=4 && type != 8 && _allLife && source != null)
+			if(type !=(int)CharacterType.BossZombie && type != (int)CharacterType.EliteZombie && _allLife && source != null)
 				target = source;
 
 			StartCoroutine(TintParts(damageTintParts, Color.white, 0.05f));
@@ -472,7 +472,7 @@ public class Zombie : Character
     }
 
     public void AddDaoBreakTime(float t) {
-        if (type == 4 || type == 8)
+        if (type == (int)CharacterType.BossZombie || type == (int)CharacterType.EliteZombie)
         {
             if(breakTime <= 0)
             {
@@ -492,7 +492,7 @@ public class Zombie : Character
     /// <returns>护盾是否已经满了</returns>
     public bool AddBreakTime(float t)
     {
-        if (type != 4 && type != 8)
+        if (type != (int)CharacterType.BossZombie && type != (int)CharacterType.EliteZombie)
         {
             return false;
         }
@@ -550,7 +550,7 @@ public class Zombie : Character
 	{
 		if(Dying)
 			return;
-        if (type == 4 || type == 8)
+        if (type == (int)CharacterType.BossZombie || type == (int)CharacterType.EliteZombie)
         {
             if (breakTime <= 0)
             {
@@ -562,7 +562,7 @@ public class Zombie : Character
 
 	public override void Knockback(float dist, Character source = null)
 	{
-        if (type == 4 || type == 8)
+        if (type == (int)CharacterType.BossZombie || type == (int)CharacterType.EliteZombie)
         {
             if (breakTime <= 0)
             {
@@ -740,7 +740,7 @@ public class Zombie : Character
 				damageType = NewDamageText.DamageType.KeZhi;
 			}
 		}
-		if(type == 4 || type == 8)
+		if(type == (int)CharacterType.BossZombie || type == (int)CharacterType.EliteZombie)
 		{
 			if(curArmor > 0)
 			{

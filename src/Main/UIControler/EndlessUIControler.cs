@@ -298,7 +298,7 @@ public class FightingControler
     public static int GetHeroFighting()
     {
         int tmpheroFighting = 0;
-        List<HeroData> tmpShouldShows = HeroControler.Instance.GetAllHeroDataShouldShow(100);
+        List<HeroData> tmpShouldShows = HeroControler.Instance.GetAllHeroDataShouldShow((int)CharacterType.ZhuJue);
         for (int i = 0; i < tmpShouldShows.Count; i++)
         {
             HeroData tmpHero = tmpShouldShows[i];
@@ -308,7 +308,7 @@ public class FightingControler
             }
         }
 
-        List<HeroData> tmpShouldShowsHelper = HeroControler.Instance.GetAllHeroDataShouldShow(200);
+        List<HeroData> tmpShouldShowsHelper = HeroControler.Instance.GetAllHeroDataShouldShow((int)CharacterType.HuoBan);
         for (int i = 0; i < tmpShouldShowsHelper.Count; i++)
         {
             HeroData tmpHero = tmpShouldShowsHelper[i];

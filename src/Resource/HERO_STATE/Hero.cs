@@ -102,7 +102,7 @@ public class Hero : Character
 		OriginalColliderCneter = box.offset;
 
 		if (!ignoreUpdate) {
-			if (MockFights.Instance != null && heroData.Type == 100) {
+			if (MockFights.Instance != null && heroData.Type == (int)CharacterType.ZhuJue) {
 				autoBattle = false;
 				ChangeStateToAuto();
 			}
@@ -257,7 +257,7 @@ public class Hero : Character
 		
 		bool bMove = move.sqrMagnitude > 0;
 		if( currWeaponData.WeaponType != 0 ) {
-			if(!autoBattle && type == 100) {
+			if(!autoBattle && type == (int)CharacterType.ZhuJue) {
 				if(fireAxis !=0 && Mathf.Abs(fireAxis) != weaponIndex ) {
 
 					lastGun = (int)Mathf.Abs(fireAxis);
@@ -336,7 +336,7 @@ public class Hero : Character
 				OnReversed (false);
 			}
 
-			if(!autoBattle && type == 100 && fireAxis < 0 ) { // change to AUTO attack
+			if(!autoBattle && type == (int)CharacterType.ZhuJue && fireAxis < 0 ) { // change to AUTO attack
 				lastGun = (int)Mathf.Abs(fireAxis);
 
 				ChangeToDao (false);
@@ -375,7 +375,7 @@ public class Hero : Character
 
 		animator.SetTrigger("shootTrigger");
 
-		if ( type != 200 ) //非引导
+		if ( type != (int)CharacterType.HuoBan ) //非引导
 		{
 			weapons[weaponIndex].Ammo--;
 		}
@@ -398,7 +398,7 @@ public class Hero : Character
 
 		m_TakeDamage += damage;
 		m_TakeDamageTimes++;
-		if(type == 100 ) {
+		if(type == (int)CharacterType.ZhuJue ) {
 			Broadcast.BroadcastMsg.Instance.Broadcast<int>(MSG_HUD.ADD_COMBO.ToString(), 0);
 		}
 
@@ -418,7 +418,7 @@ public class Hero : Character
 		{ 
 	     	AddHitEffect (PoolManager.HitGlowFilePath, hitEffectPos);
 	    	CameraManager.Instance.ShakeScreen2(0.0f, 0.02f, 0.08f);
-			if(type == 100 ) {
+			if(type == (int)CharacterType.ZhuJue ) {
 				Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.SHOW_DAMAGEEFFECT.ToString());
 			}
 
@@ -453,7 +453,7 @@ public class Hero : Character
 		if(!ignoreUpdate)
 		{
 			animator.speed = 0;
-			if(type == 100)
+			if(type == (int)CharacterType.ZhuJue)
 				BattleScene.Instance.GameOver();
 			else
 			{

@@ -61,7 +61,7 @@ public class PanelHeroInfoControler : BaseWin
             if (_heroData == null)
                 return;
         }
-        if (_heroData.Type == 200)
+        if (_heroData.Type == (int)CharacterType.HuoBan)
         {
             var partnerDatas = GameRunningData.Instance.BattleAllPartners;
             foreach (BattleHeroData bData in partnerDatas)
@@ -73,7 +73,7 @@ public class PanelHeroInfoControler : BaseWin
             }
 
         }
-        else if (_heroData.Type == 100)
+        else if (_heroData.Type == (int)CharacterType.ZhuJue)
         {
             mWeapons = GameRunningData.Instance.BattleHero.Weapons;
         }
@@ -110,7 +110,7 @@ public class PanelHeroInfoControler : BaseWin
         if (mInitFlag && _lastWith == which)
             return;
 
-        string strTitle = _heroData.Type == 100 ? GlobalText.Hero : GlobalText.Partner;
+        string strTitle = _heroData.Type == (int)CharacterType.ZhuJue ? GlobalText.Hero : GlobalText.Partner;
         string HeroProgressType = string.Empty;
         switch ((ButtonGroup_PanelHeroInfo)which)
         {
@@ -145,7 +145,7 @@ public class PanelHeroInfoControler : BaseWin
     public void InitRight_EquipWeapon(int weaponId = -1)
     {
         panelHeroInfoUI.RightRoot.SetChildActive("EquipWeapon");
-        if (_heroData.Type == 200)
+        if (_heroData.Type == (int)CharacterType.HuoBan)
         {
             var partnerDatas = GameRunningData.Instance.BattleAllPartners;
             foreach (BattleHeroData bData in partnerDatas)
@@ -156,12 +156,12 @@ public class PanelHeroInfoControler : BaseWin
                 }
             }
         }
-        else if (_heroData.Type == 100)
+        else if (_heroData.Type == (int)CharacterType.ZhuJue)
         {
             mWeapons = GameRunningData.Instance.BattleHero.Weapons;
         }
 
-        if (_heroData.Type == 200)
+        if (_heroData.Type == (int)CharacterType.HuoBan)
         {
             panelHeroInfoUI.weaponItems[0].gameObject.SetActive(false);
             panelHeroInfoUI.weaponItems[2].gameObject.SetActive(false);
@@ -240,7 +240,7 @@ public class PanelHeroInfoControler : BaseWin
     public void RefreshEquip()
     {
         mEquip = false;
-        if (_heroData.Type == 100)
+        if (_heroData.Type == (int)CharacterType.ZhuJue)
         {
             if (Util.GetOriginalIDEqual(GameRunningData.Instance.BattleHero.HeroId, _heroData.Id))
             {
@@ -249,7 +249,7 @@ public class PanelHeroInfoControler : BaseWin
             panelHeroInfoUI.btn_Remove.SetActive(false);
             panelHeroInfoUI.icon_Equiped.SetActive(mEquip);
         }
-        else if (_heroData.Type == 200)
+        else if (_heroData.Type == (int)CharacterType.HuoBan)
         {
             mEquip = PartnerControler.Instance.GetPartnerEquip(_heroData.Id);
             panelHeroInfoUI.btn_Remove.SetActive(mEquip);
@@ -305,7 +305,7 @@ public class PanelHeroInfoControler : BaseWin
 
     public void Invoke_Equip()
     {
-        if (_heroData.Type == 100)
+        if (_heroData.Type == (int)CharacterType.ZhuJue)
         {
             BattleWeapon[] weapons = GameRunningData.Instance.BattleHero.Weapons;
             GameRunningData.Instance.BattleHero = new BattleHeroData() { HeroId = _heroData.Id, Weapons = weapons,EquipIndex=0 };
@@ -325,7 +325,7 @@ public class PanelHeroInfoControler : BaseWin
 
     public void Invoke_Remove()  //卸下伙伴
     {
-        if (_heroData.Type == 200)
+        if (_heroData.Type == (int)CharacterType.HuoBan)
         {
             PartnerControler.Instance.SetPartnerEquip(false, _heroData.Id);
             RefreshEquip();

@@ -401,7 +401,7 @@ public class GameUIControler : BaseWin {
         }
 
         HudBase curHudBase = HudManager.Instance.OpenHud(HudType.PanelHero, true, HudType.Level_PanelMain, true);
-		(curHudBase.BaseWin as PanelHeroSelControler).InitHeros(100);
+		(curHudBase.BaseWin as PanelHeroSelControler).InitHeros((int)CharacterType.ZhuJue);
 	}
 
 	public void InvokeOpenToPartner(){
@@ -418,7 +418,7 @@ public class GameUIControler : BaseWin {
         }
 
         HudBase curHudBase = HudManager.Instance.OpenHud(HudType.PanelHero, true, HudType.Level_PanelMain, true);
-		(curHudBase.BaseWin as PanelHeroSelControler).InitHeros(200);
+		(curHudBase.BaseWin as PanelHeroSelControler).InitHeros((int)CharacterType.HuoBan);
 	}
 
 	public void OpenMain(){

@@ -427,14 +427,14 @@ public static class Util
                 GameRunningData.Instance.CharactersBuyFlag.Add(ExtraData);
                 HeroData hd = DataManager.GetBaseHeroData(ExtraData);
                 CollectInfoManager.GetRoleSuccess(new string[] { hd.Name });
-                if (hd.Type == 100) {
+                if (hd.Type == (int)CharacterType.ZhuJue) {
                     GameRunningData.Instance.BattleHero.HeroId = ExtraData;
                     int favoriteWeaponId = DataManager.GetBaseHeroData(GameRunningData.Instance.BattleHero.HeroId).FavoriteWeaponID;
                     GameRunningData.Instance.WeaponsBuyFlag.Remove(GetOriginalID(favoriteWeaponId));
                     GameRunningData.Instance.WeaponsBuyFlag.Add(GetOriginalID(favoriteWeaponId));
                     GameRunningData.Instance.BattleHero.Weapons[0] = new BattleWeapon() { WeaponId = GetCurrMaxID(true, favoriteWeaponId) };
                 }
-                else if (hd.Type == 200) {
+                else if (hd.Type == (int)CharacterType.HuoBan) {
                     GameRunningData.Instance.WeaponsBuyFlag.Add(hd.FavoriteWeaponID);
                     PartnerControler.Instance.AddNewPartner(ExtraData);
                 }

@@ -135,7 +135,7 @@ public class GiftControler
     public GiftData ShowHeroGift(int heroType = -1, Action _sucessCallback = null, Action _closeCallback = null)
     {
         GiftData g = null;
-        if (heroType == 100)
+        if (heroType == (int)CharacterType.ZhuJue)
         {
            g = DataManager.GiftDatas.GetObject(10);
         }

@@ -254,20 +254,20 @@ public class LevelMainUIController : BaseWin
 			m_WeaponPrompt.SetActive (WeaponControler.Instance.GetEquipedPrompt_Level ());
 		}
 		
-		if (HeroControler.Instance.GetPrompt_Star (200)) {
+		if (HeroControler.Instance.GetPrompt_Star ((int)CharacterType.HuoBan)) {
 			m_PartnerPrompt_Star.SetActive (true);
 			m_PartnerPrompt.SetActive (false);
     } else {
       m_PartnerPrompt_Star.SetActive (false);
-      m_PartnerPrompt.SetActive (HeroControler.Instance.GetPrompt_Level (200));
+      m_PartnerPrompt.SetActive (HeroControler.Instance.GetPrompt_Level ((int)CharacterType.HuoBan));
     }
 
-    if (HeroControler.Instance.GetPrompt_Star (100)) {
+    if (HeroControler.Instance.GetPrompt_Star ((int)CharacterType.ZhuJue)) {
 			m_HeroPrompt_Star.SetActive(true);
 			m_HeroPrompt.SetActive(false);
     } else {
       m_HeroPrompt_Star.SetActive (false);
-      m_HeroPrompt.SetActive (HeroControler.Instance.GetPrompt_Level (100));
+      m_HeroPrompt.SetActive (HeroControler.Instance.GetPrompt_Level ((int)CharacterType.ZhuJue));
     }
 		
     m_RankPromot.SetActive (false);

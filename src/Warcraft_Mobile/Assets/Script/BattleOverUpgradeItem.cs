@@ -144,7 +144,7 @@ public class BattleOverUpgradeItem : MonoBehaviour
             }
             else
             {
-                GiftData heroGift = GiftControler.Instance.ShowHeroGift(200, () =>
+                GiftData heroGift = GiftControler.Instance.ShowHeroGift((int)CharacterType.HuoBan, () =>
                 {
                     Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.REFRESH_PLAY_EXPERIENCE.ToString());
                 }, null);

@@ -42,7 +42,7 @@ public class BattleStatsPanelLose : MonoBehaviour
         {
             case 6:
                 HeroData heroData = DataManager.GetBaseHeroData(gift.Gift1ExtraData);
-                name = ((heroData.Type == 100) ? "Hero" : "Partner");
+                name = ((heroData.Type == (int)CharacterType.ZhuJue) ? "Hero" : "Partner");
                 break;
             case 1:
             case 4:

@@ -93,7 +93,7 @@ public class PanelUserInfoUI : BaseWin
         RefreshWeaponScrollView();
     }
 
-    private void RefreshHeroScrollView(int _heroType = 100)
+    private void RefreshHeroScrollView(int _heroType = (int)CharacterType.ZhuJue)
     {
         List<HeroData> allOwnedHero = HeroControler.Instance.getAllBuyHeroData(_heroType);
         //创建展示英雄列表Scroll_View

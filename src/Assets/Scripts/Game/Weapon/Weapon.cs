@@ -75,7 +75,7 @@ public class Weapon : MonoBehaviour
     {
         float audio_volume = 1;
         if (hero is Hero)
-            audio_volume = (hero as Hero).type == 200 ? 0.4f : 1;
+            audio_volume = (hero as Hero).type == (int)CharacterType.HuoBan ? 0.4f : 1;
         AudioManager.PlaySound(weaponData.FireSoundPath, 0.1f, audio_volume);
         string Bullet = weaponData.BulletPrefab;
         if (fireAnimator != null)
@@ -93,7 +93,7 @@ public class Weapon : MonoBehaviour
             AudioManager.PlaySound(AudioManager.Breaking_NormalexplodeSoundFilePath, 1, audio_volume);
             BattleUIController.Instance.nbZombie.TakeDamage(DamageCorrection() * 1.25f * BattleScene.Instance.comboDamageScale, weaponData.AttackType, hero);
             BattleUIController.Instance.nbZombie.AddExtraPrefab(PoolManager.Hit_fly_1_aFilePath, Vector3.zero);
-            if(hero is Hero && hero.type == 100)
+            if(hero is Hero && hero.type == (int)CharacterType.ZhuJue)
                 BroadcastMsg.Instance.Broadcast<int>(MSG_HUD.ADD_COMBO.ToString(), 1);
         }
 

@@ -71,7 +71,7 @@ public class Weapon_Dagger : Weapon_Hero
     {
         float totalDamage = DamageCorrection() * _DaoDamage;
         c.TakeDamage(totalDamage * BattleScene.Instance.comboDamageScale, weaponData.AttackType, hero);
-        if (hero is Hero && hero.type == 100)
+        if (hero is Hero && hero.type == (int)CharacterType.ZhuJue)
             Broadcast.BroadcastMsg.Instance.Broadcast<int>(MSG_HUD.ADD_COMBO.ToString(), 1);
         if (c is Zombie)
         {

@@ -89,7 +89,7 @@ public class Weapon_Hero : Weapon
     {
         base.AddWeaponFire();
         
-        if (firePos == null || BattleScene.Instance == null || hero == null || hero.type == 200)
+        if (firePos == null || BattleScene.Instance == null || hero == null || hero.type == (int)CharacterType.HuoBan)
             return;
         if (breakFireAnimator == null)
         {

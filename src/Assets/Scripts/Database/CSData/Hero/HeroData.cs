@@ -108,7 +108,7 @@ public class HeroData : CharacterData
         get
         {
             // 伙伴界面的路径和正常的不一样。
-            if (Type == 100)
+            if (Type == (int)CharacterType.ZhuJue)
             {
                 return "Prefab/Character/UIPrefab/" + PrefabName;
             }
