@@ -40,7 +40,7 @@ public class BossBlood : LifeBar
     public void ShowBossBlood(int splitNum = 1, string sbossName = "", int attributeRestraint = 0)
     {
         transform.parent.gameObject.SetActive(true);
-        if (BattleScene.Instance.levelData.Type == 2 || BattleScene.Instance.levelData.Type == 4)
+        if (BattleScene.Instance.levelData.Type == (int)Level_Type.Level_TJL || BattleScene.Instance.levelData.Type == (int)Level_Type.Level_Endless)
         {
         }
         else

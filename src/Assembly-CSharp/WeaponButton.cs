@@ -156,7 +156,7 @@ public class WeaponButton : InputAxisButton
 		    case 29:
 			case 48:
 			case 57:
-				if(BattleScene.Instance.levelData.Type == 4)
+				if(BattleScene.Instance.levelData.Type == (int)Level_Type.Level_Endless)
 				{
 					BattleUIController.Instance.weaponjiaBei.gameObject.SetActive(true);
 					jiabei.gameObject.SetActive(true);

@@ -227,7 +227,7 @@ public class Character : SceneObject
         {
             moveRange.yMin = BattleScene.Instance.moveRangeYMin;
             moveRange.yMax = BattleScene.Instance.moveRangeYMax;
-            if (BattleScene.Instance.levelData.Type == 4 && IsZombie())
+            if (BattleScene.Instance.levelData.Type == (int)Level_Type.Level_Endless && IsZombie())
             {
                 moveRange = BattleScene.Instance.hero.moveRange;
             }

@@ -100,7 +100,7 @@ public class Zombie : Character
 				if(boss.zombieId == 0 || boss.zombieId == id){
 					//for 技能boss
 					if(boss.target - boss.counter < 1.5f){
-						if(BattleScene.Instance.levelData.Type == 1)
+						if(BattleScene.Instance.levelData.Type == (int)Level_Type.Level_normal)
 						{
 							Warning.ShowWarning();
 						}
@@ -663,7 +663,7 @@ public class Zombie : Character
             }
             else if(remains2!= null)
             {
-                if(BattleScene.Instance.levelData.Type == 4)
+                if(BattleScene.Instance.levelData.Type == (int)Level_Type.Level_Endless)
                 {
                     PoolManager.Instance.ReturnResource(remainsPrefab, prefab);
                 }

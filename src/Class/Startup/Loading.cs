@@ -253,7 +253,7 @@ public class Loading : BaseWin
                     }
                 }
             }
-            int levelSpawnerId = level.Type == 3 ? Util.GeHardLevelSpawnID(level.Id) : level.Id;
+            int levelSpawnerId = level.Type == (int)Level_Type.Level_hard ? Util.GeHardLevelSpawnID(level.Id) : level.Id;
             foreach (LevelSpawnerData levelSpawnerData in DataManager.GetLevelSpawners(levelSpawnerId).Objects)
             {
                 string prefabPath = string.Empty;

@@ -59,12 +59,12 @@ public class BattleStatsPanelWin : MonoBehaviour {
 			score += _scores[i]?1:0;
 		}
 		levelData = BattleScene.Instance.levelData;
-		if (levelData.Type == 2) {
+		if (levelData.Type == (int)Level_Type.Level_TJL) {
 			int TJLTypeID = levelData.Id % 1000 / 100;
 			GameRunningData.SaveTJLTypeCountData(TJLTypeID, -1);
 			GameRunningData.SaveData(Pref_Key.TJLCoolDownTime.ToString() + TJLTypeID, DateTimeExtension.currenttimemillis(ServerTime.Instance.GetTime(false)) / 1000);	
 		}
-		else if(levelData.Type == 3)
+		else if(levelData.Type == (int)Level_Type.Level_hard)
 		{
 			GameRunningData.SaveHardLevelCount(levelData.Id, -1);
 		}
@@ -72,7 +72,7 @@ public class BattleStatsPanelWin : MonoBehaviour {
 		_VipRewardTime = mIsVip ? 2 : 1;
 		// 根据关卡类型和星级显示数据
 		LevelRewardData levelRewardData = null;
-		if (levelData.Type == 2) {
+		if (levelData.Type == (int)Level_Type.Level_TJL) {
 			levelRewardData = null;
 			foreach (LevelRewardData lrd in DataManager.LevelRewads.Objects) {
 				if (lrd.LevelId == levelData.Id) {
@@ -114,7 +114,7 @@ public class BattleStatsPanelWin : MonoBehaviour {
 		mCurUpgradeExp = playerData.Experience;
 
 		// 更新Score
-		if (levelData.Type == 1)
+		if (levelData.Type == (int)Level_Type.Level_normal)
 		{
 			if(levelData.Id > GameRunningData.Instance.CurrLevel)
 			{
@@ -144,7 +144,7 @@ public class BattleStatsPanelWin : MonoBehaviour {
 				GameRunningData.Instance.AchievementHeroUpgrades = 0;
 			}
 		}
-		else if (levelData.Type == 3)
+		else if (levelData.Type == (int)Level_Type.Level_hard)
 		{
 			if(levelData.Id > GameRunningData.Instance.CurrLevel_Hard)
 			{
@@ -167,7 +167,7 @@ public class BattleStatsPanelWin : MonoBehaviour {
 				GameRunningData.Instance.LevelScore.Add(levelData.Id, scores);
 			}
 		}// 梯级 不需要插入 重复的关卡ID
-		else if (levelData.Type == 2 && !GameRunningData.Instance.TJLScore.Contains(levelData.Id))
+		else if (levelData.Type == (int)Level_Type.Level_TJL && !GameRunningData.Instance.TJLScore.Contains(levelData.Id))
 		{
 			GameRunningData.Instance.TJLScore.Add(levelData.Id);
 		}
@@ -186,7 +186,7 @@ public class BattleStatsPanelWin : MonoBehaviour {
 	protected void RandomLoot(LevelRewardData reward)
 	{
 		int lootCount = BattleScene.Instance.quest.objectives_stage.lootCount;
-		if(levelData.Type == 2 && Util.GetTJLType(levelData.Id) > 2)
+		if(levelData.Type == (int)Level_Type.Level_TJL && Util.GetTJLType(levelData.Id) > 2)
 			lootCount=1;
 		
 		int heroFragmentsAmount = 0;

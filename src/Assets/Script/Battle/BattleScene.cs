@@ -196,16 +196,16 @@ public class BattleScene : MonoBehaviour
         //Resouce data
         if (levelData.Type != (int)Level_Type.Level_Endless)
         {
-            int id = levelData.Type == 3 ? Util.GeHardLevelSpawnID(levelData.Id) : levelData.Id;
+            int id = levelData.Type == (int)Level_Type.Level_hard ? Util.GeHardLevelSpawnID(levelData.Id) : levelData.Id;
 
             foreach (LevelSpawnerData item in DataManager.GetLevelSpawners(id).Objects)
             {
-                if (levelData.Type == 3)//if hard stage
+                if (levelData.Type == (int)Level_Type.Level_hard)//if hard stage
                 {
                     if (item.NormalOrHard == 1)
                         continue;
                 }
-                else if (levelData.Type == 1)//if normal stage
+                else if (levelData.Type == (int)Level_Type.Level_normal)//if normal stage
                 {
                     if (item.NormalOrHard == 2)
                         continue;

@@ -100,15 +100,15 @@ public class GameUIControler : BaseWin {
             int localCurLevelId = GameRunningData.LoadData(Pref_Key.Last_Level.ToString(), 1);
             if (LastLevelData == null) {
                 nidx = 0;
-            } else if (LastLevelData.Type == 2) {
+            } else if (LastLevelData.Type == (int)Level_Type.Level_TJL) {
                 if (LastLevelData.ZoneId == 1) {
                     nidx = 1;
                 } else {
                     nidx = 2;
                 }
-            } else if (LastLevelData.Type == 1 || LastLevelData.Type == 3) {
+            } else if (LastLevelData.Type == (int)Level_Type.Level_normal || LastLevelData.Type == (int)Level_Type.Level_hard) {
                 nidx = 3;
-            } else if (LastLevelData.Type == 4) {
+            } else if (LastLevelData.Type == (int)Level_Type.Level_Endless) {
                 nidx = 4;
             }
 

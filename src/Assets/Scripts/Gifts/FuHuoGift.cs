@@ -18,7 +18,7 @@ public class FuHuoGift : Gift {
             } else if (go.name.Equals("Text5") && buydata != null) {
                 go.GetComponent<UILabel>().text = string.Format(GlobalText.ZhouMoText, buydata.Price.ToString());
             } else if (go.name.Equals("Text4")) {
-                if (BattleScene.Instance.levelData.Type != 4) {
+                if (BattleScene.Instance.levelData.Type != (int)Level_Type.Level_Endless) {
                     go.GetComponent<UILabel>().text = string.Empty;
                 } else {
                     go.GetComponent<UILabel>().text = string.Format("复活次数{0}/3", 4 - BattleScene.Instance.heroDieTime);

@@ -95,7 +95,7 @@ public class MapUIControler : BaseWin
 		if (levelData != null)
 		{
 			levelType = (Level_Type)levelData.Type;
-			if (levelData.Type == 3)
+			if (levelData.Type == (int)Level_Type.Level_hard)
 			{
 				mainTabBtn[1].OnClick();
 			}

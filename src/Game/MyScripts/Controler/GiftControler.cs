@@ -408,7 +408,7 @@ public class GiftControler
 
         if (PGIAPManager.sharedInstance.MobileType == PGIAPManager.Mobile_Type.IOS)
         {
-            if (BattleScene.Instance.levelData.Type == 4)
+            if (BattleScene.Instance.levelData.Type == (int)Level_Type.Level_Endless)
             {
                 switch (BattleScene.Instance.heroDieTime)
                 {
@@ -455,7 +455,7 @@ public class GiftControler
         else
         {
             giftData = DataManager.GiftDatas.GetObject(13);
-            if (BattleScene.Instance.levelData.Type == 4)
+            if (BattleScene.Instance.levelData.Type == (int)Level_Type.Level_Endless)
             {
                 switch (BattleScene.Instance.heroDieTime)
                 {

@@ -34,7 +34,7 @@ public class BattlePausePanelController : BaseWin
 
         CallJavaManager.Instance.ShowBaiduPause();
 
-        if (BattleScene.Instance.levelData.Type == 4)
+        if (BattleScene.Instance.levelData.Type == (int)Level_Type.Level_Endless)
         {
             _endlessQuestUI.gameObject.SetActive(true);
             _endlessQuestUI.InitData(BattleScene.Instance.levelData);

@@ -25,7 +25,7 @@ public class BattleStatsPanelGold : BattleStatsPanelWin
         _uislider.gameObject.SetActive(false);
         
         levelData = BattleScene.Instance.levelData;
-        if (levelData.Type == 2)
+        if (levelData.Type == (int)Level_Type.Level_TJL)
         {
             int TjlType = levelData.Id % 1000 / 100;
             GameRunningData.SaveTJLTypeCountData(TjlType, -1);

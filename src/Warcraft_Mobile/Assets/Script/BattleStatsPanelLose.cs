@@ -28,7 +28,7 @@ public class BattleStatsPanelLose : MonoBehaviour
         recommend1.SetChildActive(ShowGiftUI(heroGift));
         recommend2.SetChildActive(ShowGiftUI(weaponGift));
 
-        if (mLevelData.Type == 2)
+        if (mLevelData.Type == (int)Level_Type.Level_TJL)
         {
             tipText.GetComponent<UILabel>().text = GlobalText.TipsText;
         }

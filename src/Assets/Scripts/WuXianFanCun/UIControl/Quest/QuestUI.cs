@@ -39,7 +39,7 @@ public class QuestUI : MonoBehaviour
     public virtual void InitData(LevelData levelData)
     {
         mLevelData = levelData;
-        if (mLevelData.Type == 2)
+        if (mLevelData.Type == (int)Level_Type.Level_TJL)
         {
             mRewardData = null;
             foreach (LevelRewardData item in DataManager.LevelRewads.Objects)
@@ -105,7 +105,7 @@ public class QuestUI : MonoBehaviour
 
 
         LevelRewardData levelReward = null;
-        if (mLevelData.Type == 2)
+        if (mLevelData.Type == (int)Level_Type.Level_TJL)
         {
             levelReward = null;
             foreach (LevelRewardData data in DataManager.LevelRewads.Objects)
@@ -179,11 +179,11 @@ public class QuestUI : MonoBehaviour
 
         if (m_Title != null)
         {
-            if (mLevelData.Type == 2)
+            if (mLevelData.Type == (int)Level_Type.Level_TJL)
             {
                 m_Title.text = mLevelData.StreetName;
             }
-            else if (mLevelData.Type == 4)
+            else if (mLevelData.Type == (int)Level_Type.Level_Endless)
             {
                 m_Title.text = mLevelData.StreetName;
             }

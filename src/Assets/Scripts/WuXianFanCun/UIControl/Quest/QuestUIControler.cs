@@ -21,12 +21,12 @@ public class QuestUIControler : BaseWin
         if (levelCount != null)
         {
             //难度 3 和无限泛存的tiaojilhard  都需要次数tip
-            if (levelData.Type == 3)
+            if (levelData.Type == (int)Level_Type.Level_hard)
             {
                 levelCount.gameObject.SetActive(true);
                 levelCount.text = GameRunningData.GetHardLevelCount(levelData.Id).ToString();
             }
-            else if (levelData.Type == 4)
+            else if (levelData.Type == (int)Level_Type.Level_Endless)
             {
                 levelCount.gameObject.SetActive(true);
                 levelCount.text = GameRunningData.GetTJLTypeCount(8).ToString();
@@ -47,7 +47,7 @@ public class QuestUIControler : BaseWin
     {
         CloseOwn();
         AudioManager.PlaySound(AudioManager.SelectFilePath, 0.5f, 1f);
-        if (m_LevelData.Type == 4)
+        if (m_LevelData.Type == (int)Level_Type.Level_Endless)
         {
             HudManager.Instance.OpenHud(HudType.PanelTeam, true, HudType.PanelEndLess, true);
         }
@@ -70,7 +70,7 @@ public class QuestUIControler : BaseWin
             dialog.ShowTips(GlobalText.LevelNotOpened);
             return;
         }
-        if (m_LevelData.Type == 3)
+        if (m_LevelData.Type == (int)Level_Type.Level_hard)
         {
             if (GameRunningData.GetHardLevelCount(m_LevelData.Id) <= 0)
             {
@@ -79,7 +79,7 @@ public class QuestUIControler : BaseWin
                 return;
             }
         }
-        else if (m_LevelData.Type == 4)
+        else if (m_LevelData.Type == (int)Level_Type.Level_Endless)
         {
             if (GameRunningData.GetTJLTypeCount(8) <= 0)
             {

@@ -21,21 +21,21 @@ public class StreetItem : MonoBehaviour
         m_LevelData = DataManager.Levels.GetObject(LevelID);
 
         //locked状态的判断
-        if (m_LevelData.Type == 1)
+        if (m_LevelData.Type == (int)Level_Type.Level_normal)
         {
             if (m_LevelData.Id > GameRunningData.Instance.CurrLevel + 1)
             {
                 locked = true;
             }
         }
-        else if (m_LevelData.Type == 3)
+        else if (m_LevelData.Type == (int)Level_Type.Level_hard)
         {
             if (m_LevelData.Id > GameRunningData.Instance.CurrLevel_Hard + 1)
             {
                 locked = true;
             }
         }
-        else if (m_LevelData.Type == 4)
+        else if (m_LevelData.Type == (int)Level_Type.Level_Endless)
         {
             locked = false;
         }
@@ -58,15 +58,15 @@ public class StreetItem : MonoBehaviour
         string _currTypeFlag = string.Empty;
         //当前难度&线路区分
         int _CurrLevel = 0;
-        if (m_LevelData.Type == 3)
+        if (m_LevelData.Type == (int)Level_Type.Level_hard)
         {
             _CurrLevel = GameRunningData.Instance.CurrLevel_Hard + 1;
         }
-        else if (m_LevelData.Type == 1)
+        else if (m_LevelData.Type == (int)Level_Type.Level_normal)
         {
             _CurrLevel = GameRunningData.Instance.CurrLevel + 1;
         }
-        else if (m_LevelData.Type == 4)
+        else if (m_LevelData.Type == (int)Level_Type.Level_Endless)
         {
             _CurrLevel = m_LevelData.Id;
         }
@@ -115,13 +115,13 @@ public class StreetItem : MonoBehaviour
         {
             m_LevelData = DataManager.Levels.GetObject(LevelID);
         }
-        if (m_LevelData.Type == 3 && GameRunningData.GetHardLevelCount(LevelID) <= 0)
+        if (m_LevelData.Type == (int)Level_Type.Level_hard && GameRunningData.GetHardLevelCount(LevelID) <= 0)
         {
             SimpleDialog dialog = HudManager.Instance.OpenHud(HudType.PanelSimpleDialog, false, HudType.None, true).BaseWin as SimpleDialog;
             dialog.ShowTips(GlobalText.NotEnoughTimes);
             return;
         }
-        if (m_LevelData.Type == 4)
+        if (m_LevelData.Type == (int)Level_Type.Level_Endless)
         {
             HudBase hudBase = HudManager.Instance.GetHud(HudType.PanelEndLess);
             if (hudBase != null && (hudBase.BaseWin as EndlessUIControler).rankSeasonInfo == null)

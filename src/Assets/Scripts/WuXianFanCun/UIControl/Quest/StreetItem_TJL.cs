@@ -35,7 +35,7 @@ public class StreetItem_TJL : MonoBehaviour
         List<LevelData> xx = new List<LevelData>();
         foreach (LevelData levelData in DataManager.Levels.Objects)
         {
-            if (Util.GetTJLType(levelData.Id) == TJLType && levelData.Type == 2)//2类型
+            if (Util.GetTJLType(levelData.Id) == TJLType && levelData.Type == (int)Level_Type.Level_TJL)//2类型
             {
                 xx.Add(levelData);
             }

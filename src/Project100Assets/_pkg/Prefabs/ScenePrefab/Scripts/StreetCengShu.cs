@@ -19,7 +19,7 @@ public class StreetCengShu : MonoBehaviour
         {
             text = GetComponent<TextMesh>();
         }
-        if (text != null && BattleScene.Instance != null && BattleScene.Instance.levelData.Type == 4)
+        if (text != null && BattleScene.Instance != null && BattleScene.Instance.levelData.Type == (int)Level_Type.Level_Endless)
         {
             text.text = (BattleScene.Instance.quest.objectives as QuestObjective_EndLess).currStage.ToString();
         }
