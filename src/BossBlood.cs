@@ -34,7 +34,7 @@ public class BossBlood : LifeBar
 
     public void ShowBossBlood(ZombieData zombieData)
     {
-        this.ShowBossBlood(zombieData.LifeSplit, zombieData.Name, (int)zombieData.DefenceType);
+        this.ShowBossBlood(zombieData.LifeSplit, zombieData.Name, zombieData.DefenceType);
     }
 
     public void ShowBossBlood(int splitNum = 1, string sbossName = "", int attributeRestraint = 0)

@@ -36,7 +36,7 @@ public class DialogUIBuyControl : DialogBean
                     list.Clear();
                     EventDelegate.Add(list, () =>
                     {
-                        PGIAPManager.sharedInstance.BuyItemTrigger((int)_buydata.Id, CallbackBuySuccess, CallbackBuyFailed);
+                        PGIAPManager.sharedInstance.BuyItemTrigger(_buydata.Id, CallbackBuySuccess, CallbackBuyFailed);
                     });
                 }
                 else if (child.name.Equals("Gem"))
@@ -46,7 +46,7 @@ public class DialogUIBuyControl : DialogBean
             }
             return this.transform;
         }
-        PGIAPManager.sharedInstance.BuyItemTrigger((int)_buydata.Id, CallbackBuySuccess, CallbackBuyFailed);
+        PGIAPManager.sharedInstance.BuyItemTrigger(_buydata.Id, CallbackBuySuccess, CallbackBuyFailed);
         OnCloseClick2();
         return null;
     }
@@ -69,7 +69,7 @@ public class DialogUIBuyControl : DialogBean
 
     void CallbackBuySuccess(BuyData _item)
     {
-        var data = DataManager.GetBuyDataByID((int)_item.Id);
+        var data = DataManager.GetBuyDataByID(_item.Id);
         if (data != null)
         {
             Util.GetItem(Item_Type.Gem, 0, data.Gem, true, HudType.None);

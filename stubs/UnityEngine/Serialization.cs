@@ -157,7 +157,7 @@ namespace UnityEngine
             }
             if (parent == null || parent.gameObject.m_InScene) Lifecycle.ActivateTree(new[] { clone });
             if (original is GameObject) return clone;
-            return (Object)map[original];
+            return map[original];
         }
 
         private static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)

@@ -77,7 +77,7 @@ public class SlotControler
         long leftfreeslottime = 0;
         if (lastfreetime > 0)
         {
-            leftfreeslottime = (long)(FreeSlotOneTime + (lastfreetime - DateTimeExtension.currenttimemillis(ServerTime.Instance.GetTime(false)) / 1000));
+            leftfreeslottime = FreeSlotOneTime + (lastfreetime - DateTimeExtension.currenttimemillis(ServerTime.Instance.GetTime(false)) / 1000);
 
         }
         if(leftfreeslottime<0)

@@ -264,7 +264,7 @@ public class SeasonTime : CountdownTime{
 		{
 			day = Util.ToTimeMinutes(leftTime);
 		}
-		System.DateTime time = DateTimeExtension.ConvertLongDateTime((long)targetTime*1000);
+		System.DateTime time = DateTimeExtension.ConvertLongDateTime(targetTime*1000);
 		showTime.text = string.Format(GlobalText.SeasonTime,time.Month,time.Day,time.Hour,time.Minute, day);
 	}
 

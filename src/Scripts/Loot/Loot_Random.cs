@@ -94,7 +94,7 @@ public class Loot_Random : MonoBehaviour {
 		if(_rLoot.lootObj == null)return null;
 		int _realLootCount = Random.Range(_rLoot.minCount,_rLoot.maxCount+1);
 		if(_realLootCount <= 0)return null;
-		int _realLootValue = (int)_rLoot.maxValue/_rLoot.maxCount*_realLootCount; 
+		int _realLootValue = _rLoot.maxValue/_rLoot.maxCount*_realLootCount; 
 		LootUnit _currLoot = new LootUnit{
 				lootObj = _rLoot.lootObj,
 				lootCount = _realLootCount,

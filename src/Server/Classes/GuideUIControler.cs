@@ -508,7 +508,7 @@ public class GuideUIControler : BaseWin
 		newButton.rotation = _srcButton.rotation;
 		newButton.localScale = _srcButton.localScale;
 		newButton.name = _srcButton.name;
-		var uibutton = newButton.gameObject.GetComponentInChildren<UIButton>() as UIButton;
+		var uibutton = newButton.gameObject.GetComponentInChildren<UIButton>();
 		if(uibutton == null && !currGuide.TouchScreen){
 			uibutton = NGUITools.AddMissingComponent<UIButton>(newButton.gameObject);
 		}

@@ -117,12 +117,12 @@ public class GiftControler
         GiftData g = null;
         if (!GameRunningData.Instance.LuckyGiftIsBuy)
         {
-            g = DataManager.GiftDatas.GetObject((object)1);
+            g = DataManager.GiftDatas.GetObject(1);
 
         }
         else
         {
-            g = DataManager.GiftDatas.GetObject((object)2);
+            g = DataManager.GiftDatas.GetObject(2);
         }
         if (show)
         {
@@ -232,7 +232,7 @@ public class GiftControler
     //通过礼包ID弹出礼包
     public void ShowGiftDialogByID(int giftId, Action _sucessCallback = null, Action _closeCallback = null)
     {
-        GiftData g = DataManager.GiftDatas.GetObject((object)giftId);
+        GiftData g = DataManager.GiftDatas.GetObject(giftId);
         ShowGiftDialog(g, _sucessCallback, _closeCallback);
     }
 
@@ -296,7 +296,7 @@ public class GiftControler
             {
                 return false;
             }
-            int currZone = (int)levelData.ZoneId;
+            int currZone = levelData.ZoneId;
             // 根据当前区域筛选出来对应的弹出礼包，根据弹出概率生成随机礼包
             foreach (GiftPopData data in DataManager.GiftPopDatas.Objects)
             {
@@ -342,7 +342,7 @@ public class GiftControler
             {
                 return false;
             }
-            int currZone = (int)levelData.ZoneId;
+            int currZone = levelData.ZoneId;
             // 根据当前区域筛选出来对应的弹出礼包，根据弹出概率生成随机礼包
             foreach (GiftPopData data in DataManager.GiftPopDatas.Objects)
             {

@@ -108,7 +108,7 @@ public class LevelMainGiftShow : MonoBehaviour
 			heroRoot.parent.gameObject.SetActive (false);
 
 			WeaponData curWeaponData = DataManager.GetBaseWeaponData (mCurShowGift.Gift1ExtraData);
-			GameObject prefab = PoolManager.Instance.BorrowResource(curWeaponData.IconPrefab) as GameObject;
+			GameObject prefab = PoolManager.Instance.BorrowResource(curWeaponData.IconPrefab);
 			Transform transform = prefab.transform;
 			weaponRoot.DestroyAllChild ();
 			weaponRoot.AttachChild (transform, true);

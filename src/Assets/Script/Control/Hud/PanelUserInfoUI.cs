@@ -24,7 +24,7 @@ public class PanelUserInfoUI : BaseWin
 
         this.ReFreshUName();
 
-        int _level = GameRunningData.LoadData(Pref_Key.Player_Level.ToString(), (int)1);
+        int _level = GameRunningData.LoadData(Pref_Key.Player_Level.ToString(), 1);
         int _experience = GameRunningData.LoadData(Pref_Key.Player_Experience.ToString(), 0);
         PlayerUpgradesData _playerUpgradesData = null;
         if (_level >= 60)

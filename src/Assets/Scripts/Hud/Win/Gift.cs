@@ -299,8 +299,8 @@ public class Gift : BaseWin
     protected void CallbackBuyGoldGemSuccess(BuyData _buyData) {
         if (_buyData != null)
         {
-            Util.GetItem((Item_Type)Item_Type.Gem, 0, _buyData.Gem);
-            Util.GetItem((Item_Type)Item_Type.Gold, 0, _buyData.Gold);
+            Util.GetItem(Item_Type.Gem, 0, _buyData.Gem);
+            Util.GetItem(Item_Type.Gold, 0, _buyData.Gold);
         }
         //如果回调不解决，需要刷新界面
         if (buyCallback != null) {

@@ -14,7 +14,7 @@ public class FragmentUtils
     }
     public static int GetFragmentBaseID(int FragmentID)
     { 
-        int d = (int)FragmentID/100;
+        int d = FragmentID/100;
 		
 		return d;
     }
