@@ -122,8 +122,7 @@ public class BossArmor : MonoBehaviour
         {
             return;
         }
-        int asdf = currBloodList[curNum - 1];
-        curBlood.sprite2D = blood[asdf];
+        curBlood.sprite2D = blood[currBloodList[curNum - 1]];
         if (curNum > 1)
         {
             int asd = currBloodList[curNum - 2];
