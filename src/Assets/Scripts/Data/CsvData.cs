@@ -26,13 +26,13 @@ public class CsvData<T> where T : new()
 
 	public CsvData(string content, string idField = null)
 	{
-		string[] array = Regex.Split(content, "\r?\n");
-		if (array.Length != 0)
+		string[] lines = Regex.Split(content, "\r?\n");
+		if (lines.Length != 0)
 		{
-			_headers = SplitLine(array[0]);
-			Type typeFromHandle = typeof(T);
-			Dictionary<string, CsvFieldProperty> dictionary = new Dictionary<string, CsvFieldProperty>();
-			PropertyInfo[] properties = typeFromHandle.GetProperties();
+			_headers = SplitLine(lines[0]);
+			Type type = typeof(T);
+			Dictionary<string, CsvFieldProperty> columns = new Dictionary<string, CsvFieldProperty>();
+			PropertyInfo[] properties = type.GetProperties();
 			foreach (PropertyInfo propertyInfo in properties)
 			{
 				object[] customAttributes = propertyInfo.GetCustomAttributes(typeof(CsvColumnAttribute), inherit: true);
@@ -40,71 +40,71 @@ public class CsvData<T> where T : new()
 				{
 					CsvColumnAttribute csvColumnAttribute = customAttributes[0] as CsvColumnAttribute;
 					string headerName = ((csvColumnAttribute.HeaderName == null) ? propertyInfo.Name : csvColumnAttribute.HeaderName);
-					dictionary[headerName] = new CsvFieldProperty
+					columns[headerName] = new CsvFieldProperty
 					{
 						info = propertyInfo,
 						attribute = csvColumnAttribute
 					};
 				}
 			}
-			for (int j = 1; j < array.Length; j++)
+			for (int j = 1; j < lines.Length; j++)
 			{
-				string text = array[j];
-				if (text.Length == 0)
+				string line = lines[j];
+				if (line.Length == 0)
 				{
 					continue;
 				}
-				string[] array2 = SplitLine(text);
-				T val = new T();
+				string[] cells = SplitLine(line);
+				T item = new T();
 				for (int k = 0; k < _headers.Length; k++)
 				{
-					if (k >= array2.Length)
+					if (k >= cells.Length)
 					{
 						break;
 					}
-					string text2 = _headers[k];
-					string text3 = array2[k];
-					if (!dictionary.ContainsKey(text2))
+					string header = _headers[k];
+					string cell = cells[k];
+					if (!columns.ContainsKey(header))
 					{
-						Debug.LogWarning(string.Format("Unmapped CSV header '{0}' for type {1}, row: {2}, column: {3}.", text2, typeFromHandle, j, k));
+						Debug.LogWarning(string.Format("Unmapped CSV header '{0}' for type {1}, row: {2}, column: {3}.", header, type, j, k));
 						continue;
 					}
-					CsvFieldProperty csvFieldProperty = dictionary[text2];
-					object obj = null;
-					if (string.IsNullOrEmpty(text3) && csvFieldProperty.info.PropertyType.IsValueType)
+					CsvFieldProperty csvFieldProperty = columns[header];
+					object value = null;
+					if (string.IsNullOrEmpty(cell) && csvFieldProperty.info.PropertyType.IsValueType)
 					{
-						throw new UnityException($"Value type can't be null, header: {text2}, row: {j}, column: {k}.");
+						throw new UnityException($"Value type can't be null, header: {header}, row: {j}, column: {k}.");
 					}
 					if (csvFieldProperty.attribute.IsResource)
 					{
-						if (text3.Length > 0)
+						if (cell.Length > 0)
 						{
 							if (!string.IsNullOrEmpty(csvFieldProperty.attribute.PathPrefix))
 							{
-								text3 = csvFieldProperty.attribute.PathPrefix + text3;
+								cell = csvFieldProperty.attribute.PathPrefix + cell;
 							}
-							obj = Resources.Load(text3, csvFieldProperty.info.PropertyType);
-							if (obj == null)
+							value = Resources.Load(cell, csvFieldProperty.info.PropertyType);
+							if (value == null)
 							{
-								throw new UnityException("Can't load resource at: " + text3);
+								throw new UnityException("Can't load resource at: " + cell);
 							}
 						}
 					}
 					else
 					{
-						obj = ConvertCell(text3, csvFieldProperty.info.PropertyType);
+						value = ConvertCell(cell, csvFieldProperty.info.PropertyType);
 					}
-					if (obj != null)
+					if (value != null)
 					{
-						csvFieldProperty.info.SetValue(val, obj, null);
+						csvFieldProperty.info.SetValue(item, value, null);
 					}
-					if (text2 == idField)
+					if (header == idField)
 					{
-						_objectsById[obj] = val;
+						_objectsById[value] = item;
 					}
 				}
-				_rows.Add(array2);
-				_objects.Add(val);
+				_rows.Add(cells);
+				_objects.Add(item);
 			}
 			return;
 		}
@@ -115,37 +115,37 @@ public class CsvData<T> where T : new()
 
 	private static string[] SplitLine(string line)
 	{
-		MatchCollection matchCollection = CSV_LINE_SPLIT_REGEX.Matches(line);
-		string[] array = new string[matchCollection.Count];
-		for (int i = 0; i < array.Length; i++)
+		MatchCollection matches = CSV_LINE_SPLIT_REGEX.Matches(line);
+		string[] values = new string[matches.Count];
+		for (int i = 0; i < values.Length; i++)
 		{
-			array[i] = matchCollection[i].Groups[1].Value;
+			values[i] = matches[i].Groups[1].Value;
 		}
-		return array;
+		return values;
 	}
 
 	public static T[][] ParseMatrix(string content, int startX = 1, int startY = 1)
 	{
-		Type typeFromHandle = typeof(T);
-		string[] array = Regex.Split(content, "\r?\n");
-		if (array.Length > startY)
+		Type type = typeof(T);
+		string[] lines = Regex.Split(content, "\r?\n");
+		if (lines.Length > startY)
 		{
-			T[][] array2 = new T[array.Length - startY][];
-			for (int i = startY; i < array.Length; i++)
+			T[][] matrix = new T[lines.Length - startY][];
+			for (int i = startY; i < lines.Length; i++)
 			{
-				string[] array3 = SplitLine(array[i]);
-				if (array3.Length <= startX)
+				string[] cells = SplitLine(lines[i]);
+				if (cells.Length <= startX)
 				{
 					continue;
 				}
-				T[] array4 = new T[array3.Length - startX];
-				for (int j = startX; j < array3.Length; j++)
+				T[] row = new T[cells.Length - startX];
+				for (int j = startX; j < cells.Length; j++)
 				{
-					array4[j - startX] = (T)Convert.ChangeType(array3[j], typeFromHandle, CultureInfo.InvariantCulture);
+					row[j - startX] = (T)Convert.ChangeType(cells[j], type, CultureInfo.InvariantCulture);
 				}
-				array2[i - startY] = array4;
+				matrix[i - startY] = row;
 			}
-			return array2;
+			return matrix;
 		}
 		throw new Exception("Invalid CSV content:" + content);
 	}
@@ -158,14 +158,14 @@ public class CsvData<T> where T : new()
 		}
 		if (propertyType.IsArray)
 		{
-			string[] array = cell.Split(',');
+			string[] parts = cell.Split(',');
 			Type elementType = propertyType.GetElementType();
-			Array array2 = Array.CreateInstance(elementType, array.Length);
-			for (int i = 0; i < array.Length; i++)
+			Array values = Array.CreateInstance(elementType, parts.Length);
+			for (int i = 0; i < parts.Length; i++)
 			{
-				array2.SetValue(ConvertCell(array[i], elementType), i);
+				values.SetValue(ConvertCell(parts[i], elementType), i);
 			}
-			return array2;
+			return values;
 		}
 		return Convert.ChangeType(cell, propertyType, CultureInfo.InvariantCulture);
 	}
