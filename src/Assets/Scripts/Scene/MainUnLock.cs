@@ -25,20 +25,20 @@ public class MainUnLock : MonoBehaviour
 
 	private void UpdateUI()
 	{
-		int num = GameRunningData.Instance.CurrLevel;
-		int num2 = GameRunningData.LoadData(Pref_Key.Last_Level.ToString(), 1);
-		for (int i = num2 + 1; i <= num; i++)
+		int currLevel = GameRunningData.Instance.CurrLevel;
+		int lastLevel = GameRunningData.LoadData(Pref_Key.Last_Level.ToString(), 1);
+		for (int i = lastLevel + 1; i <= currLevel; i++)
 		{
-			PlayerUpgradesData @object = DataManager.PlayerUpgrades.GetObject(i);
-			if (@object != null && !string.IsNullOrEmpty(@object.UnLockTitle))
+			PlayerUpgradesData upgrades = DataManager.PlayerUpgrades.GetObject(i);
+			if (upgrades != null && !string.IsNullOrEmpty(upgrades.UnLockTitle))
 			{
-				Util.GetItem((Item_Type)@object.UnLockType, @object.ExtraData, @object.Amount);
+				Util.GetItem((Item_Type)upgrades.UnLockType, upgrades.ExtraData, upgrades.Amount);
 				global::Broadcast.BroadcastMsg.Instance.Broadcast(MSG_HUD.REFRESH_GOLD_AND_GEM.ToString());
 			}
 		}
-		GameRunningData.SaveData(Pref_Key.Last_Level.ToString(), num);
+		GameRunningData.SaveData(Pref_Key.Last_Level.ToString(), currLevel);
 		PlayerUpgradesData playerUpgradesData = null;
-		for (int j = num + 1; j <= 49; j++)
+		for (int j = currLevel + 1; j <= 49; j++)
 		{
 			playerUpgradesData = DataManager.PlayerUpgrades.GetObject(j);
 			if (playerUpgradesData != null && !string.IsNullOrEmpty(playerUpgradesData.UnLockTitle))

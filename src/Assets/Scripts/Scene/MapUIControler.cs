@@ -114,9 +114,9 @@ public class MapUIControler : BaseWin
 		}
 		if (PGIAPManager.sharedInstance.ShowOpenGift == 1 && UnityEngine.Random.value < 0.3f)
 		{
-			GiftData @object = DataManager.GiftDatas.GetObject(10);
-			GiftControler.Instance.ShowGiftDialog(@object);
-			CollectInfoManager.PopupGift(@object.TalkingDataID);
+			GiftData gift = DataManager.GiftDatas.GetObject(10);
+			GiftControler.Instance.ShowGiftDialog(gift);
+			CollectInfoManager.PopupGift(gift.TalkingDataID);
 		}
 	}
 
@@ -149,7 +149,7 @@ public class MapUIControler : BaseWin
 			NormalUIGrid.parent.gameObject.SetActive(true);
 			break;
 		}
-		List<LevelData> list = new List<LevelData>();
+		List<LevelData> zoneLevels = new List<LevelData>();
 		for (int i = MaxZone; i >= 0; i--)
 		{
 			if (i == 0 && levelType == Level_Type.Level_hard)
@@ -163,21 +163,21 @@ public class MapUIControler : BaseWin
 					continue;
 				}
 			}
-			Transform transform = root.FindChild(i.ToString());
-			list.Clear();
-			foreach (LevelData @object in DataManager.Levels.Objects)
+			Transform zone = root.FindChild(i.ToString());
+			zoneLevels.Clear();
+			foreach (LevelData level in DataManager.Levels.Objects)
 			{
-				if (@object.Type == (int)levelType && @object.ZoneId == i)
+				if (level.Type == (int)levelType && level.ZoneId == i)
 				{
-					list.Add(@object);
+					zoneLevels.Add(level);
 				}
 			}
-			if (transform == null)
+			if (zone == null)
 			{
-				transform = PoolManager.Instance.BorrowResource("Prefab/Scene/Map/ZoneScrollView").transform;
-				root.AttachChild(transform, true);
+				zone = PoolManager.Instance.BorrowResource("Prefab/Scene/Map/ZoneScrollView").transform;
+				root.AttachChild(zone, true);
 			}
-			transform.GetComponent<ZoneItem>().Init(i, list, levelType);
+			zone.GetComponent<ZoneItem>().Init(i, zoneLevels, levelType);
 		}
 		centerChild = NGUITools.AddMissingComponent<UICenterOnChild>(root.gameObject);
 		centerChild.onCenter = OnCenterCallback;
@@ -205,11 +205,11 @@ public class MapUIControler : BaseWin
 		if (currZoneID != -1)
 		{
 			LevelData levelData = null;
-			foreach (LevelData @object in DataManager.Levels.Objects)
+			foreach (LevelData level in DataManager.Levels.Objects)
 			{
-				if (@object.ZoneId == currZoneID && @object.Type == (int)levelType)
+				if (level.ZoneId == currZoneID && level.Type == (int)levelType)
 				{
-					levelData = @object;
+					levelData = level;
 					break;
 				}
 			}
@@ -271,56 +271,56 @@ public class MapUIControler : BaseWin
 
 	private void RefreshMapReward()
 	{
-		Dictionary<int, Dictionary<int, int>> dictionary = GameRunningData.Load(Pref_Key.Zone_StarReward.ToString(), (Dictionary<int, Dictionary<int, int>>)null);
-		if (dictionary == null)
+		Dictionary<int, Dictionary<int, int>> starRewards = GameRunningData.Load(Pref_Key.Zone_StarReward.ToString(), (Dictionary<int, Dictionary<int, int>>)null);
+		if (starRewards == null)
 		{
-			dictionary = new Dictionary<int, Dictionary<int, int>>();
+			starRewards = new Dictionary<int, Dictionary<int, int>>();
 		}
-		Dictionary<int, int> value = null;
-		if (!dictionary.TryGetValue((int)levelType, out value))
+		Dictionary<int, int> zoneClaims = null;
+		if (!starRewards.TryGetValue((int)levelType, out zoneClaims))
 		{
-			value = new Dictionary<int, int>();
+			zoneClaims = new Dictionary<int, int>();
 		}
-		int value2 = 0;
-		if (!value.TryGetValue(currZoneID, out value2))
+		int claimed = 0;
+		if (!zoneClaims.TryGetValue(currZoneID, out claimed))
 		{
-			value2 = 0;
-			value[currZoneID] = value2;
-			dictionary[(int)levelType] = value;
-			GameRunningData.Save(Pref_Key.Zone_StarReward.ToString(), dictionary);
+			claimed = 0;
+			zoneClaims[currZoneID] = claimed;
+			starRewards[(int)levelType] = zoneClaims;
+			GameRunningData.Save(Pref_Key.Zone_StarReward.ToString(), starRewards);
 		}
-		rewardRoot.SetActive(value2 < 3);
-		if (value2 >= 3)
+		rewardRoot.SetActive(claimed < 3);
+		if (claimed >= 3)
 		{
 			return;
 		}
-		List<ZoneRewardsData> list = new List<ZoneRewardsData>();
-		foreach (ZoneRewardsData @object in DataManager.ZoneRewards.Objects)
+		List<ZoneRewardsData> rewards = new List<ZoneRewardsData>();
+		foreach (ZoneRewardsData reward in DataManager.ZoneRewards.Objects)
 		{
-			if (@object.ZoneId == currZoneID && @object.Type == (int)levelType)
+			if (reward.ZoneId == currZoneID && reward.Type == (int)levelType)
 			{
-				list.Add(@object);
+				rewards.Add(reward);
 			}
 		}
-		_curZoneRewardData = list[value2];
-		int num = 0;
-		List<int> list2 = new List<int>();
-		list2.Clear();
-		foreach (LevelData @object2 in DataManager.Levels.Objects)
+		_curZoneRewardData = rewards[claimed];
+		int stars = 0;
+		List<int> levelIds = new List<int>();
+		levelIds.Clear();
+		foreach (LevelData level in DataManager.Levels.Objects)
 		{
-			if (@object2.Type == (int)levelType && @object2.ZoneId == currZoneID)
+			if (level.Type == (int)levelType && level.ZoneId == currZoneID)
 			{
-				list2.Add(@object2.Id);
+				levelIds.Add(level.Id);
 			}
 		}
-		foreach (int item in list2)
+		foreach (int item in levelIds)
 		{
-			num += Util.GetCurLevelStarCount(item);
+			stars += Util.GetCurLevelStarCount(item);
 		}
 		rewardGemCount.text = _curZoneRewardData.RewardGem.ToString();
-		starsCount.text = string.Format(GlobalText.LevelText, num, _curZoneRewardData.Stars);
-		starsCountBar.value = (float)num / (float)_curZoneRewardData.Stars;
-		buttonGet.SetActive(num >= _curZoneRewardData.Stars);
+		starsCount.text = string.Format(GlobalText.LevelText, stars, _curZoneRewardData.Stars);
+		starsCountBar.value = (float)stars / (float)_curZoneRewardData.Stars;
+		buttonGet.SetActive(stars >= _curZoneRewardData.Stars);
 	}
 
 	public void Invoke_GetReward()
