@@ -72,6 +72,19 @@ public class EndlessTests
     }
 
     [Fact]
+    public void ANewSeasonClearsTheScoreAndCountsDownToItsEnd()
+    {
+        TestGame.Lobby(12, g => GameRunningData.SaveData(Pref_Key.EndlessScore.ToString(), 1200));
+        TestGame.Register("Tester");
+
+        Host.Click("EndlessButton");
+        Engine.Step(1f);
+        Assert.Equal(0, GameRunningData.LoadData(Pref_Key.EndlessScore.ToString(), -1));
+        Assert.Equal(SeasonEnd(), Engine.Find("PanelEndLess/Root/seasonTime").GetComponent<SeasonTime>().targetTime);
+        Assert.NotEqual(GlobalText.NoSeasonTime, TestGame.Label("PanelEndLess/Root/seasonTime"));
+    }
+
+    [Fact]
     public void WithoutASeasonTheLobbySaysSoAndCloses()
     {
         TestGame.Lobby(12);

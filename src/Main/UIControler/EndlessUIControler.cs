@@ -212,7 +212,6 @@ public class EndlessUIControler : ServerBaseWin
 	private void UpdateSeasonInfo(){
         long seasonEndTime = GameRunningData.LoadData(Pref_Key.SeasonEndTime.ToString(), 0L);
 		if( seasonEndTime< DateTimeExtension.currenttimemillis(rankSeasonInfo.EndTime)/1000){
-			seasonTime.OnEnable();
 
             GameRunningData.SaveData(Pref_Key.EndlessScore.ToString(), 0);
             GameRunningData.SaveData(Pref_Key.EndlessLevel.ToString(), 0);
@@ -232,6 +231,7 @@ public class EndlessUIControler : ServerBaseWin
             }
             GameRunningData.Save();
             GameRunningData.SaveData(Pref_Key.SeasonEndTime.ToString(), DateTimeExtension.currenttimemillis(rankSeasonInfo.EndTime) / 1000);
+			seasonTime.OnEnable();
 		}
 	}
 
